@@ -1,0 +1,491 @@
+using ClassBase;
+using HalconDotNet;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using SolarWaferInspection;
+
+namespace SolarWaferInspection
+{
+    public partial class SolorDetect_TALRADOR : ImgProcessBase
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void TestMain()
+        {
+            System.Diagnostics.Stopwatch stopwatchTotal = new System.Diagnostics.Stopwatch();
+            string timeAi = string.Empty;
+            string timeCrackAndDust = string.Empty;
+            string timeI = string.Empty;
+            System.Diagnostics.Stopwatch stopwatch2 = new System.Diagnostics.Stopwatch();
+            string time = string.Empty;
+            try
+            {
+                stopwatchTotal.Start();
+                stopwatchAi.Restart();
+                // The AI step gets its own copy of the global image because AtAiimageDetect
+                // disposes the image it is given, both after detection and when AI is disabled.
+                ImgProData imgProData = AtAiimageDetect(new AcqImageInfo(ExpGetGlobalVar_glo_Image().CopyObj(1, -1)), this.algVars, false);
+                stopwatchAi.Stop();
+                timeAi = stopwatchAi.ElapsedMilliseconds.ToString();
+
+                stopwatch.Restart();
+                TestTradion();
+                stopwatch.Stop();
+                timeCrackAndDust = stopwatch.ElapsedMilliseconds.ToString();
+
+                stopwatchTotal.Stop();
+                timeI = stopwatchTotal.ElapsedMilliseconds.ToString();
+                stopwatch2.Restart();
+                if (algVars.Enable_Ai)
+                {
+                    // When AI is enabled but no detect-area region was recorded, an "Other" region
+                    // with a copy of the global image is added, so a result region always exists.
+                    ExecRegion item = HObjectList.Find((ExecRegion p) => p.Name == Constants.DetectArea);
+                    if (item == null)
+                    {
+                        AT_AddExecRegion(ExpGetGlobalVar_glo_Image().CopyObj(1, -1), DefectType.Other.ToString(), "不检测", "不检测", "不检测", 0, "");
+                    }
+                }
+                GetTestResult(new List<ResultAnalysis>());
+
+                base.GenerateDisplayImg();
+                if (imgProData == null)
+                {
+                    // With no AI result, the raw global image is the display image; otherwise the
+                    // merged tiles plus the highlighted image are appended.
+                    HOperatorSet.ConcatObj(ho_imageDisp, ExpGetGlobalVar_glo_Image(), out ho_imageDisp);
+                }
+                else
+                {
+                    HOperatorSet.ConcatObj(ho_imageDisp, imgProData.ho_Image, out ho_imageDisp);
+                }
+                stopwatch2.Stop();
+                time = stopwatch2.ElapsedMilliseconds.ToString();
+            }
+            catch (Exception ex)
+            {
+                testError = testError + "   发生异常" + ex.ToString();
+                LogUtil.LogError("算子执行异常，异常原因" + testError);
+            }
+            finally
+            {
+                // SW is stopped in finally, so testTime is set and logged even when a step throws.
+                SW.Stop();
+                this.testTime = SW.ElapsedMilliseconds.ToString();
+                LogUtil.LogResult(TimeAi + "   MURA等缺陷算法耗时" + timeAi + "   " + timeTradSignal + "   TVRAddust算法耗时" + timeCrackAndDust + "  timeCrackAndDust算法耗时" + timeI + "   裁剪显示图像时间" + time + "  总时间：" + testTime);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Description("AtAiIni_参数平台AI初始化")]
+        public void AtAiIni()
+        {
+            // Without the dongle check passing, the method returns before loading models, isIniAi
+            // stays false, and AtAiimageDetect then skips AI detection.
+            if (!this.dogUtil.CheckKeyStatus(9002))
+            {
+                MessageBox.Show("检测加密狗异常，请检查！", "错误提示", MessageBoxButtons.OK);
+                return;
+            }
+            if (!isIniAi)
+            {
+                AtvisionAiClassList.Clear();
+                // One model instance is created per image tile (indices 0 to 3), and all four load
+                // the same model file from the project config folder.
+                for (int i = 0; i < 4; i++)
+                {
+                    string path = "Config\\" + base.ProjectName + "\\model_000002.onnx";
+                    AtvisionAiClassList.Add(new AtvisionAiClass(i, path, algVars.Enable_AiGpu));
+                }
+                // isIniAi must be true before the warm-up run, because AtAiimageDetect only runs
+                // detection when it is set.
+                isIniAi = true;
+                IniAtAial();
+                testInfo += "\r\nAI初始化";
+                LogUtil.LogResult("\r\nAI初始化");
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void IniAtAial()
+        {
+            try
+            {
+                HOperatorSet.GenEmptyObj(out image);
+                var testPath = Environment.CurrentDirectory + "\\Config\\" + base.ProjectName + "\\test.bmp";
+                HOperatorSet.ReadImage(out image, testPath);
+                // This warm-up runs on test.bmp with isINI true, so its timings are tagged as
+                // warm-up. The same image stays in this.image and is reused later as the
+                // substitute input.
+                AtAiimageDetect(new AcqImageInfo(this.image.CopyObj(1, -1)), this.algVars, true);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("算子比对异常，异常原因为" + ex.ToString());
+
+                testError = testError + "   发生异常" + ex.ToString();
+                LogUtil.LogError("算子执行异常，异常原因" + testError);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Bitmap24ToHObject(Bitmap bitmap, out HObject image)
+        {
+            Rectangle rect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
+            // The bitmap is locked as 24bpp, and its pixels must be read by GenImageInterleaved
+            // before UnlockBits releases the buffer.
+            BitmapData bitmapData = bitmap.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+
+            HOperatorSet.GenImageInterleaved(out image, bitmapData.Scan0, "bgrx",
+                                             bitmap.Width, bitmap.Height, 0, "byte",
+                                             0, 0, 0, 0, -1, 0);
+            bitmap.UnlockBits(bitmapData);
+
+            // The bitmap is disposed here, so callers must not use it after this call.
+            bitmap?.Dispose();
+        }
+
+        /// <summary>
+        /// This wraps ngRegionList. It is cleared at the start of each AI detection and then filled
+        /// from every tile's NG regions.
+        /// </summary>
+        public List<NgRegionInfo> NgRegionInfos { [MethodImpl(MethodImplOptions.NoInlining)] get => ngRegionList; [MethodImpl(MethodImplOptions.NoInlining)] set => ngRegionList = value; }
+     
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ImgProData AtAiimageDetect(AcqImageInfo aiBitmap, AlgVar_TALRADOR algVar, bool isINI)
+        {
+            ImgProData result = null;
+            if (algVars.Enable_Ai && isIniAi)
+            {
+                try
+                {
+                    this.NgRegionInfos.Clear();
+
+                    DateTime now = DateTime.Now;
+                    _ = new List<System.Threading.Tasks.Task>();
+                    System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
+                    stopwatch.Restart();
+                    this.empty(aiBitmap.Ho_Image, out HTuple empty);
+                    stopwatch.Stop();
+                    string text = ((isINI ? "预热" : "") + "Is_EmptyExec耗时:" + stopwatch.ElapsedMilliseconds.ToString());
+
+                    stopwatch.Restart();
+                    this.DetectUnregula(aiBitmap.Ho_Image, out HTuple unregular, isINI);
+                    stopwatch.Stop();
+                    string text2 = "不规则检测耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+
+                    AtvisonAiBase atvisonAiBase = new AtvisonAiBase();
+                    stopwatch.Restart();
+                    HObject segmentedImage;
+                    // If the input is reported empty or irregular, the stored test image is
+                    // segmented instead, so the four models still get valid tiles.
+                    if (empty.I == 0 || unregular.I == 1)
+                    {
+                        atvisonAiBase.ImageSegmentation(this.image.CopyObj(1, -1), 1344, 2, out segmentedImage);
+                    }
+                    else
+                    {
+                        atvisonAiBase.ImageSegmentation(aiBitmap.Ho_Image.CopyObj(1, -1), 1344, 2, out segmentedImage);
+                    }
+                    stopwatch.Stop();
+                    string text3 = "图像分割耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+
+                    stopwatch.Restart();
+                    new HTuple();
+                    // With fewer than four tiles, no AI step runs: the result stays null and
+                    // TimeAi keeps its previous value.
+                    if (atvisonAiBase.Images.Count >= 4)
+                    {
+                        AtvisionAiClassList[0].Predicthions(atvisonAiBase.Images[0], 0, algVar);
+                        AtvisionAiClassList[1].Predicthions(atvisonAiBase.Images[1], 1, algVar);
+                        AtvisionAiClassList[2].Predicthions(atvisonAiBase.Images[2], 2, algVar);
+                        AtvisionAiClassList[3].Predicthions(atvisonAiBase.Images[3], 3, algVar);
+                        stopwatch.Stop();
+                        string text4 = "AI子图_Exec耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+                        stopwatch.Restart();
+                        #region 合并结果，输出小图
+                        List<AtvisionAitype> list = new List<AtvisionAitype>();
+                        list.Add(new AtvisionAitype(DefectType.H11.ToString(), Constants.H11));
+                        list.Add(new AtvisionAitype(DefectType.H7.ToString(), Constants.H7));
+                        list.Add(new AtvisionAitype(DefectType.H9.ToString(), Constants.H9));
+                        list.Add(new AtvisionAitype(DefectType.H13.ToString(), Constants.H13));
+
+                        int num = 0;
+                        string item = "|";
+                        int num2 = 0;
+                        // Tiles 0 and 2 count as even columns and tiles 1 and 3 as odd. MergerImg
+                        // gets true only when no enabled defect was reported in any tile.
+                        bool evenColumns_captureArea = true;
+                        bool oddColumns_captureArea = true;
+
+                        foreach (AtvisionAiClass item2 in AtvisionAiClassList)
+                        {
+                            bool flag = true;
+                            int num3 = 0;
+                            foreach (AtvisionAitype item3 in item2.atvisionAitypesList)
+                            {
+                                if (!item3.Result && item3.LableName == DefectType.H13.ToString())
+                                    if (flag)
+                                    {
+                                        flag = true;
+                                    }
+                                if (!item3.Result)
+                                {
+                                    this.AddNgPoint(item3.ngPoints);
+                                    NgRegionInfos.AddRange(item3.NgRegionInfos);
+
+                                    // The "|"-delimited string keeps each DetectName to a single
+                                    // result entry across all four tiles. The check is a substring
+                                    // match on that string.
+                                    if (!item.Contains(item3.DetectName))
+                                    {
+                                        // Classes switched off in algVars still add NG points and
+                                        // regions and mark the summary list below; they only skip
+                                        // the result entry and the capture-area flags.
+                                        if (!(item3.LableName == DefectType.H13.ToString() && !algVars.Enable_AISmudgy) &&
+                                            !(item3.LableName == DefectType.H11.ToString() && !algVars.Enable_AISubfissure) &&
+                                            !(item3.LableName == DefectType.H7.ToString() && !algVars.Enable_AiBraek) &&
+                                            !(item3.LableName == DefectType.H9.ToString() && !algVars.Enable_AIFragment)
+                                            )
+                                        { execResultBoolList.Add(new ExecResultBool(item3.LableName, item3.DetectName, false, num.ToString())); item += item3.DetectName + "|"; flag = false; if (num == 0 || num == 2) { evenColumns_captureArea = false; } else { oddColumns_captureArea = false; } }//检出类别不应该有重复
+                                    }
+                                    AtvisionAitype atvisionAitype = list.Find((AtvisionAitype p) => p.DetectName == item3.DetectName);
+                                    if (atvisionAitype != null)
+                                    {
+                                        atvisionAitype.Result = false;
+                                    }
+                                }
+                                num3++;
+                            }
+                            num++;
+                            // num2 counts tiles that added at least one new, enabled defect entry.
+                            num2 += ((flag) ? 0 : 1);
+                        }
+
+                        #region 无论正常区还是异常区，最后都显示缺陷的小图
+                        Image enhancedImg = MergerImg(new Image[4]
+                        {
+                            atvisonAiBase.Images[0],
+                            atvisonAiBase.Images[1],
+                            atvisonAiBase.Images[2],
+                            atvisonAiBase.Images[3]
+                        }, evenColumns_captureArea && oddColumns_captureArea);
+                        HOperatorSet.GenEmptyObj(out HObject ho_enhanced);
+                        // The empty object is disposed because Bitmap24ToHObject assigns a new
+                        // image to the out variable.
+                        ho_enhanced.Dispose();
+                        Bitmap24ToHObject((Bitmap)enhancedImg, out  ho_enhanced);
+
+                        HObject highLighttedimage;
+                        // With no NG regions, a copy is used so that disposing highlightedimage
+                        // never disposes segmentedImage itself.
+                        if (NgRegionInfos.Count == 0)
+                        {
+                            highLighttedimage = segmentedImage.CopyObj(1, -1);
+                        }
+                        else
+                        {
+                            EnhanceImage(segmentedImage, NgRegionInfos, out highLighttedimage);
+                        }
+
+                        // ho_enhanced ends up holding two objects: the merged tile image first,
+                        // then the highlighted image.
+                        HOperatorSet.ConcatObj(ho_enhanced, highLighttedimage, out ho_enhanced);
+
+                        highLighttedimage?.Dispose();
+                        segmentedImage?.Dispose();
+
+
+
+                        // The result and the exec region each get their own copy, because
+                        // ho_enhanced is disposed right after.
+                        result = new ImgProData(ho_enhanced.CopyObj(1, -1), aiBitmap.WaferId);
+
+                        AT_AddExecRegion(ho_enhanced.CopyObj(1, -1), DefectType.Other.ToString(), "不检测", "不检测", "不检测", 0, "");
+                        ho_enhanced?.Dispose();
+                        #endregion
+                        foreach (System.Drawing.Image image in atvisonAiBase.Images)
+                        {
+                            image?.Dispose();
+                        }
+                        stopwatch.Stop();
+                        string text5 = "AI结果处理耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+                        this.TimeAi = text + "   " + text2 + "   " + text3 + "   " + text4 + "   " + text5;
+                        #endregion
+                    }
+                }
+                catch (Exception ex)
+                {
+                    testError = testError + "   发生异常" + ex.ToString();
+                    LogUtil.LogError("算子执行异常，异常原因" + testError);
+                }
+                finally
+                {
+                    aiBitmap.Ho_Image?.Dispose();
+                }
+            }
+            if (!algVars.Enable_Ai)
+            {
+               aiBitmap.Ho_Image?.Dispose();
+            }
+            return result;
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void EnhanceImage(HObject oriImg, List<NgRegionInfo> ngRegionInfos, out HObject enhancedImg)
+        {
+            // With no regions, the input object itself is returned rather than a copy, so the
+            // caller must not dispose both.
+            if (ngRegionInfos.Count <= 0)
+            {
+                enhancedImg = oriImg;
+                return;
+            }
+            enhancedImg = null;
+            HTuple hv_width, hv_height;
+            HTuple scaleFactor = 3;
+            HTuple homMat2DIdentity, homMat2DScale;
+            HObject rect;
+            HObject imageReduced = null;
+            HObject imageConst = null;
+            HObject reducedImage = null;
+            HObject transRegion;
+            HObject reduced1 = null;
+            HObject image = null;
+
+            try
+            {
+                HOperatorSet.GetImageSize(oriImg, out hv_width, out hv_height);
+
+                HObject unionMask = null;
+                HObject unionRect = null;
+                HObject connectedRegions = null;
+                HOperatorSet.GenEmptyObj(out unionMask);
+                HOperatorSet.GenEmptyObj(out unionRect);
+                HOperatorSet.GenEmptyObj(out connectedRegions);
+
+                List<string> list = new List<string>();
+
+                foreach (var item in ngRegionInfos)
+                {
+                    var row = item.Point_Y;
+                    var column = item.Point_X;
+                    var phi = 0;
+                    var length1 = item.Len1;
+                    var length2 = item.Len2;
+
+                    HOperatorSet.GenRectangle2(out rect, row, column, phi, length1, length2);
+                    // Each defect box is widened by a 5x5 dilation before the union, so nearby
+                    // boxes merge into one connected region.
+                    HOperatorSet.DilationRectangle1(rect, out rect, 5, 5);
+                    HOperatorSet.ConcatObj(unionMask, rect, out unionMask);
+
+                    list.Add(item.DefectName);
+                }
+
+                HOperatorSet.Union1(unionMask, out unionRect);
+                HOperatorSet.Connection(unionRect, out connectedRegions);
+
+                unionRect.Dispose();
+                HTuple numRegions;
+                HOperatorSet.CountObj(connectedRegions, out numRegions);
+                // Connected regions can be fewer than defect entries. The label for region i is
+                // taken by position from list[i-1], the defect name of the i-th entry.
+                for (int i = 1; i <= numRegions; i++)
+                {
+                    HObject region = null;
+                    HOperatorSet.GenEmptyObj(out region);
+                    HOperatorSet.SelectObj(connectedRegions, out region, i);
+
+                    HTuple region_x, region_y, region_phi, region_samallest_width, region_samallest_height;
+                    HOperatorSet.SmallestRectangle2(region, out region_y, out region_x, out region_phi, out region_samallest_width, out region_samallest_height);
+
+                    HOperatorSet.ReduceDomain(oriImg, region, out imageReduced);
+                    HOperatorSet.GenImageConst(out imageConst, "byte", hv_width, hv_height);
+
+                    HOperatorSet.HomMat2dIdentity(out homMat2DIdentity);
+                    // The scale is 3 about the region's center. For example, with the center at
+                    // (100,200), a pixel at row 110 moves to row 130.
+                    HOperatorSet.HomMat2dScale(homMat2DIdentity, scaleFactor, scaleFactor, region_y, region_x, out homMat2DScale);
+                    HOperatorSet.AffineTransImage(imageReduced, out reducedImage, homMat2DScale, "constant", "false");
+                    HOperatorSet.AffineTransRegion(region, out transRegion, homMat2DScale, "true");
+                    HOperatorSet.ReduceDomain(reducedImage, transRegion, out reduced1);
+                    HOperatorSet.Emphasize(reduced1, out image, region_samallest_width, region_samallest_height, 1);
+                    // OverpaintGray writes into oriImg in place, so the caller's image is altered,
+                    // and later regions are drawn over earlier magnifications.
+                    HOperatorSet.OverpaintGray(oriImg, image);
+
+                    region.Dispose();
+
+                    // The buffer window is opened only once and then reused across calls. SetPart
+                    // is reset on every iteration so it matches the current image size.
+                    if (_halHandle is null)
+                    {
+                        HOperatorSet.GetImageSize(oriImg, out _hv_width, out _hv_height);
+                        HOperatorSet.OpenWindow(0, 0, _hv_width, _hv_height, 0, "buffer", "", out _halHandle);
+
+                        HOperatorSet.SetFont(_halHandle, "-Verdana-18-*-*-*-*-*-1-");
+                        HOperatorSet.SetLineWidth(_halHandle, 3);
+                    }
+                    HOperatorSet.GetImageSize(oriImg, out _hv_width, out _hv_height);
+                    HOperatorSet.SetPart(_halHandle, 0, 0, _hv_height - 1, _hv_width - 1);
+
+                    // oriImg is redrawn on each pass so the window holds all overpaints so far,
+                    // with the newest outline and label on top.
+                    HOperatorSet.DispObj(oriImg, _halHandle);
+
+                    HOperatorSet.SetDraw(_halHandle, "margin");
+                    HOperatorSet.SetColor(_halHandle, "green");
+                    HOperatorSet.DispObj(transRegion, _halHandle);
+                    HTuple region_row1, region_col1, region_row2, region_col2;
+                    HOperatorSet.SmallestRectangle1(transRegion, out region_row1, out region_col1, out region_row2, out region_col2);
+                    disp_message(_halHandle, list[i - 1], "image", region_row1, region_col2, "green", "false");
+                }
+
+                if (!(_halHandle is null))
+                {
+                    // The dumped window image includes the green outlines and labels, not only the
+                    // gray values.
+                    HOperatorSet.DumpWindowImage(out enhancedImg, _halHandle);
+                }
+                else
+                {
+                    enhancedImg = oriImg;
+                }
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                imageReduced?.Dispose();
+                imageConst?.Dispose();
+                reducedImage?.Dispose();
+                reduced1?.Dispose();
+                image?.Dispose();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void TestTradion()
+        {
+            // The black-background setting selects which classical check runs; only one of the two
+            // runs per call.
+            if (algVars.Enable_BlackGroud)
+            {
+                TestTradionBlack();
+                return;
+            }
+            this.TestTradionWhite();
+        }
+
+    }
+}
