@@ -4,10 +4,8 @@ using System.Diagnostics;
 using System.Runtime.ExceptionServices;
 using System.Security;
 using ATAiData;
-using ATAiVisionManager;
 using ClassBase;
 using HalconDotNet;
-using SolorInfo;
 
 namespace DALBENIA
 {

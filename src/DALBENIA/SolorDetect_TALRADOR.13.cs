@@ -5,7 +5,6 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Runtime.CompilerServices;
 using System.Runtime.Remoting.Messaging;
-using static DALBENIA.Zmodel;
 using ATAiData;
 using ClassBase;
 

@@ -364,42 +364,42 @@ namespace DALBENIA
                     // edge. The endpoint and this hit together give the local direction of the
                     // edge near the corner. For example, if the endpoint is at (100, 200) on a
                     // horizontal top edge, the hit lies near (100, 320).
-                    HOperatorSet.IntersectionCircleContourXld(ho_TopEdge, hv_TopRows.TupleSelect(0), hv_TopCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Intersection1Row, ref hv_Intersection1Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_TopEdge, hv_TopRows.TupleSelect(0), hv_TopCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Intersection1Row, out hv_Intersection1Col);
                     ho_Circle1.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle1, hv_TopRows.TupleSelect(0), hv_TopCols.TupleSelect(0), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross1.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross1, hv_Intersection1Row, hv_Intersection1Col, 36, (new HTuple(45)).TupleRad());
-                    HOperatorSet.IntersectionCircleContourXld(ho_TopEdge, hv_TopRows.TupleSelect(hv_TopRows.TupleLength() - 1), hv_TopCols.TupleSelect(hv_TopCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Intersection2Row, ref hv_Intersection2Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_TopEdge, hv_TopRows.TupleSelect(hv_TopRows.TupleLength() - 1), hv_TopCols.TupleSelect(hv_TopCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Intersection2Row, out hv_Intersection2Col);
                     ho_Circle2.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle2, hv_TopRows.TupleSelect(hv_TopRows.TupleLength() - 1), hv_TopCols.TupleSelect(hv_TopCols.TupleLength() - 1), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross2.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross2, hv_Intersection2Row, hv_Intersection2Col, 36, (new HTuple(45)).TupleRad());
-                    HOperatorSet.IntersectionCircleContourXld(ho_BottomEdge, hv_BottomRows.TupleSelect(0), hv_BottomCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Intersection3Row, ref hv_Intersection3Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_BottomEdge, hv_BottomRows.TupleSelect(0), hv_BottomCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Intersection3Row, out hv_Intersection3Col);
                     ho_Circle3.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle3, hv_BottomRows.TupleSelect(0), hv_BottomCols.TupleSelect(0), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross3.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross3, hv_Intersection3Row, hv_Intersection3Col, 36, (new HTuple(45)).TupleRad());
-                    HOperatorSet.IntersectionCircleContourXld(ho_BottomEdge, hv_BottomRows.TupleSelect(hv_BottomRows.TupleLength() - 1), hv_BottomCols.TupleSelect(hv_BottomCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Intersection4Row, ref hv_Intersection4Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_BottomEdge, hv_BottomRows.TupleSelect(hv_BottomRows.TupleLength() - 1), hv_BottomCols.TupleSelect(hv_BottomCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Intersection4Row, out hv_Intersection4Col);
                     ho_Circle4.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle4, hv_BottomRows.TupleSelect(hv_BottomRows.TupleLength() - 1), hv_BottomCols.TupleSelect(hv_BottomCols.TupleLength() - 1), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross4.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross4, hv_Intersection4Row, hv_Intersection4Col, 36, (new HTuple(45)).TupleRad());
-                    HOperatorSet.IntersectionCircleContourXld(ho_LeftEdge, hv_LeftRows.TupleSelect(0), hv_LeftCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Cross1Row, ref hv_Cross1Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_LeftEdge, hv_LeftRows.TupleSelect(0), hv_LeftCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Cross1Row, out hv_Cross1Col);
                     ho_Circle5.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle5, hv_LeftRows.TupleSelect(0), hv_LeftCols.TupleSelect(0), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross5.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross5, hv_Cross1Row, hv_Cross1Col, 36, (new HTuple(45)).TupleRad());
-                    HOperatorSet.IntersectionCircleContourXld(ho_LeftEdge, hv_LeftRows.TupleSelect(hv_LeftRows.TupleLength() - 1), hv_LeftCols.TupleSelect(hv_LeftCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Cross2Row, ref hv_Cross2Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_LeftEdge, hv_LeftRows.TupleSelect(hv_LeftRows.TupleLength() - 1), hv_LeftCols.TupleSelect(hv_LeftCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Cross2Row, out hv_Cross2Col);
                     ho_Circle5.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle5, hv_LeftRows.TupleSelect(hv_LeftRows.TupleLength() - 1), hv_LeftCols.TupleSelect(hv_LeftCols.TupleLength() - 1), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross6.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross6, hv_Cross2Row, hv_Cross2Col, 36, (new HTuple(45)).TupleRad());
-                    HOperatorSet.IntersectionCircleContourXld(ho_RightEdge, hv_RightRows.TupleSelect(0), hv_RightCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Cross3Row, ref hv_Cross3Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_RightEdge, hv_RightRows.TupleSelect(0), hv_RightCols.TupleSelect(0), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Cross3Row, out hv_Cross3Col);
                     ho_Circle5.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle5, hv_RightRows.TupleSelect(0), hv_RightCols.TupleSelect(0), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross7.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross7, hv_Cross3Row, hv_Cross3Col, 36, (new HTuple(45)).TupleRad());
-                    HOperatorSet.IntersectionCircleContourXld(ho_RightEdge, hv_RightRows.TupleSelect(hv_RightRows.TupleLength() - 1), hv_RightCols.TupleSelect(hv_RightCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Cross4Row, ref hv_Cross4Col);
+                    HOperatorSet.IntersectionCircleContourXld(ho_RightEdge, hv_RightRows.TupleSelect(hv_RightRows.TupleLength() - 1), hv_RightCols.TupleSelect(hv_RightCols.TupleLength() - 1), hv_Distance1, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Cross4Row, out hv_Cross4Col);
                     ho_Circle5.Dispose();
                     HOperatorSet.GenCircleContourXld(out ho_Circle5, hv_RightRows.TupleSelect(hv_RightRows.TupleLength() - 1), hv_RightCols.TupleSelect(hv_RightCols.TupleLength() - 1), hv_Distance1, 0, 6.28318, "positive", 1);
                     ho_Cross8.Dispose();
@@ -620,10 +620,10 @@ namespace DALBENIA
                     // corner. The second point is taken CornerLenV px down the left edge. The
                     // segment between the two points spans the corner cut. For example, with
                     // CornerLenH = 30 the top point lies about 35 px from the corner.
-                    HOperatorSet.IntersectionCircleContourXld(ho_TopPolygon, hv_IntersectionRow, hv_IntersectionCol, this.ExpGetGlobalVar_alg_Broken_CornerLenH() + 5, 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Row1, ref hv_Column1);
+                    HOperatorSet.IntersectionCircleContourXld(ho_TopPolygon, hv_IntersectionRow, hv_IntersectionCol, this.ExpGetGlobalVar_alg_Broken_CornerLenH() + 5, 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row1, out hv_Column1);
                     ho_Cross2.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross2, hv_Row1, hv_Column1, 100, 0.785398);
-                    HOperatorSet.IntersectionCircleContourXld(ho_LeftPolygon, hv_IntersectionRow, hv_IntersectionCol, this.ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Row2, ref hv_Column2);
+                    HOperatorSet.IntersectionCircleContourXld(ho_LeftPolygon, hv_IntersectionRow, hv_IntersectionCol, this.ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row2, out hv_Column2);
                     ho_Cross2.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross2, hv_Row2, hv_Column2, 100, 0.785398);
                     ho_RegionLineTL.Dispose();
@@ -696,8 +696,8 @@ namespace DALBENIA
                     HOperatorSet.GenContourPolygonXld(out ho_RightPolygon, hv_RightRows, hv_RightCols);
                     // At the top-right corner both circles use the plain CornerLenH and CornerLenV
                     // radii, without the +5 used at top-left.
-                    HOperatorSet.IntersectionCircleContourXld(ho_TopPolygon, hv_IntersectionRow1, hv_IntersectionCol1, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Num_Row1, ref hv_Num_Column1);
-                    HOperatorSet.IntersectionCircleContourXld(ho_RightPolygon, hv_IntersectionRow1, hv_IntersectionCol1, this.ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Num_Row2, ref hv_Num_Column2);
+                    HOperatorSet.IntersectionCircleContourXld(ho_TopPolygon, hv_IntersectionRow1, hv_IntersectionCol1, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Num_Row1, out hv_Num_Column1);
+                    HOperatorSet.IntersectionCircleContourXld(ho_RightPolygon, hv_IntersectionRow1, hv_IntersectionCol1, this.ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Num_Row2, out hv_Num_Column2);
                     ho_RegionLineTR.Dispose();
                     HOperatorSet.GenRegionLine(out ho_RegionLineTR, hv_Num_Row1, hv_Num_Column1, hv_Num_Row2, hv_Num_Column2);
                     HOperatorSet.SmallestRectangle2(ho_RegionLineTR, out hv_Num_CenterRow, out hv_Num_CenterCol, out hv_Num_Phi, out hv_Num_Length1, out hv_Num_Length2);
@@ -753,8 +753,8 @@ namespace DALBENIA
                     HOperatorSet.GenContourPolygonXld(out ho_BottomPolygon, hv_BottomRows, hv_BottomCols);
                     // At the bottom-left corner both circles use CornerLenH, including the one on
                     // the left edge.
-                    HOperatorSet.IntersectionCircleContourXld(ho_LeftPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Row11, ref hv_Column11);
-                    HOperatorSet.IntersectionCircleContourXld(ho_BottomPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Row21, ref hv_Column21);
+                    HOperatorSet.IntersectionCircleContourXld(ho_LeftPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row11, out hv_Column11);
+                    HOperatorSet.IntersectionCircleContourXld(ho_BottomPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row21, out hv_Column21);
                     ho_RegionLineBL.Dispose();
                     // The start column is moved 40 px to the left and the end row 40 px down.
                     // These offsets apply both to the box and to the line passed to FindLine.
@@ -802,8 +802,8 @@ namespace DALBENIA
                     ExpSetGlobalVar_glo_CornerBL(ho_CornerBL);
                     // At the bottom-right corner the circles on the right edge and on the bottom
                     // edge both use CornerLenH.
-                    HOperatorSet.IntersectionCircleContourXld(ho_RightPolygon, hv_IntersectionRow3, hv_IntersectionCol3, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Row3, ref hv_Column3);
-                    HOperatorSet.IntersectionCircleContourXld(ho_BottomPolygon, hv_IntersectionRow3, hv_IntersectionCol3, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", ref hv_Row4, ref hv_Column4);
+                    HOperatorSet.IntersectionCircleContourXld(ho_RightPolygon, hv_IntersectionRow3, hv_IntersectionCol3, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row3, out hv_Column3);
+                    HOperatorSet.IntersectionCircleContourXld(ho_BottomPolygon, hv_IntersectionRow3, hv_IntersectionCol3, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row4, out hv_Column4);
                     ho_RegionLineBR.Dispose();
                     HOperatorSet.GenRegionLine(out ho_RegionLineBR, hv_Row3, hv_Column3, hv_Row4, hv_Column4);
                     HOperatorSet.SmallestRectangle2(ho_RegionLineBR, out hv_Rect4CenterRow, out hv_Rect4CenterCol, out hv_Rect4Phi, out hv_Rect4Length1, out hv_Rect4Length2);

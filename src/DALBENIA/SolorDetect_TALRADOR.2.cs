@@ -6,7 +6,7 @@ using ClassBase;
 
 namespace DALBENIA
 {
-    public class SolorDetect_TALRADOR : ImgProcessBase
+    public partial class SolorDetect_TALRADOR : ImgProcessBase
     {
         #region -----空片
 

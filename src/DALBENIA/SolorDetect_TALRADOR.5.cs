@@ -7,7 +7,6 @@ using System.Runtime.ExceptionServices;
 using System.Security;
 using System.Runtime.CompilerServices;
 using HalconDotNet;
-using ATTools;
 using ClassBase;
 using ATAiData;
 #endregion
@@ -19,7 +18,7 @@ namespace DALBENIA
     /// <summary>
     /// 正片版本
     /// </summary>
-    public class SolorDetect_TALRADOR : ClassBase.ImgProcessBase
+    public partial class SolorDetect_TALRADOR : ClassBase.ImgProcessBase
     {
         /// <summary>
         /// DebugBase，ROI边缘带检测

@@ -5,10 +5,9 @@ using System.Windows;
 using System.Windows.Forms;
 using ATvision_AI;
 using static StringTable.StringTable;
-using YlDllPro;
 using System.Runtime.CompilerServices;
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
     /// <summary>
     /// Pairs an acquired image with an id generated from the acquisition time.

@@ -1,12 +1,11 @@
 using ClassBase;
-using dog_net_windows;
 using HalconDotNet;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Diagnostics.CodeAnalysis;
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
     class AtvisionAitype
     {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
     public partial class SolorDetect_TALRADOR : ImgProcessBase
     {

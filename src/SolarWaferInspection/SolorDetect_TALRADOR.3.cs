@@ -8,9 +8,8 @@ using System.Drawing.Imaging;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using SolarWaferInspection;
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
     public partial class SolorDetect_TALRADOR : ImgProcessBase
     {
@@ -176,7 +175,7 @@ namespace SolarWaferInspection
                     string text = ((isINI ? "预热" : "") + "Is_EmptyExec耗时:" + stopwatch.ElapsedMilliseconds.ToString());
 
                     stopwatch.Restart();
-                    this.DetectUnregula(aiBitmap.Ho_Image, out HTuple unregular, isINI);
+                    this.DetecUnreggller(aiBitmap.Ho_Image, out HTuple unregular);
                     stopwatch.Stop();
                     string text2 = "不规则检测耗时:" + stopwatch.ElapsedMilliseconds.ToString();
 

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Security;
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
     public partial class SolorDetect_TALRADOR : ImgProcessBase
     {

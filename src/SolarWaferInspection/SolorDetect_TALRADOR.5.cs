@@ -1,7 +1,7 @@
 using ClassBase;
 using HalconDotNet;
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
 	/// <summary>
 	/// SolorDetect_TALRADOR 的算法过程类，非线程安全。

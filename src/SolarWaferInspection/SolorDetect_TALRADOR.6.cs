@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 using ClassBase;
+using dog;
 using HalconDotNet;
 using ATvision_AI;
 using static StringTable.StringTable;
-using SolarWaferInspection;
 
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
     public partial class SolorDetect_TALRADOR : ImgProcessBase
     {

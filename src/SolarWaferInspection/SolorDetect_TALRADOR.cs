@@ -4,11 +4,10 @@ using ATvision_AI;
 using HalconDotNet;
 using ATAiData;
 using dog;
-using dog_net;
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;
 
-namespace SolarWaferInspection
+namespace DALBENIA
 {
     public partial class SolorDetect_TALRADOR : ImgProcessBase
     {
