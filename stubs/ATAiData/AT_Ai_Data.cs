@@ -1,0 +1,12 @@
+// Stands in for the maker's ATAiData library: the model file is this object written by BinaryFormatter;
+// aiData holds the ONNX model with 2 padding bytes at each end (read in Program.cs, AtvisionAiClass).
+using System;
+
+namespace ATAiData
+{
+    [Serializable]
+    public class AT_Ai_Data
+    {
+        public byte[] aiData;
+    }
+}
