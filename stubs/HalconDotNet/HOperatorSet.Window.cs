@@ -18,5 +18,7 @@ namespace HalconDotNet
         public static void CloseWindow(HTuple windowHandle) => throw new NotSupportedException("CloseWindow");
         public static void WriteObject(HObject objectVal, HTuple fileName) => throw new NotSupportedException("WriteObject");
         public static void WriteTuple(HTuple tuple, HTuple fileName) => throw new NotSupportedException("WriteTuple");
+        public static void DispText(HTuple windowHandle, HTuple stringVal, HTuple coordSystem, HTuple row, HTuple column, HTuple color, HTuple genParamName, HTuple genParamValue) => throw new NotSupportedException("DispText");
+        public static void WriteImage(HObject image, HTuple format, HTuple fillColor, HTuple fileName) => throw new NotSupportedException("WriteImage");
     }
 }

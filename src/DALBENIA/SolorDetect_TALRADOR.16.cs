@@ -1,0 +1,239 @@
+using ClassBase;
+using HalconDotNet;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Security;
+
+namespace DALBENIA
+{
+    public partial class SolorDetect_TALRADOR : ImgProcessBase
+    {
+        #region 站名和显示参数
+        /// <summary>
+        /// Station name and display settings of the recorded regions. Nothing sets them yet, so
+        /// they are read as null tuples.
+        /// </summary>
+        private HTuple alg_CurStationName;
+        private HTuple alg_ROI_DispColor;
+        private HTuple alg_ROI_BrokenColor;
+        private HTuple alg_ROI_DispText_Grude_Broken;
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+
+        HTuple ExpGetGlobalVar_alg_CurStationName()
+        {
+            return alg_CurStationName;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+
+        HTuple ExpGetGlobalVar_alg_ROI_DispColor()
+        {
+            return alg_ROI_DispColor;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+
+        HTuple ExpGetGlobalVar_alg_ROI_BrokenColor()
+        {
+            return alg_ROI_BrokenColor;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+
+        HTuple ExpGetGlobalVar_alg_ROI_DispText_Grude_Broken()
+        {
+            return alg_ROI_DispText_Grude_Broken;
+        }
+        #endregion
+
+        #region AI前检查
+        /// <summary>
+        /// 空片检测（AI前），无片时背景色占满整图。hv_IsWafer = 0 when the image holds no wafer, 1
+        /// otherwise. The rule is DetectEmpty's: the background band (bright 230..255, or dark
+        /// 0..10 on a black background) covering more than 0.8 of the image domain means no wafer.
+        /// Records nothing.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, MethodImpl(MethodImplOptions.NoInlining)]
+        public void empty(HObject ho_Image, out HTuple hv_IsWafer)
+        {
+            // Local iconic variables 
+
+            HObject ho_Region, ho_Domain;
+
+            // Local control variables 
+
+            HTuple hv_Area = new HTuple(), hv_Row = new HTuple();
+            HTuple hv_Column = new HTuple(), hv_Area1 = new HTuple();
+            HTuple hv_Row1 = new HTuple(), hv_Column1 = new HTuple();
+            HTuple hv_Ratio = new HTuple(), hv_RatioMax = new HTuple();
+            // Initialize local and output iconic variables 
+            HOperatorSet.GenEmptyObj(out ho_Region);
+            HOperatorSet.GenEmptyObj(out ho_Domain);
+            hv_IsWafer = new HTuple();
+            try
+            {
+                hv_IsWafer = 1;
+                ho_Region.Dispose();
+                if (algVars.Enable_BlackGroud)
+                {
+                    HOperatorSet.Threshold(ho_Image, out ho_Region, 0, 10);
+                }
+                else
+                {
+                    HOperatorSet.Threshold(ho_Image, out ho_Region, 230, 255);
+                }
+                HOperatorSet.AreaCenter(ho_Region, out hv_Area, out hv_Row, out hv_Column);
+
+                ho_Domain.Dispose();
+                HOperatorSet.GetDomain(ho_Image, out ho_Domain);
+                HOperatorSet.AreaCenter(ho_Domain, out hv_Area1, out hv_Row1, out hv_Column1);
+
+                // An image without pixels holds no wafer either.
+                if ((int)(new HTuple(hv_Area1.TupleLessEqual(0))) != 0)
+                {
+                    hv_IsWafer = 0;
+                }
+                else
+                {
+                    HOperatorSet.TupleDiv(hv_Area * 1.0, hv_Area1 * 1.0, out hv_Ratio);
+                    hv_RatioMax = 0.8;
+                    if ((int)(new HTuple(hv_Ratio.TupleGreater(hv_RatioMax))) != 0)
+                    {
+                        hv_IsWafer = 0;
+                    }
+                }
+                ho_Region.Dispose();
+                ho_Domain.Dispose();
+
+                return;
+            }
+            catch (HalconException HDevExpDefaultException)
+            {
+                ho_Region.Dispose();
+                ho_Domain.Dispose();
+
+                throw HDevExpDefaultException;
+            }
+        }
+        #endregion
+
+        #region 黑底破片
+        /// <summary>
+        /// Last step of the black chain, the black-background twin of DetectBroken. Not written
+        /// yet (the black-background inspection issue writes it); until then it records nothing.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, MethodImpl(MethodImplOptions.NoInlining)]
+        public void DetectBlackBroken()
+        {
+        }
+        #endregion
+
+        #region HDevelop标准过程
+        /// <summary>
+        /// HDevelop's disp_message: writes the text into the window at (row, column), in window
+        /// or image coordinates, in the colour. Box "false" draws no box behind the text, "true"
+        /// the default box, another value a box in that colour; a second Box entry does the same
+        /// for the shadow.
+        /// </summary>
+        public void disp_message(HTuple hv_WindowHandle, HTuple hv_String, HTuple hv_CoordSystem,
+            HTuple hv_Row, HTuple hv_Column, HTuple hv_Color, HTuple hv_Box)
+        {
+            // Local control variables 
+
+            HTuple hv_GenParamName = new HTuple(), hv_GenParamValue = new HTuple();
+            HTuple hv_Color_COPY_INP_TMP = new HTuple(hv_Color);
+            HTuple hv_CoordSystem_COPY_INP_TMP = new HTuple(hv_CoordSystem);
+
+            if ((int)(new HTuple((new HTuple(hv_Box.TupleLength())).TupleGreater(0))) != 0)
+            {
+                if ((int)(new HTuple(((hv_Box.TupleSelect(0))).TupleEqual("false"))) != 0)
+                {
+                    hv_GenParamName = hv_GenParamName.TupleConcat("box");
+                    hv_GenParamValue = hv_GenParamValue.TupleConcat("false");
+                }
+                else if ((int)(new HTuple(((hv_Box.TupleSelect(0))).TupleNotEqual("true"))) != 0)
+                {
+                    hv_GenParamName = hv_GenParamName.TupleConcat("box_color");
+                    hv_GenParamValue = hv_GenParamValue.TupleConcat(hv_Box.TupleSelect(0));
+                }
+            }
+            if ((int)(new HTuple((new HTuple(hv_Box.TupleLength())).TupleGreater(1))) != 0)
+            {
+                if ((int)(new HTuple(((hv_Box.TupleSelect(1))).TupleEqual("false"))) != 0)
+                {
+                    hv_GenParamName = hv_GenParamName.TupleConcat("shadow");
+                    hv_GenParamValue = hv_GenParamValue.TupleConcat("false");
+                }
+                else if ((int)(new HTuple(((hv_Box.TupleSelect(1))).TupleNotEqual("true"))) != 0)
+                {
+                    hv_GenParamName = hv_GenParamName.TupleConcat("shadow_color");
+                    hv_GenParamValue = hv_GenParamValue.TupleConcat(hv_Box.TupleSelect(1));
+                }
+            }
+            // Any coordinate system other than "window" means image coordinates.
+            if ((int)(new HTuple(hv_CoordSystem_COPY_INP_TMP.TupleNotEqual("window"))) != 0)
+            {
+                hv_CoordSystem_COPY_INP_TMP = "image";
+            }
+            // An empty colour means the window's default colour.
+            if ((int)(new HTuple(hv_Color_COPY_INP_TMP.TupleEqual(""))) != 0)
+            {
+                hv_Color_COPY_INP_TMP = new HTuple();
+            }
+            HOperatorSet.DispText(hv_WindowHandle, hv_String, hv_CoordSystem_COPY_INP_TMP,
+                hv_Row, hv_Column, hv_Color_COPY_INP_TMP, hv_GenParamName, hv_GenParamValue);
+
+            return;
+        }
+
+        /// <summary>
+        /// HDevelop's select_mask_obj: keeps the objects whose mask entry is 1, in their order.
+        /// The mask needs one entry per object.
+        /// </summary>
+        public void select_mask_obj(HObject ho_Objects, out HObject ho_SelectedObjects, HTuple hv_Mask)
+        {
+            // Local iconic variables 
+
+            HObject ho_ObjectSelected = null;
+
+            // Local control variables 
+
+            HTuple hv_Number = new HTuple(), hv_Index = new HTuple();
+            // Initialize local and output iconic variables 
+            HOperatorSet.GenEmptyObj(out ho_SelectedObjects);
+            HOperatorSet.GenEmptyObj(out ho_ObjectSelected);
+            try
+            {
+                HOperatorSet.CountObj(ho_Objects, out hv_Number);
+                if ((int)(new HTuple((new HTuple(hv_Mask.TupleLength())).TupleNotEqual(hv_Number))) != 0)
+                {
+                    throw new HalconException("select_mask_obj: the mask needs one entry per object");
+                }
+                HTuple end_val = hv_Number;
+                HTuple step_val = 1;
+                for (hv_Index = 1; hv_Index.Continue(end_val, step_val); hv_Index = hv_Index.TupleAdd(step_val))
+                {
+                    if ((int)(new HTuple(((hv_Mask.TupleSelect(hv_Index - 1))).TupleEqual(1))) != 0)
+                    {
+                        ho_ObjectSelected.Dispose();
+                        HOperatorSet.SelectObj(ho_Objects, out ho_ObjectSelected, hv_Index);
+                        {
+                            HObject ExpTmpOutVar_0;
+                            HOperatorSet.ConcatObj(ho_SelectedObjects, ho_ObjectSelected, out ExpTmpOutVar_0);
+                            ho_SelectedObjects.Dispose();
+                            ho_SelectedObjects = ExpTmpOutVar_0;
+                        }
+                    }
+                }
+                ho_ObjectSelected.Dispose();
+
+                return;
+            }
+            catch (HalconException HDevExpDefaultException)
+            {
+                ho_ObjectSelected.Dispose();
+
+                throw HDevExpDefaultException;
+            }
+        }
+        #endregion
+    }
+}
