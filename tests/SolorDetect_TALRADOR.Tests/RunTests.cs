@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using ClassBase;
+using DALBENIA;
+using HalconDotNet;
+using Xunit;
+
+namespace SolorDetect_TALRADOR.Tests
+{
+    // The host's part of a run: settings bound behind the licence check, one image in, verdicts out.
+    public class RunTests
+    {
+        internal static HObject Wafer(int width, int height, int background, int wafer, Rectangle waferRect)
+        {
+            string path = Path.GetTempFileName() + ".png";
+            using (var bmp = new Bitmap(width, height))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.FromArgb(background, background, background));
+                    using (var b = new SolidBrush(Color.FromArgb(wafer, wafer, wafer))) g.FillRectangle(b, waferRect);
+                }
+                bmp.Save(path);
+            }
+            HOperatorSet.ReadImage(out HObject image, path);
+            File.Delete(path);
+            return image;
+        }
+
+        internal static DALBENIA.SolorDetect_TALRADOR Run(HObject image, AlgVar_TALRADOR alg)
+        {
+            var plugin = new DALBENIA.SolorDetect_TALRADOR();
+            plugin.InitDetectList();
+            plugin.InitAlgVar(alg);
+            plugin.UpdataPare(image, new List<object>());
+            plugin.TestMain();
+            return plugin;
+        }
+
+        [Fact]
+        public void WhiteRunStopsAtDetectLargeBreakAndRecordsItsError()
+        {
+            var plugin = Run(Wafer(400, 300, 240, 90, new Rectangle(60, 40, 280, 220)), new AlgVar_TALRADOR());
+            Assert.DoesNotContain("Err_GenSeachRoi", plugin.testError);
+            Assert.NotEqual("", plugin.testError);
+            Assert.Contains(plugin.DetectResultList, r => !r.TestResult);
+            plugin.DrawDisplayImg();
+        }
+    }
+}
+namespace SolorDetect_TALRADOR.Tests
+{
+    // Init checks the dongle first; the stand-in refuses, so Init shows its message and binds nothing.
+    public class LicenceTests
+    {
+        [Fact]
+        public void InitIsRefusedByTheDongleAndBindsNothing()
+        {
+            var plugin = new DALBENIA.SolorDetect_TALRADOR();
+            var alg = new AlgVar_TALRADOR();
+            string caption = null;
+            var closer = new System.Threading.Thread(() =>
+            {
+                for (int i = 0; i < 200 && caption == null; i++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                    foreach (System.Windows.Forms.Form box in System.Windows.Forms.Application.OpenForms)
+                    {
+                        box.Invoke(new System.Action(() => { caption = box.Text; box.Close(); }));
+                        break;
+                    }
+                }
+            });
+            closer.Start();
+            plugin.Init(alg);
+            closer.Join();
+            Assert.Equal("系统提示", caption);
+            var bound = typeof(DALBENIA.SolorDetect_TALRADOR).GetField("algVars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(plugin);
+            Assert.NotSame(alg, bound);
+        }
+    }
+}
