@@ -6,7 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.ML.OnnxRuntime;
 using Microsoft.ML.OnnxRuntime.Tensors;
@@ -48,9 +50,23 @@ namespace ATvision_AI
 
         public YoloScorer(byte[] onnx, SessionOptions options, bool useGpu)
         {
+            NativeBeside();
             options = options ?? new SessionOptions();
             if (useGpu) options.AppendExecutionProvider_CUDA(0);
             _session = new InferenceSession(onnx, options);
+        }
+
+        // Mono's DllImport("onnxruntime") looks for libonnxruntime.so beside the loaded assembly (the build
+        // puts it there). A runner that shadow-copies assemblies (xunit under Mono) leaves it behind in
+        // the build folder, so it is copied beside the shadow copy first.
+        private static void NativeBeside()
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix) return;
+            Assembly ort = typeof(InferenceSession).Assembly;
+            string lib = "libonnxruntime.so", src = Path.Combine(Path.GetDirectoryName(new Uri(ort.CodeBase).LocalPath), lib);
+            string dst = Path.Combine(Path.GetDirectoryName(ort.Location), lib);
+            lock (typeof(YoloModel))
+                if (src != dst && File.Exists(src) && !File.Exists(dst)) File.Copy(src, dst);
         }
 
         public List<YoloPrediction> Predict(Image image)

@@ -9,7 +9,7 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 
-namespace DALBENIA.Tests
+namespace SolorDetect_TALRADOR.Tests
 {
     internal static class TinyOnnx
     {
