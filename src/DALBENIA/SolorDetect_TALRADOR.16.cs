@@ -117,12 +117,112 @@ namespace DALBENIA
 
         #region 黑底破片
         /// <summary>
-        /// Last step of the black chain, the black-background twin of DetectBroken. Not written
-        /// yet (the black-background inspection issue writes it); until then it records nothing.
+        /// Last step of the black chain, the black-background twin of DetectBroken: inside the
+        /// eroded wafer model, the parts the wafer lacks and the pixels as dark as the background
+        /// (Broken_BlackGrayValue) are the broken pieces.
         /// </summary>
-        [HandleProcessCorruptedStateExceptions, SecurityCritical, MethodImpl(MethodImplOptions.NoInlining)]
+        [HandleProcessCorruptedStateExceptions, SecurityCritical, MethodImpl(MethodImplOptions.NoInlining),
+         System.ComponentModel.Description("DebugBase，BlackBroken_黑底破片检测")]
         public void DetectBlackBroken()
         {
+            // Local iconic variables 
+
+            HObject hvErosionImage, hvImage, hvBlackRegion, hvMissRegion, hvBrokenRegion, hvConnectedRegions,
+                hvSelectRegions, hvUnionRegion, hvExpImg;
+
+            // Local control variables 
+
+            HTuple hvDepthPixels, hvWidthPixels, hvAreaRegion, hvRowRegion, hvColumnRegion, hvValueWidthPixels, hvValueDepthPixels;
+            HTuple hvExecTime = null;
+
+            // Initialize local and output iconic variables 
+
+            HOperatorSet.GenEmptyObj(out hvErosionImage);
+            HOperatorSet.GenEmptyObj(out hvImage);
+            HOperatorSet.GenEmptyObj(out hvBlackRegion);
+            HOperatorSet.GenEmptyObj(out hvMissRegion);
+            HOperatorSet.GenEmptyObj(out hvBrokenRegion);
+            HOperatorSet.GenEmptyObj(out hvConnectedRegions);
+            HOperatorSet.GenEmptyObj(out hvSelectRegions);
+            HOperatorSet.GenEmptyObj(out hvUnionRegion);
+            HOperatorSet.GenEmptyObj(out hvExpImg);
+            void DisposeAll(params HObject[] objects)
+            {
+                foreach (HObject obj in objects)
+                {
+                    obj?.Dispose();
+                }
+            }
+
+            try
+            {
+                AT_CountSecondsStart("DetectBlackBroken");
+                try
+                {
+                    if (new HTuple(ExpGetGlobalVar_alg_Broken_Enable().TupleLessEqual(0)) != 0)
+                    {
+                        AT_AddExecResultBool("DetectBlackBroken", "broken", 1, "defect");
+                        DisposeAll(hvErosionImage, hvImage, hvBlackRegion, hvMissRegion, hvBrokenRegion, hvConnectedRegions, hvSelectRegions, hvUnionRegion, hvExpImg);
+                        return;
+                    }
+
+                    hvDepthPixels = ExpGetGlobalVar_alg_Broken_Depth() / ExpGetGlobalVar_alg_Base_Scale();
+                    hvWidthPixels = ExpGetGlobalVar_alg_Broken_Width() / ExpGetGlobalVar_alg_Base_Scale();
+                    hvErosionImage.Dispose();
+                    HOperatorSet.ErosionCircle(ExpGetGlobalVar_glo_RegionSolarModel(), out hvErosionImage, ExpGetGlobalVar_alg_Broken_Ero());
+                    hvImage.Dispose();
+                    HOperatorSet.ReduceDomain(ExpGetGlobalVar_glo_ImageCorrect(), hvErosionImage, out hvImage);
+                    // Inside the model, a piece broken out shows the black background.
+                    hvBlackRegion.Dispose();
+                    HOperatorSet.Threshold(hvImage, out hvBlackRegion, 0, ExpGetGlobalVar_alg_Broken_BlackGrayValue());
+                    // The model minus the wafer found leaves the pieces missing at its border.
+                    hvMissRegion.Dispose();
+                    HOperatorSet.Difference(hvErosionImage, ExpGetGlobalVar_glo_SolarRegion(), out hvMissRegion);
+                    hvBrokenRegion.Dispose();
+                    HOperatorSet.Union2(hvBlackRegion, hvMissRegion, out hvBrokenRegion);
+                    hvConnectedRegions.Dispose();
+                    HOperatorSet.Connection(hvBrokenRegion, out hvConnectedRegions);
+                    hvSelectRegions.Dispose();
+                    HOperatorSet.SelectShape(hvConnectedRegions, out hvSelectRegions, "area", "and", 5, 99999999); // 噪声
+                    hvConnectedRegions.Dispose();
+                    // A piece counts when it is at least Broken_Width by Broken_Depth in area.
+                    HOperatorSet.SelectShape(hvSelectRegions, out hvConnectedRegions, "area", "and", hvWidthPixels * hvDepthPixels, 99999999);
+                    hvUnionRegion.Dispose();
+                    HOperatorSet.Union1(hvConnectedRegions, out hvUnionRegion);
+                    hvExpImg.Dispose();
+                    HOperatorSet.DilationCircle(hvUnionRegion, out hvExpImg, 2);
+                    HOperatorSet.AreaCenter(hvUnionRegion, out hvAreaRegion, out hvRowRegion, out hvColumnRegion);
+                    if (new HTuple(hvAreaRegion.TupleGreater(0)) != 0)
+                    {
+                        HOperatorSet.RegionFeatures(hvConnectedRegions, "width", out hvValueWidthPixels);
+                        HOperatorSet.RegionFeatures(hvConnectedRegions, "height", out hvValueDepthPixels);
+                        AT_AddExecDataValue("DetectBlackBroken", "width", "value", hvValueWidthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
+                        AT_AddExecDataValue("DetectBlackBroken", "height", "value", hvValueDepthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
+                        AT_AddExecResultBool("DetectBlackBroken", "broken", 0, "defect");
+                        AT_AddExecRegion(hvExpImg, "DetectBlackBroken", "err-broken", "err-broken", "red", 0, "err-broken");
+                    }
+                    else
+                    {
+                        AT_AddExecResultBool("DetectBlackBroken", "broken", 1, "defect");
+                    }
+                }
+                catch (HalconException toExp)
+                {
+                    toExp.ToHTuple(out HTuple hv_ExpErrInfor);
+                    AT_AddErrorInfor("DetectBlackBroken", hv_ExpErrInfor);
+                    AT_AddExecResultBool("result-cal", "DetectBlackBroken", 0, hv_ExpErrInfor);
+                    AT_ThrowHalconException("DetectBlackBroken", hv_ExpErrInfor);
+                }
+
+                AT_CountSecondsStop("DetectBlackBroken", ref hvExecTime);
+                AT_AddTestInfo("DetectBlackBroken", hvExecTime);
+                DisposeAll(hvErosionImage, hvImage, hvBlackRegion, hvMissRegion, hvBrokenRegion, hvConnectedRegions, hvSelectRegions, hvUnionRegion, hvExpImg);
+            }
+            catch (HalconException HDevExpDefaultException)
+            {
+                DisposeAll(hvErosionImage, hvImage, hvBlackRegion, hvMissRegion, hvBrokenRegion, hvConnectedRegions, hvSelectRegions, hvUnionRegion, hvExpImg);
+                throw HDevExpDefaultException;
+            }
         }
         #endregion
 
