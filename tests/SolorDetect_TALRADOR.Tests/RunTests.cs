@@ -47,6 +47,14 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.Contains(plugin.DetectResultList, r => !r.TestResult);
             plugin.DrawDisplayImg();
         }
+
+        [Fact]
+        public void SettingReachesTheChain_TradionOffSkipsTheChecks()
+        {
+            var plugin = Run(Wafer(400, 300, 240, 90, new Rectangle(60, 40, 280, 220)), new AlgVar_TALRADOR { Enable_Tradion = false });
+            Assert.Equal("", plugin.testError);
+            Assert.All(plugin.DetectResultList, r => Assert.True(r.TestResult));
+        }
     }
 }
 namespace SolorDetect_TALRADOR.Tests
