@@ -1,22 +1,210 @@
-// Stand-in for HALCON's window and file operators (HalconDotNet.HOperatorSet).
+// Stand-in for HALCON's window and file operators (HalconDotNet.HOperatorSet). Windows are 'buffer'
+// windows only: off-screen pictures (WindowPicture) that DumpWindowImage returns as an image.
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
 
 namespace HalconDotNet
 {
     public static partial class HOperatorSet
     {
-        public static void OpenWindow(HTuple row, HTuple column, HTuple width, HTuple height, HTuple fatherWindow, HTuple mode, HTuple machine, out HTuple out1) => throw new NotSupportedException("OpenWindow");
-        public static void SetPart(HTuple windowHandle, HTuple row1, HTuple column1, HTuple row2, HTuple column2) => throw new NotSupportedException("SetPart");
-        public static void SetFont(HTuple windowHandle, HTuple font) => throw new NotSupportedException("SetFont");
-        public static void SetColor(HTuple windowHandle, HTuple color) => throw new NotSupportedException("SetColor");
-        public static void SetColored(HTuple windowHandle, HTuple numberOfColors) => throw new NotSupportedException("SetColored");
-        public static void SetDraw(HTuple windowHandle, HTuple mode) => throw new NotSupportedException("SetDraw");
-        public static void SetLineWidth(HTuple windowHandle, HTuple width) => throw new NotSupportedException("SetLineWidth");
-        public static void DispObj(HObject objectVal, HTuple windowHandle) => throw new NotSupportedException("DispObj");
-        public static void ClearWindow(HTuple windowHandle) => throw new NotSupportedException("ClearWindow");
-        public static void DumpWindowImage(out HObject objOut, HTuple windowHandle) => throw new NotSupportedException("DumpWindowImage");
-        public static void CloseWindow(HTuple windowHandle) => throw new NotSupportedException("CloseWindow");
-        public static void WriteObject(HObject objectVal, HTuple fileName) => throw new NotSupportedException("WriteObject");
-        public static void WriteTuple(HTuple tuple, HTuple fileName) => throw new NotSupportedException("WriteTuple");
+        private static readonly Dictionary<long, WindowPicture> Windows = new Dictionary<long, WindowPicture>();
+        private static long nextWindow = 100000;
+
+        private static WindowPicture Win(HTuple handle, string op)
+        {
+            lock (Windows)
+                return handle != null && handle.Length == 1 && HTuple.IsNum(handle.V[0]) && Windows.TryGetValue(handle.L, out var w)
+                    ? w : throw new HalconException(op + ": invalid window handle");
+        }
+
+        public static void OpenWindow(HTuple row, HTuple column, HTuple width, HTuple height, HTuple fatherWindow, HTuple mode, HTuple machine, out HTuple windowHandle)
+        {
+            if (mode.S != "buffer") throw new HalconException("open_window: only 'buffer' windows can be opened here, not '" + mode.S + "'");
+            int w = width.I, h = height.I;
+            if (w < 1 || h < 1) throw new HalconException("open_window: wrong window size " + w + "x" + h);
+            lock (Windows) { Windows[++nextWindow] = new WindowPicture(w, h); windowHandle = new HTuple(nextWindow); }
+        }
+
+        public static void CloseWindow(HTuple windowHandle)
+        {
+            var w = Win(windowHandle, "close_window");
+            lock (Windows) Windows.Remove(windowHandle.L);
+            w.Dispose();
+        }
+
+        public static void SetPart(HTuple windowHandle, HTuple row1, HTuple column1, HTuple row2, HTuple column2)
+        {
+            var w = Win(windowHandle, "set_part");
+            double r1 = row1.D, c1 = column1.D, r2 = row2.D, c2 = column2.D;
+            if (r2 < r1 || c2 < c1) throw new HalconException("set_part: wrong part " + r1 + "," + c1 + "," + r2 + "," + c2);
+            w.R1 = r1; w.C1 = c1; w.R2 = r2; w.C2 = c2;
+        }
+
+        public static void SetFont(HTuple windowHandle, HTuple font)
+        {
+            var w = Win(windowHandle, "set_font");
+            var f = WindowPicture.ParseFont(font.S);
+            w.Font.Dispose();
+            w.Font = f;
+        }
+
+        public static void SetColor(HTuple windowHandle, HTuple color)
+        {
+            var w = Win(windowHandle, "set_color");
+            if (color.Length == 0) throw new HalconException("set_color: no colour");
+            w.Colors = color.SArr.Select(c => WindowPicture.ParseColor("set_color", c)).ToArray();
+        }
+
+        private static readonly string[] ColoredNames = { "red", "green", "blue", "cyan", "magenta", "yellow", "dim gray", "gray", "light gray", "medium slate blue", "coral", "slate blue" };
+
+        // 3, 6 or 12 colours, given in turn to the objects that one DispObj shows.
+        public static void SetColored(HTuple windowHandle, HTuple numberOfColors)
+        {
+            var w = Win(windowHandle, "set_colored");
+            int n = numberOfColors.I;
+            if (n != 3 && n != 6 && n != 12) throw new HalconException("set_colored: wrong number of colours " + n);
+            w.Colors = ColoredNames.Take(n).Select(c => WindowPicture.ParseColor("set_colored", c)).ToArray();
+        }
+
+        public static void SetDraw(HTuple windowHandle, HTuple mode)
+        {
+            var w = Win(windowHandle, "set_draw");
+            string m = mode.S;
+            if (m != "fill" && m != "margin") throw new HalconException("set_draw: wrong mode '" + m + "'");
+            w.Fill = m == "fill";
+        }
+
+        public static void SetLineWidth(HTuple windowHandle, HTuple width)
+        {
+            var w = Win(windowHandle, "set_line_width");
+            double lw = width.D;
+            if (lw < 1 || lw > 2000) throw new HalconException("set_line_width: wrong line width " + lw);
+            w.LineWidth = lw;
+        }
+
+        public static void ClearWindow(HTuple windowHandle) => Win(windowHandle, "clear_window").Clear();
+
+        // Images are shown scaled to the part; regions and contours in the current colour(s), in turn.
+        public static void DispObj(HObject objectVal, HTuple windowHandle)
+        {
+            var w = Win(windowHandle, "disp_obj");
+            int k = 0;
+            foreach (var o in objectVal.Items)
+            {
+                if (o is Image img) { w.DrawImage(img); continue; }
+                var col = w.Colors[k++ % w.Colors.Length];
+                if (o is Region reg) w.DrawRegion(reg, col);
+                else if (o is Xld xld) w.DrawContour(xld, col);
+            }
+        }
+
+        // HALCON's disp_text: the lines of text (tuple elements, '\n' splits further) at row, column of
+        // the window or of the image; colours in turn per line; 'box' (default 'true'), 'box_color'
+        // (default '#fce9d4') and 'shadow' (default 'true') as generic parameters.
+        public static void DispText(HTuple windowHandle, HTuple @string, HTuple coordSystem, HTuple row, HTuple column, HTuple color, HTuple genParamName, HTuple genParamValue)
+        {
+            var w = Win(windowHandle, "disp_text");
+            string cs = coordSystem.S;
+            if (cs != "window" && cs != "image") throw new HalconException("disp_text: wrong coordinate system '" + cs + "'");
+            if (genParamName.Length != genParamValue.Length) throw new HalconException("disp_text: generic parameter names and values differ in number");
+            bool box = true, shadow = true;
+            Color boxColor = WindowPicture.ParseColor("disp_text", "#fce9d4");
+            for (int i = 0; i < genParamName.Length; i++)
+            {
+                string n = genParamName.V[i] as string, v = genParamValue.V[i] as string;
+                switch (n)
+                {
+                    case "box": box = Bool(v, n); break;
+                    case "shadow": shadow = Bool(v, n); break;
+                    case "box_color": boxColor = WindowPicture.ParseColor("disp_text", v ?? ""); break;
+                    default: throw new HalconException("disp_text: unknown generic parameter '" + n + "'");
+                }
+            }
+            var lines = @string.V.SelectMany(o => (o is string s ? s : new HTuple(new[] { o }).ToString()).Split('\n')).ToArray();
+            var colors = color.Length == 0 ? new[] { Color.Black } : color.SArr.Select(c => WindowPicture.ParseColor("disp_text", c)).ToArray();
+            double r = row.D, c0 = column.D;
+            double x = cs == "image" ? w.X(c0) - w.Sx / 2 : c0, y = cs == "image" ? w.Y(r) - w.Sy / 2 : r;
+            w.DrawText(lines, x, y, colors, box ? boxColor : (Color?)null, shadow);
+        }
+
+        private static bool Bool(string v, string name)
+            => v == "true" ? true : v == "false" ? false : throw new HalconException("disp_text: wrong value for '" + name + "'");
+
+        public static void DumpWindowImage(out HObject image, HTuple windowHandle)
+            => image = new HObject(Win(windowHandle, "dump_window_image").Dump());
+
+        private static string WithExtension(string name, string ext) => Path.HasExtension(name) ? name : name + "." + ext;
+
+        // Writes 'png', 'bmp', 'tiff' or 'jpeg' byte images (1 or 3 channels); pixels outside the domain
+        // get fillColor. The format's extension is added when the name has none.
+        public static void WriteImage(HObject image, HTuple format, HTuple fillColor, HTuple fileName)
+        {
+            var img = image.One<Image>("write_image");
+            string f = format.S;
+            var formats = new Dictionary<string, (ImageFormat, string)>
+            {
+                ["png"] = (ImageFormat.Png, "png"), ["bmp"] = (ImageFormat.Bmp, "bmp"), ["tiff"] = (ImageFormat.Tiff, "tif"), ["jpeg"] = (ImageFormat.Jpeg, "jpg"),
+            };
+            if (!formats.TryGetValue(f, out var fmt)) throw new HalconException("write_image: unknown format '" + f + "'");
+            if (img.Type != "byte") throw new HalconException("write_image: format '" + f + "' needs a byte image, not " + img.Type);
+            int fill = fillColor.I, wd = img.Width, ht = img.Height;
+            var inDomain = new bool[wd * ht];
+            foreach (var run in img.Domain.Runs) for (int c = run.C1; c <= run.C2; c++) inDomain[run.Row * wd + c] = true;
+            float[] rc = img.Ch[0], gc = img.Ch.Length >= 3 ? img.Ch[1] : rc, bc = img.Ch.Length >= 3 ? img.Ch[2] : rc;
+            var px = new int[wd * ht];
+            for (int k = 0; k < px.Length; k++)
+                px[k] = inDomain[k] ? unchecked((int)0xFF000000) | (int)rc[k] << 16 | (int)gc[k] << 8 | (int)bc[k] : unchecked((int)0xFF000000) | (fill & 255) * 0x010101;
+            using (var bmp = new Bitmap(wd, ht, PixelFormat.Format24bppRgb))
+            {
+                var data = bmp.LockBits(new Rectangle(0, 0, wd, ht), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
+                for (int y = 0; y < ht; y++) global::System.Runtime.InteropServices.Marshal.Copy(px, y * wd, data.Scan0 + y * data.Stride, wd);
+                bmp.UnlockBits(data);
+                try { bmp.Save(WithExtension(fileName.S, fmt.Item2), fmt.Item1); }
+                catch (Exception e) when (!(e is HalconException)) { throw new HalconException("write_image: cannot write '" + fileName.S + "': " + e.Message); }
+            }
+        }
+
+        // Plain-text file of the objects: one line per region (runs), image (size, type, domain runs,
+        // pixel values per channel) or contour (points). '.hobj' is added when the name has no extension.
+        public static void WriteObject(HObject objectVal, HTuple fileName)
+        {
+            var sb = new StringBuilder("HOBJ ").Append(objectVal.Items.Count).Append('\n');
+            Func<IEnumerable<double>, string> nums = v => string.Join(" ", v.Select(d => d.ToString("R", CultureInfo.InvariantCulture)));
+            Func<Region, string> runs = r => r.Runs.Length + (r.Runs.Length > 0 ? " " : "") + string.Join(" ", r.Runs.Select(u => u.Row + " " + u.C1 + " " + u.C2));
+            foreach (var o in objectVal.Items)
+            {
+                if (o is Region reg) sb.Append("region ").Append(runs(reg));
+                else if (o is Image img)
+                {
+                    sb.Append("image ").Append(img.Width).Append(' ').Append(img.Height).Append(' ').Append(img.Type).Append(' ').Append(img.Ch.Length).Append(' ').Append(runs(img.Domain));
+                    foreach (var ch in img.Ch) sb.Append(' ').Append(nums(ch.Select(v => (double)v)));
+                }
+                else if (o is Xld x) sb.Append("xld ").Append(x.Count).Append(' ').Append(nums(x.Rows.Concat(x.Cols)));
+                sb.Append('\n');
+            }
+            WriteFile("write_object", WithExtension(fileName.S, "hobj"), sb.ToString());
+        }
+
+        // Plain-text file of the tuple: one value per line, typed L (integer), D (real), S (string), H (handle).
+        public static void WriteTuple(HTuple tuple, HTuple fileName)
+        {
+            var sb = new StringBuilder("TUPLE ").Append(tuple.Length).Append('\n');
+            foreach (var o in tuple.V)
+                sb.Append(o is long l ? "L " + l : o is double d ? "D " + d.ToString("R", CultureInfo.InvariantCulture)
+                    : o is string s ? "S " + s.Replace("\\", "\\\\").Replace("\n", "\\n") : "H " + ((IntPtr)o).ToInt64()).Append('\n');
+            WriteFile("write_tuple", fileName.S, sb.ToString());
+        }
+
+        private static void WriteFile(string op, string name, string text)
+        {
+            try { File.WriteAllText(name, text, new UTF8Encoding(false)); }
+            catch (Exception e) { throw new HalconException(op + ": cannot write '" + name + "': " + e.Message); }
+        }
     }
 }
