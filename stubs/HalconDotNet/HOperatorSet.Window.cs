@@ -106,7 +106,7 @@ namespace HalconDotNet
 
         // HALCON's disp_text: the lines of text (tuple elements, '\n' splits further) at row, column of
         // the window or of the image; colours in turn per line; 'box' (default 'true'), 'box_color'
-        // (default '#fce9d4') and 'shadow' (default 'true') as generic parameters.
+        // (default '#fce9d4'), 'shadow' (default 'true') and 'shadow_color' as generic parameters.
         public static void DispText(HTuple windowHandle, HTuple @string, HTuple coordSystem, HTuple row, HTuple column, HTuple color, HTuple genParamName, HTuple genParamValue)
         {
             var w = Win(windowHandle, "disp_text");
@@ -114,7 +114,7 @@ namespace HalconDotNet
             if (cs != "window" && cs != "image") throw new HalconException("disp_text: wrong coordinate system '" + cs + "'");
             if (genParamName.Length != genParamValue.Length) throw new HalconException("disp_text: generic parameter names and values differ in number");
             bool box = true, shadow = true;
-            Color boxColor = WindowPicture.ParseColor("disp_text", "#fce9d4");
+            Color boxColor = WindowPicture.ParseColor("disp_text", "#fce9d4"), shadowColor = WindowPicture.ParseColor("disp_text", "#00000080");
             for (int i = 0; i < genParamName.Length; i++)
             {
                 string n = genParamName.V[i] as string, v = genParamValue.V[i] as string;
@@ -123,6 +123,7 @@ namespace HalconDotNet
                     case "box": box = Bool(v, n); break;
                     case "shadow": shadow = Bool(v, n); break;
                     case "box_color": boxColor = WindowPicture.ParseColor("disp_text", v ?? ""); break;
+                    case "shadow_color": shadowColor = WindowPicture.ParseColor("disp_text", v ?? ""); break;
                     default: throw new HalconException("disp_text: unknown generic parameter '" + n + "'");
                 }
             }
@@ -130,7 +131,7 @@ namespace HalconDotNet
             var colors = color.Length == 0 ? new[] { Color.Black } : color.SArr.Select(c => WindowPicture.ParseColor("disp_text", c)).ToArray();
             double r = row.D, c0 = column.D;
             double x = cs == "image" ? w.X(c0) - w.Sx / 2 : c0, y = cs == "image" ? w.Y(r) - w.Sy / 2 : r;
-            w.DrawText(lines, x, y, colors, box ? boxColor : (Color?)null, shadow);
+            w.DrawText(lines, x, y, colors, box ? boxColor : (Color?)null, shadow ? shadowColor : (Color?)null);
         }
 
         private static bool Bool(string v, string name)
