@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using DALBENIA;
@@ -32,6 +33,39 @@ namespace SolorDetect_TALRADOR.Tests
                 for (int y = 0; y < bmp.Height; y++)
                     for (int x = 0; x < bmp.Width; x++) Assert.Equal(bmp.GetPixel(x, y).ToArgb(), res.GetPixel(x, y).ToArgb());
             }
+        }
+
+        internal static double Mean(HObject image, int r1, int c1, int r2, int c2)
+        {
+            HOperatorSet.GenRectangle1(out HObject rect, r1, c1, r2, c2);
+            HOperatorSet.GrayFeatures(rect, image, "mean", out HTuple mean);
+            return System.Convert.ToDouble(mean[0]);
+        }
+
+        // EnhanceImage magnifies each AI defect box 3x about its centre into the image itself (affine
+        // transform, emphasize, overpaint in place) and hands back the window picture with the outline.
+        [Fact]
+        public void EnhanceImageMagnifiesTheDefectBoxInPlace()
+        {
+            HObject image;
+            using (var bmp = new Bitmap(300, 200))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.FromArgb(200, 200, 200));
+                g.FillRectangle(Brushes.Black, 147, 97, 6, 6); // rows and columns 97..102
+                image = Read(bmp);
+            }
+            var plugin = new DALBENIA.SolorDetect_TALRADOR();
+            plugin.EnhanceImage(image, new List<NgRegionInfo>(), out HObject same);
+            Assert.Same(image, same);
+            Assert.Equal(200, Mean(image, 105, 155, 108, 158));
+
+            plugin.EnhanceImage(image, new List<NgRegionInfo> { new NgRegionInfo("LI", 150, 100, 10, 10, 0.9f) }, out HObject shown);
+            Assert.True(Mean(image, 105, 155, 108, 158) < 60);  // the dark square now reaches 3 x 3 px further out
+            Assert.Equal(200, Mean(image, 140, 150, 150, 160)); // outside the magnified box: untouched
+            HOperatorSet.GetImageSize(shown, out HTuple w, out HTuple h);
+            Assert.Equal(new[] { 300, 200 }, new[] { w.I, h.I });
+            Assert.True(Mean(shown, 105, 155, 108, 158) < 60);
         }
     }
 }
