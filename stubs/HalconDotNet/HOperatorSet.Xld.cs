@@ -188,8 +188,11 @@ namespace HalconDotNet
                     for (int i = 0; i < x.Count; i++) { double d = XldGeom.Sq(x.Rows[i] - x.Rows[0]) + XldGeom.Sq(x.Cols[i] - x.Cols[0]); if (d > best) { best = d; far = i; } }
                     cuts.Add(far);
                 }
-                foreach (var p in cuts.ToList().Zip(cuts.Skip(1), (a, b) => (a, b))) Split(s, p.a, p.b, d1, cuts);
-                foreach (var p in cuts.ToList().Zip(cuts.Skip(1), (a, b) => (a, b))) Split(x, p.a, p.b, d2, cuts);
+                foreach (var src in new[] { s, x })
+                {
+                    var ends = cuts.ToList();
+                    for (int i = 0; i + 1 < ends.Count; i++) Split(src, ends[i], ends[i + 1], src == s ? d1 : d2, cuts);
+                }
                 var idx = cuts.ToList();
                 var pieces = new List<(int a, int b)>();
                 for (int i = 0; i + 1 < idx.Count; i++)

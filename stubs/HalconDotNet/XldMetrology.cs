@@ -109,7 +109,7 @@ namespace HalconDotNet
                 case "num_measures": o.NumMeasures = (int)Num(1, 1e6); break;
                 case "measure_transition": o.Transition = Str("all", "positive", "negative", "uniform", "light_dark", "dark_light"); break;
                 case "measure_select": o.Select = Str("all", "first", "last", "strongest"); break;
-                case "min_score": o.MinScore = Num(0, 1); break;
+                case "min_score": o.MinScore = Num(0, 1e9); break; // above 1 no instance passes
                 case "num_instances": o.NumInstances = (int)Num(1, 1e6); break;
                 case "distance_threshold": o.DistThr = Num(0, 1e6); break;
                 case "iterations": case "max_num_iterations": o.Iterations = (int)Num(-1, 1e9); break;
