@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DALBENIA;
+using HalconDotNet;
+using Xunit;
+
+namespace SolorDetect_TALRADOR.Tests
+{
+    // Edges and corners: FindLine's caliper line fit (DAL/2) and the black chain's wafer model (DAL/15).
+    public class ContourTests
+    {
+        private static HObject Picture(int width, int height, int background, int fill, params Point[][] polygons)
+        {
+            string path = Path.GetTempFileName() + ".png";
+            using (var bmp = new Bitmap(width, height))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.FromArgb(background, background, background));
+                    using (var b = new SolidBrush(Color.FromArgb(fill, fill, fill)))
+                        foreach (var p in polygons) g.FillPolygon(b, p);
+                }
+                bmp.Save(path);
+            }
+            HOperatorSet.ReadImage(out HObject image, path);
+            File.Delete(path);
+            return image;
+        }
+
+        private static double D(HTuple t, int i = 0) => Convert.ToDouble(t[i]);
+
+        // Distance of (r, c) from the line through (r1, c1) and (r2, c2).
+        private static double Off(double r, double c, double r1, double c1, double r2, double c2)
+            => Math.Abs((r - r1) * (c2 - c1) - (c - c1) * (r2 - r1)) / Math.Sqrt((r2 - r1) * (r2 - r1) + (c2 - c1) * (c2 - c1));
+
+        [Fact]
+        public void FindLineReturnsTheStraightEdgeAndIgnoresASpot()
+        {
+            // Light below the edge from (x 0, y 100) to (x 400, y 140); a light spot sits 15 px above it.
+            var image = Picture(400, 300, 30, 200, new[] { new Point(0, 100), new Point(400, 140), new Point(400, 300), new Point(0, 300) },
+                new[] { new Point(190, 104), new Point(210, 104), new Point(210, 110), new Point(190, 110) });
+            var p = new DALBENIA.SolorDetect_TALRADOR();
+            p.FindLine(image, out HObject line, 110, 20, 140, 380, 40, "light_dark", "strongest", 0.9, 20, "size_deviation",
+                out HTuple rows, out HTuple cols, out HTuple r1, out HTuple c1, out HTuple r2, out HTuple c2);
+            // In HALCON's pixel-centre coordinates the edge runs 0.5 px up and left of the drawn one.
+            foreach (var (r, c) in new[] { (D(r1), D(c1)), (D(r2), D(c2)) }) Assert.True(Off(r, c, 99.5, -0.5, 139.5, 399.5) < 0.6);
+            Assert.InRange(D(c1), 18, 23);
+            Assert.InRange(D(c2), 377, 382);
+            Assert.Equal(rows.Length, cols.Length);
+            Assert.True(rows.Length > 20);
+        }
+
+        private static readonly Point[] Chamfered =
+        {
+            new Point(250, 150), new Point(950, 150), new Point(1010, 210), new Point(1010, 910),
+            new Point(950, 970), new Point(250, 970), new Point(190, 910), new Point(190, 210)
+        };
+
+        private static DALBENIA.SolorDetect_TALRADOR BlackChainUpToTheModel(HObject image)
+        {
+            var p = new DALBENIA.SolorDetect_TALRADOR();
+            p.InitDetectList();
+            p.InitAlgVar(new AlgVar_TALRADOR { Enable_BlackGroud = true });
+            p.UpdataPare(image, new List<object>());
+            p.BlackGenSeachRoi();
+            p.BlackImageCorrect();
+            p.BlackLocation();
+            return p;
+        }
+
+        private static T Global<T>(DALBENIA.SolorDetect_TALRADOR p, string name)
+            => (T)typeof(DALBENIA.SolorDetect_TALRADOR).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p);
+
+        // Needs DAL/15:276-287 mended (see the xld report): as written, the vertical pieces must lie in
+        // two disjoint angle ranges at once ('and'), and top/bottom are told apart by their right end
+        // column ('column2') against half the height, left/right by their bottom row ('row2').
+        [Fact(Skip = "needs the DAL/15:276-287 mend: 'or' for the vertical pieces, 'row2' for top/bottom, 'column2' for left/right")]
+        public void BlackGenSolarModelFindsTheCornersOfAChamferedWafer()
+        {
+            var p = BlackChainUpToTheModel(Picture(1200, 1200, 5, 130, Chamfered));
+            p.BlackGenSolarModel();
+            // Each corner contour is the cut between its two edges. The wafer spans rows 149.5..969.5 and
+            // columns 189.5..1009.5 (pixel borders) with 60 px chamfers.
+            double[] Cut(string n) { HOperatorSet.GetContourXld(Global<HObject>(p, n), out HTuple r, out HTuple c); return new[] { D(r), D(r, 1), D(c), D(c, 1) }; }
+            Assert.All(new[] { Cut("glo_CornerTL"), Cut("glo_CornerTR"), Cut("glo_CornerBR") }, k => Assert.InRange(Math.Sqrt((k[0] - k[1]) * (k[0] - k[1]) + (k[2] - k[3]) * (k[2] - k[3])), 80, 87));
+            var tl = Cut("glo_CornerTL");
+            Assert.True(Off(tl[0], tl[2], 149.5, 249.5, 209.5, 189.5) < 1.5 && Off(tl[1], tl[3], 149.5, 249.5, 209.5, 189.5) < 1.5);
+            // The bottom-left cut line is passed the other way round (left to bottom, DAL/15:769), so its
+            // light-to-dark measures find no edge and that corner stays where the two edges meet.
+            var bl = Cut("glo_CornerBL");
+            Assert.True(Math.Abs(bl[0] - 969) < 1.5 && Math.Abs(bl[2] - 190) < 1.5);
+            HOperatorSet.AreaCenter(Global<HObject>(p, "glo_RegionSolarModel"), out HTuple area, out HTuple row, out HTuple col);
+            Assert.InRange(D(area), 665200, 665200 + 1800 + 4000);
+            Assert.Contains(p.hObjList, e => e.regionItem == "太阳区域");
+            Assert.Equal("", p.testError);
+        }
+
+        [Fact]
+        public void BlackGenSolarModelWithoutARightEdgeRecordsAndThrowsItsError()
+        {
+            // A wedge broken out of the right side leaves no vertical piece there.
+            var broken = Chamfered.Take(2).Concat(new[] { new Point(1010, 210), new Point(800, 560) }).Concat(Chamfered.Skip(3)).ToArray();
+            var p = BlackChainUpToTheModel(Picture(1200, 1200, 5, 130, broken));
+            Assert.Throws<HalconException>(() => p.BlackGenSolarModel());
+            Assert.Contains("m465_find_corner_TL_stander_1", p.testError);
+            Assert.Contains(p.execResultBoolList, v => v.Label == "execRunMark" && v.Name == "m465_find_corner_TL_stander_1" && !v.Result);
+            Assert.DoesNotContain(p.hObjList, e => e.regionItem == "太阳区域");
+        }
+    }
+}
