@@ -44,6 +44,8 @@ namespace ClassBase
         public ImgProcessBase()
         {
             m_ObjectGroup = GetType().Name;
+            HOperatorSet.GenEmptyObj(out ho_ImageOri);
+            HOperatorSet.GenEmptyObj(out ho_imageDisp);
         }
 
         public virtual void Init(AlgBase alg) { }
@@ -61,9 +63,14 @@ namespace ClassBase
             return empty;
         }
 
-        /// <summary>Starts a new run: forgets the verdicts, errors, points and timers of the last one.</summary>
+        /// <summary>
+        /// Starts a new run: forgets the verdicts, errors, points and timers of the last one, and
+        /// starts the run's images empty (the plug-in has disposed the last ones).
+        /// </summary>
         public void AT_InitAlgorithmBase()
         {
+            HOperatorSet.GenEmptyObj(out ho_ImageOri);
+            HOperatorSet.GenEmptyObj(out ho_imageDisp);
             DetectResultList.Clear();
             NgPointList.Clear();
             errorList.Clear();
