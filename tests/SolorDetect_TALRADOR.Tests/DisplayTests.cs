@@ -99,5 +99,28 @@ namespace SolorDetect_TALRADOR.Tests
                 Assert.Equal(Color.FromArgb(100, 100, 100).ToArgb(), pic.GetPixel(150, 100).ToArgb());
             }
         }
+
+        // InitDetectList gives the host its 16 classes; a failed item is labelled in dark red with
+        // its display name only when its name is one of them.
+        [Fact]
+        public void FailedItemIsLabelledOnlyWhenItsNameIsAListedClass()
+        {
+            int Label(string item)
+            {
+                var p = new DALBENIA.SolorDetect_TALRADOR();
+                p.InitDetectList();
+                Assert.Equal(16, p.DetectClassesList.Count);
+                p.InitAlgVar(new AlgVar_TALRADOR());
+                HObject image = BlackWafer(600, 400, new Rectangle(100, 80, 400, 240), Rectangle.Empty);
+                p.UpdataPare(image.CopyObj(1, -1), new List<object>());
+                p.AT_AddExecResultBool("DetectPostion", item, 0, "");
+                p.GetTestResult(new List<ResultAnalysis>());
+                p.ho_ImageOri = image;
+                using (var pic = Picture(p.DrawDisplayImg()))
+                    return Count(pic, new Rectangle(50, 0, 200, 45), Color.FromArgb(0x8b, 0, 0));
+            }
+            Assert.True(Label("Location") > 20);
+            Assert.Equal(0, Label("NotAClass"));
+        }
     }
 }
