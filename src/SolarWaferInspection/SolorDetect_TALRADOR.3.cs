@@ -140,7 +140,7 @@ namespace DALBENIA
             // before UnlockBits releases the buffer.
             BitmapData bitmapData = bitmap.LockBits(rect, ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
 
-            HOperatorSet.GenImageInterleaved(out image, bitmapData.Scan0, "bgrx",
+            HOperatorSet.GenImageInterleaved(out image, bitmapData.Scan0, "bgr",
                                              bitmap.Width, bitmap.Height, 0, "byte",
                                              0, 0, 0, 0, -1, 0);
             bitmap.UnlockBits(bitmapData);
