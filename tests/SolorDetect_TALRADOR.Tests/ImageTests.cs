@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using ClassBase;
 using DALBENIA;
 using HalconDotNet;
 using Xunit;
@@ -66,6 +68,47 @@ namespace SolorDetect_TALRADOR.Tests
             HOperatorSet.GetImageSize(shown, out HTuple w, out HTuple h);
             Assert.Equal(new[] { 300, 200 }, new[] { w.I, h.I });
             Assert.True(Mean(shown, 105, 155, 108, 158) < 60);
+        }
+
+        // The black chain from the levelling on: BlackImageCorrect turns a wafer tilted by 2 degrees level
+        // (rotate_image, zoom_image_factor), BlackLocation finds it, DetectBlackDoubleSolor compares its
+        // gray mean with DoubleSolor_GrayMean, and DetectBlackLineIvert counts saw marks on the filtered
+        // image (emphasize, sobel_amp, convert, scale_image, mean_image, var_threshold).
+        [Theory]
+        [InlineData(120, 0, true, true)]   // clean wafer: passes both
+        [InlineData(120, 10, true, false)] // ten dark vertical saw marks: line check fails
+        [InlineData(80, 0, false, true)]   // wafer darker than the setting (100): double wafer
+        public void BlackChainLevelsTheWaferAndFindsDoubleWafersAndSawMarks(int gray, int marks, bool single, bool noMarks)
+        {
+            HObject image;
+            using (var bmp = new Bitmap(1500, 1500))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.FromArgb(5, 5, 5));
+                g.TranslateTransform(750, 750); g.RotateTransform(2); g.TranslateTransform(-750, -750);
+                g.FillRectangle(new SolidBrush(Color.FromArgb(gray, gray, gray)), 150, 150, 1200, 1200);
+                for (int i = 0; i < marks; i++) g.FillRectangle(new SolidBrush(Color.FromArgb(gray - 20, gray - 20, gray - 20)), 300 + i * 60, 150, 3, 1200);
+                image = Read(bmp);
+            }
+            var p = new DALBENIA.SolorDetect_TALRADOR();
+            p.InitDetectList();
+            p.InitAlgVar(new AlgVar_TALRADOR { DoubleSolor_GrayMean = 100 });
+            p.UpdataPare(image, new List<object>());
+            p.BlackGenSeachRoi();
+            p.BlackImageCorrect();
+            p.BlackLocation();
+            p.DetectBlackDoubleSolor(out HTuple ok);
+            Assert.Equal("", p.testError);
+            Assert.Contains(p.execResultBoolList, r => r.Label == SolorDetect.strAlgName && r.Result);
+            HOperatorSet.SmallestRectangle2(p.hObjList[0].regionHobj, out _, out _, out HTuple phi, out HTuple l1, out HTuple l2);
+            Assert.Equal(0.0, System.Convert.ToDouble(phi[0]), 2); // levelled
+            Assert.InRange(System.Convert.ToDouble(l1[0]), 595, 605);
+            Assert.Equal(single ? 1 : 0, ok.I);
+            Assert.Equal(single, !p.execResultBoolList.Any(r => r.Label == "p_blackArea_erosion" && !r.Result));
+            if (!single) return; // the chain stops here
+            p.DetectBlackLineIvert();
+            Assert.Equal(noMarks, p.execResultBoolList.Single(r => r.Label == "p_blackArea_linvert").Result);
+            Assert.Equal(noMarks ? "竖直" : "水平", p.execDataValueList.Single(d => d.Group == "p_blackArea_linvert").Value.ToString());
         }
     }
 }
