@@ -109,7 +109,7 @@ namespace HalconDotNet
             double sg = sigma.D;
             string c = Pick(component, "derivate_gauss", "none", "x", "y", "gradient", "xx", "yy", "xy", "laplace");
             if (sg <= 0) throw new HalconException("derivate_gauss: wrong sigma " + sg);
-            int h = (int)Math.Ceiling(4 * sg);
+            int h = (int)Math.Ceiling(3 * sg);
             double[] K(int order) => Enumerable.Range(-h, 2 * h + 1).Select(u =>
             {
                 double g = Math.Exp(-u * u / (2 * sg * sg)) / (Math.Sqrt(2 * Math.PI) * sg);
@@ -175,11 +175,8 @@ namespace HalconDotNet
         {
             int mh = maskHeight.I, mw = maskWidth.I;
             if (mh < 1 || mw < 1) throw new HalconException("gray_dilation_rect: wrong mask size");
-            objOut = new HObject(Arg<Image>(image, "gray_dilation_rect").Select(i => (Iconic)Filter(i, i.Type, (p, r1, c1, r2, c2) =>
-            {
-                var flat = Image.Create(mw, mh, i.Type, 1);
-                return Morph(p, i.Width, i.Height, r1, c1, r2, c2, flat, true, i.Type);
-            })));
+            objOut = new HObject(Arg<Image>(image, "gray_dilation_rect").Select(i =>
+                (Iconic)Filter(i, i.Type, (p, r1, c1, r2, c2) => MaxRect(p, i.Width, i.Height, r1, c1, r2, c2, mw, mh))));
         }
 
         // The destination with the source's gray values painted in on the source's domain; domain of the destination.

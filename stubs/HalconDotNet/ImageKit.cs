@@ -105,13 +105,14 @@ namespace HalconDotNet
         {
             int hx = kx.Length / 2, hy = ky.Length / 2, bw = c2 - c1 + 1, rows = r2 - r1 + 1 + 2 * hy;
             var tmp = new double[rows * bw];
+            var cx = Enumerable.Range(c1 - hx, bw + 2 * hx).Select(x => M(x, W)).ToArray();
             for (int i = 0; i < rows; i++)
             {
                 int y = M(r1 - hy + i, H) * W;
                 for (int x = 0; x < bw; x++)
                 {
                     double a = 0;
-                    for (int k = 0; k < kx.Length; k++) a += kx[k] * s[y + M(c1 + x - hx + k, W)];
+                    for (int k = 0; k < kx.Length; k++) a += kx[k] * s[y + cx[x + k]];
                     tmp[i * bw + x] = a;
                 }
             }
@@ -142,6 +143,33 @@ namespace HalconDotNet
                         a = dilate ? Math.Max(a, s[M(y - e.dr, H) * W + M(x - e.dc, W)] + e.v)
                                    : Math.Min(a, s[M(y + e.dr, H) * W + M(x + e.dc, W)] - e.v);
                     res[y * W + x] = Image.ToType(type, a);
+                }
+            return res;
+        }
+
+        // Flat dilation: the maximum over an mw x mh rectangle, a row pass then a column pass.
+        public static float[] MaxRect(float[] s, int W, int H, int r1, int c1, int r2, int c2, int mw, int mh)
+        {
+            int hw = mw / 2, hh = mh / 2, bw = c2 - c1 + 1, rows = r2 - r1 + mh;
+            var cx = Enumerable.Range(c1 - hw, bw + mw - 1).Select(x => M(x, W)).ToArray();
+            var tmp = new float[rows * bw];
+            for (int i = 0; i < rows; i++)
+            {
+                int y = M(r1 - hh + i, H) * W;
+                for (int x = 0; x < bw; x++)
+                {
+                    float a = float.MinValue;
+                    for (int k = 0; k < mw; k++) a = Math.Max(a, s[y + cx[x + k]]);
+                    tmp[i * bw + x] = a;
+                }
+            }
+            var res = new float[W * H];
+            for (int y = r1; y <= r2; y++)
+                for (int x = 0; x < bw; x++)
+                {
+                    float a = float.MinValue;
+                    for (int k = 0; k < mh; k++) a = Math.Max(a, tmp[(y - r1 + k) * bw + x]);
+                    res[y * W + c1 + x] = a;
                 }
             return res;
         }
