@@ -148,9 +148,9 @@ namespace DALBENIA
                     HOperatorSet.Connection(ho_RegionFillUp, out ho_ConnectedRegions);
                     ho_SelectedRegions.Dispose();
                     // A component is kept only if both conditions hold: area from 100000 to
-                    // 9999999, and phi from 200 to 10000.
+                    // 9999999, and height from 200 to 10000.
                     HOperatorSet.SelectShape(ho_ConnectedRegions, out ho_SelectedRegions, 
-                        (new HTuple("area")).TupleConcat("phi"), "and", 
+                        (new HTuple("area")).TupleConcat("height"), "and", 
                         (new HTuple(100000)).TupleConcat(200), 
                         (new HTuple(9999999)).TupleConcat(10000));
                     ho_RegionIntersection1.Dispose();
