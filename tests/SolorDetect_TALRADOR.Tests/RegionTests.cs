@@ -97,16 +97,20 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.Equal(new[] { "zp_empty", "下4m侧RX除渣", "下3m侧RX除渣", "下1m侧RX除渣", "下2m侧RX除渣" }, p.execResultBoolList.Select(r => r.Label));
         }
 
-        // Its selection asks for an orientation (phi, radians in -pi/2..pi/2) between 200 and 10000,
-        // which no region has: even a wafer over the whole border band lets the chain go on.
+        // A large wafer piece reaching the 10-pixel border band stops the chain and is shown.
         [Fact]
-        public void DetectBlackPosition_NeverStopsBecauseNoRegionHasPhiAbove200()
+        public void DetectBlackPosition_StopsWhenTheWaferReachesTheBorder()
         {
             var p = Prepared(400, 400, new Rectangle(0, 0, 400, 400));
             p.DetectBlackPosition(out HTuple goOn);
+            Assert.Equal(0, (int)goOn);
+            Assert.Equal(new[] { true }, Results(p, "zp_black"));
+            Assert.Contains(p.hObjList, r => r.regionName == "zp_black");
+
+            p = Prepared(400, 400, new Rectangle(40, 40, 320, 320));
+            p.DetectBlackPosition(out goOn);
             Assert.Equal(1, (int)goOn);
             Assert.Empty(p.execResultBoolList);
-            Assert.Equal("", p.testError);
         }
 
         // In the chain it runs before BlackImageCorrect, on the still empty corrected image, and finds

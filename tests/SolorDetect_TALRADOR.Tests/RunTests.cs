@@ -6,6 +6,8 @@ using DALBENIA;
 using HalconDotNet;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SolorDetect_TALRADOR.Tests
 {
     // The host's part of a run: settings bound behind the licence check, one image in, verdicts out.
