@@ -273,18 +273,18 @@ namespace DALBENIA
                     // Pieces shorter than 60 px are dropped before sorting.
                     HOperatorSet.SelectShapeXld(ho_ContoursSplit, out ho_SelectedContours, "contour_length", "and", 60, 999999);
                     ho_VerticalContours.Dispose();
-                    HOperatorSet.SelectShapeXld(ho_SelectedContours, out ho_VerticalContours, (new HTuple("orientation_line")).TupleConcat("orientation_line"), "and", (new HTuple((new HTuple(-105)).TupleRad())).TupleConcat((new HTuple(75)).TupleRad()), (new HTuple((new HTuple(-75)).TupleRad())).TupleConcat((new HTuple(105)).TupleRad()));
+                    HOperatorSet.SelectShapeXld(ho_SelectedContours, out ho_VerticalContours, (new HTuple("orientation_line")).TupleConcat("orientation_line"), "or", (new HTuple((new HTuple(-105)).TupleRad())).TupleConcat((new HTuple(75)).TupleRad()), (new HTuple((new HTuple(-75)).TupleRad())).TupleConcat((new HTuple(105)).TupleRad()));
                     ho_HorizontalContours.Dispose();
                     // Horizontal pieces are those whose line angle is within ±15°.
                     HOperatorSet.SelectShapeXld(ho_SelectedContours, out ho_HorizontalContours, "orientation_line", "and", (new HTuple(-15)).TupleRad(), (new HTuple(15)).TupleRad());
                     ho_TopLines.Dispose();
-                    HOperatorSet.SelectShapeXld(ho_HorizontalContours, out ho_TopLines, "column2", "and", 0, hv_Height / 2);
+                    HOperatorSet.SelectShapeXld(ho_HorizontalContours, out ho_TopLines, "row2", "and", 0, hv_Height / 2);
                     ho_BottomLines.Dispose();
-                    HOperatorSet.SelectShapeXld(ho_HorizontalContours, out ho_BottomLines, "column2", "and", hv_Height / 2, hv_Height);
+                    HOperatorSet.SelectShapeXld(ho_HorizontalContours, out ho_BottomLines, "row2", "and", hv_Height / 2, hv_Height);
                     ho_LeftLines.Dispose();
-                    HOperatorSet.SelectShapeXld(ho_VerticalContours, out ho_LeftLines, "row2", "and", 0, hv_Width / 2);
+                    HOperatorSet.SelectShapeXld(ho_VerticalContours, out ho_LeftLines, "column2", "and", 0, hv_Width / 2);
                     ho_RightLines.Dispose();
-                    HOperatorSet.SelectShapeXld(ho_VerticalContours, out ho_RightLines, "row2", "and", hv_Width / 2, hv_Width);
+                    HOperatorSet.SelectShapeXld(ho_VerticalContours, out ho_RightLines, "column2", "and", hv_Width / 2, hv_Width);
                     ho_UnionContours.Dispose();
                     // Collinear pieces on one side are joined into a single long contour. The
                     // result is smoothed, and only contours of 500 px or more are kept as that
@@ -766,7 +766,7 @@ namespace DALBENIA
                     ho_ImageReducedBL.Dispose();
                     HOperatorSet.ReduceDomain(this.ExpGetGlobalVar_glo_ImageCorrect(), ho_RectangleBL, out ho_ImageReducedBL);
                     ho_LineBL.Dispose();
-                    this.FindLine(ho_ImageReducedBL, out ho_LineBL, hv_Row11, hv_Column11 - 40, hv_Row21 + 40, hv_Column21, 90, "light_dark", "strongest", hv_SearchLength, 20,
+                    this.FindLine(ho_ImageReducedBL, out ho_LineBL, hv_Row21 + 40, hv_Column21, hv_Row11, hv_Column11 - 40, 90, "light_dark", "strongest", hv_SearchLength, 20,
                         "size_deviation", out hv_Row, out hv_Column, out hv_Phi, out hv_Length1, out hv_Length2, out hv_Deviation);
                     // The bottom-left cut meets the bottom chord at bottom[last] and the left
                     // chord at left[0]. This follows from the clockwise order set earlier.

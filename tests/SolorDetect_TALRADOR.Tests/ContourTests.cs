@@ -75,10 +75,7 @@ namespace SolorDetect_TALRADOR.Tests
         private static T Global<T>(DALBENIA.SolorDetect_TALRADOR p, string name)
             => (T)typeof(DALBENIA.SolorDetect_TALRADOR).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p);
 
-        // Needs DAL/15:276-287 mended (see the xld report): as written, the vertical pieces must lie in
-        // two disjoint angle ranges at once ('and'), and top/bottom are told apart by their right end
-        // column ('column2') against half the height, left/right by their bottom row ('row2').
-        [Fact(Skip = "needs the DAL/15:276-287 mend: 'or' for the vertical pieces, 'row2' for top/bottom, 'column2' for left/right")]
+        [Fact]
         public void BlackGenSolarModelFindsTheCornersOfAChamferedWafer()
         {
             var p = BlackChainUpToTheModel(Picture(1200, 1200, 5, 130, Chamfered));
@@ -86,13 +83,9 @@ namespace SolorDetect_TALRADOR.Tests
             // Each corner contour is the cut between its two edges. The wafer spans rows 149.5..969.5 and
             // columns 189.5..1009.5 (pixel borders) with 60 px chamfers.
             double[] Cut(string n) { HOperatorSet.GetContourXld(Global<HObject>(p, n), out HTuple r, out HTuple c); return new[] { D(r), D(r, 1), D(c), D(c, 1) }; }
-            Assert.All(new[] { Cut("glo_CornerTL"), Cut("glo_CornerTR"), Cut("glo_CornerBR") }, k => Assert.InRange(Math.Sqrt((k[0] - k[1]) * (k[0] - k[1]) + (k[2] - k[3]) * (k[2] - k[3])), 80, 87));
+            Assert.All(new[] { Cut("glo_CornerTL"), Cut("glo_CornerTR"), Cut("glo_CornerBR"), Cut("glo_CornerBL") }, k => Assert.InRange(Math.Sqrt((k[0] - k[1]) * (k[0] - k[1]) + (k[2] - k[3]) * (k[2] - k[3])), 80, 87));
             var tl = Cut("glo_CornerTL");
             Assert.True(Off(tl[0], tl[2], 149.5, 249.5, 209.5, 189.5) < 1.5 && Off(tl[1], tl[3], 149.5, 249.5, 209.5, 189.5) < 1.5);
-            // The bottom-left cut line is passed the other way round (left to bottom, DAL/15:769), so its
-            // light-to-dark measures find no edge and that corner stays where the two edges meet.
-            var bl = Cut("glo_CornerBL");
-            Assert.True(Math.Abs(bl[0] - 969) < 1.5 && Math.Abs(bl[2] - 190) < 1.5);
             HOperatorSet.AreaCenter(Global<HObject>(p, "glo_RegionSolarModel"), out HTuple area, out HTuple row, out HTuple col);
             Assert.InRange(D(area), 665200, 665200 + 1800 + 4000);
             Assert.Contains(p.hObjList, e => e.regionItem == "太阳区域");
