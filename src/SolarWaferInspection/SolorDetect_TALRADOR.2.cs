@@ -292,9 +292,7 @@ namespace DALBENIA
                 bool[] ExecError = new bool[DetectResultList.Count];
                 int j = 0;
                 string st1 = String.Empty;
-                // st1 builds up across all results. Any passing result sets it to "合格", and that
-                // overwrites any defect names collected before it. Failing results that come after
-                // it then append to that text.
+                // st1 collects the display names of the failed items; "合格" when every result passed.
                 foreach (DetectResult dr in DetectResultList)
                 {
                     {
@@ -326,12 +324,12 @@ namespace DALBENIA
                                 st1 = st1.Substring(0, st1.Length - 1);
                             }
                         }
-                        else
-                        {
-                            st1 = "合格";
-                        }
                         j++;
                     };
+                }
+                if (OK)
+                {
+                    st1 = "合格";
                 }
 
                 // The ShowRegion indexer is called once for each region name. With a dictionary, a
@@ -343,12 +341,12 @@ namespace DALBENIA
                 }
 
                 j = 0;
-                // The same st1 text is drawn at the same position once for each result. The colour
-                // of the last result is the one left visible on top.
+                // The same st1 text is drawn at the same position once for each result, in the
+                // colour of the whole verdict.
                 foreach (bool res1 in ExecError)
                 {
                     HalconUtil.disp_message(hw, new HTuple(st1), new HTuple("window"),
-                        0, 50, res1 ? new HTuple("forest green") : new HTuple("dark red"), "false");
+                        0, 50, OK ? new HTuple("forest green") : new HTuple("dark red"), "false");
                     j++;
                 }
 

@@ -9,7 +9,7 @@ namespace ClassBase
         /// <summary>Colour used for a region whose colour the window does not know (e.g. "红色").</summary>
         private const string FallbackColor = "red";
 
-        /// <summary>Draws obj in the colour and line width; skips objects that hold nothing.</summary>
+        /// <summary>Outlines obj in the colour and line width; skips objects that hold nothing.</summary>
         public static void DispObj(HTuple window, HObject obj, string color, string lineWidth)
         {
             if (!IsHObjValid(obj))
@@ -29,6 +29,7 @@ namespace ClassBase
             {
                 HOperatorSet.SetLineWidth(window, width);
             }
+            HOperatorSet.SetDraw(window, "margin");
             HOperatorSet.DispObj(obj, window);
         }
 

@@ -69,7 +69,8 @@ namespace SolorDetect_TALRADOR.Tests
             using (var pic = Picture(p.DrawDisplayImg()))
             {
                 Assert.Equal(new Size(4700, 200), pic.Size);
-                Assert.Equal(Color.Red.ToArgb(), pic.GetPixel(2350, 65).ToArgb());   // image (130, 4700): the gap
+                Assert.True(Count(pic, new Rectangle(2350, 0, 1, 100), Color.Red) >= 2);   // the gap's outline
+                Assert.Equal(Color.Black.ToArgb(), pic.GetPixel(2350, 40).ToArgb());  // inside it the image shows
                 Assert.Equal(Color.FromArgb(100, 100, 100).ToArgb(), pic.GetPixel(2350, 170).ToArgb()); // wafer below it
                 Assert.Equal(0, Count(pic, new Rectangle(25, 0, 200, 60), ForestGreen));
             }
@@ -101,7 +102,8 @@ namespace SolorDetect_TALRADOR.Tests
         }
 
         // InitDetectList gives the host its 16 classes; a failed item is labelled in dark red with
-        // its display name only when its name is one of them.
+        // its display name only when its name is one of them, and a result that passed beside it
+        // does not turn the verdict into "合格".
         [Fact]
         public void FailedItemIsLabelledOnlyWhenItsNameIsAListedClass()
         {
@@ -113,11 +115,15 @@ namespace SolorDetect_TALRADOR.Tests
                 p.InitAlgVar(new AlgVar_TALRADOR());
                 HObject image = BlackWafer(600, 400, new Rectangle(100, 80, 400, 240), Rectangle.Empty);
                 p.UpdataPare(image.CopyObj(1, -1), new List<object>());
+                p.AT_AddExecResultBool("oppFAR4", "Is_Goon", 1, "");
                 p.AT_AddExecResultBool("DetectPostion", item, 0, "");
                 p.GetTestResult(new List<ResultAnalysis>());
                 p.ho_ImageOri = image;
                 using (var pic = Picture(p.DrawDisplayImg()))
+                {
+                    Assert.Equal(0, Count(pic, new Rectangle(50, 0, 200, 45), ForestGreen));
                     return Count(pic, new Rectangle(50, 0, 200, 45), Color.FromArgb(0x8b, 0, 0));
+                }
             }
             Assert.True(Label("Location") > 20);
             Assert.Equal(0, Label("NotAClass"));
