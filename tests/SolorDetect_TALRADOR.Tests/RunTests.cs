@@ -6,6 +6,8 @@ using DALBENIA;
 using HalconDotNet;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SolorDetect_TALRADOR.Tests
 {
     // The host's part of a run: settings bound behind the licence check, one image in, verdicts out.
@@ -46,6 +48,14 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.NotEqual("", plugin.testError);
             Assert.Contains(plugin.DetectResultList, r => !r.TestResult);
             plugin.DrawDisplayImg();
+        }
+
+        [Fact]
+        public void SettingReachesTheChain_TradionOffSkipsTheChecks()
+        {
+            var plugin = Run(Wafer(400, 300, 240, 90, new Rectangle(60, 40, 280, 220)), new AlgVar_TALRADOR { Enable_Tradion = false });
+            Assert.Equal("", plugin.testError);
+            Assert.All(plugin.DetectResultList, r => Assert.True(r.TestResult));
         }
     }
 }
