@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using DALBENIA;
+using HalconDotNet;
 using Xunit;
 
 namespace SolorDetect_TALRADOR.Tests
@@ -10,9 +13,10 @@ namespace SolorDetect_TALRADOR.Tests
     // TinyOnnx: a 32 px cell's objectness is its brightness, its label follows its colour) and
     // Predicthions records what the YOLO scorer finds. AtAiIni stays behind the dongle, so the tests
     // build the class directly.
+    [Collection("EnhanceImage window")]
     public class AiTests
     {
-        static readonly string ModelPath = Path.Combine(Path.GetTempPath(), "tiny_model_000002.onnx");
+        static readonly string ModelPath = Path.GetTempFileName();
 
         static AiTests() => TinyOnnx.WriteModelFile(ModelPath);
 
@@ -53,6 +57,61 @@ namespace SolorDetect_TALRADOR.Tests
             alg.Enable_AISubfissure = false;
             ai.Predicthions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
             Assert.True(ai.atvisionAitypesList.All(t => t.Result && t.NgRegionInfos.Count == 0 && t.ngPoints.Count == 0));
+        }
+    
+        static byte[] Pixels(Bitmap bmp)
+        {
+            var data = bmp.LockBits(new Rectangle(Point.Empty, bmp.Size), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+            var px = new byte[data.Stride * bmp.Height];
+            System.Runtime.InteropServices.Marshal.Copy(data.Scan0, px, 0, px.Length);
+            bmp.UnlockBits(data);
+            return px;
+        }
+
+        // AtAiimageDetect's path for the findings: the tiles' regions (tile offsets added) are magnified 3x
+        // about their centres into the 1344x1344 picture, which the merged bitmap gives through
+        // Bitmap24ToHObject (which keeps the pixels), and the window picture outlines them.
+        [Fact]
+        public void FindingsOfTwoTilesAreMagnifiedIntoTheImage()
+        {
+            var ai = new AtvisionAiClass(0, ModelPath, false);
+            var regions = new List<NgRegionInfo>();
+            var whole = new Bitmap(1344, 1344, PixelFormat.Format24bppRgb);
+            using (var g = Graphics.FromImage(whole))
+            {
+                g.Clear(Color.FromArgb(20, 20, 20));
+                foreach (var (tile, spot, colour) in new[] { (0, new Rectangle(320, 96, 32, 32), Color.FromArgb(255, 160, 160)), (3, new Rectangle(192, 416, 32, 32), Color.FromArgb(40, 255, 60)) })
+                {
+                    ai.Predicthions(Tile(colour, spot), tile, new AlgVar_TALRADOR());
+                    regions.AddRange(ai.atvisionAitypesList.SelectMany(t => t.NgRegionInfos));
+                    using (var b = new SolidBrush(colour)) g.FillRectangle(b, spot.X + tile % 2 * 672, spot.Y + tile / 2 * 672, 32, 32);
+                }
+            }
+            Assert.Equal(new[] { "亚裂", "破裂" }, regions.Select(r => r.DefectName));
+            byte[] before = Pixels(whole);
+            var plugin = new DALBENIA.SolorDetect_TALRADOR();
+            plugin.Bitmap24ToHObject(whole, out HObject image);
+            var aiBase = new AtvisonAiBase();
+            aiBase.HObject2Bpp24(image, out Bitmap back);
+            Assert.Equal(before, Pixels(back));
+
+            // EnhanceImage opens its (static) window once, at the size of the image it first gets: start and
+            // leave it unopened, so that the picture has this image's size and other tests get theirs.
+            var window = typeof(DALBENIA.SolorDetect_TALRADOR).GetField("_halHandle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            window.SetValue(null, null);
+            HObject shown;
+            try { plugin.EnhanceImage(image, regions, out shown); }
+            finally { if (window.GetValue(null) is HTuple h) HOperatorSet.CloseWindow(h); window.SetValue(null, null); }
+            aiBase.HObject2Bpp24(image, out Bitmap magnified);
+            aiBase.HObject2Bpp24(shown, out Bitmap picture);
+            foreach (var (x, y, colour) in new[] { (336, 112, Color.FromArgb(255, 160, 160)), (880, 1104, Color.FromArgb(40, 255, 60)) })
+            {
+                Assert.Equal(20, back.GetPixel(x + 40, y).G);
+                Assert.True(magnified.GetPixel(x + 40, y).R >= colour.R && magnified.GetPixel(x + 40, y).G >= colour.G); // inside the 3x box
+                Assert.Equal(back.GetPixel(x + 110, y), magnified.GetPixel(x + 110, y));                                  // beyond it
+            }
+            // The picture keeps the newest region's outline (the image is redrawn over the earlier ones).
+            Assert.Contains(Enumerable.Range(880 + 95, 20), x => picture.GetPixel(x, 1104).ToArgb() == Color.Lime.ToArgb());
         }
     }
 }
