@@ -43,7 +43,7 @@ namespace ATvision_AI
         public abstract List<YoloLabel> Labels { get; }
     }
 
-    public class YoloScorer<T> : IDisposable where T : YoloModel, new()
+    public class YoloScorer<T> where T : YoloModel, new()
     {
         private readonly T _model = new T();
         private readonly InferenceSession _session;
@@ -149,7 +149,5 @@ namespace ATvision_AI
             float inter = i.Width * i.Height, union = a.Width * a.Height + b.Width * b.Height - inter;
             return union <= 0 ? 0 : inter / union;
         }
-
-        public void Dispose() => _session?.Dispose();
     }
 }
