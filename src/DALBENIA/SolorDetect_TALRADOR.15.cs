@@ -756,8 +756,10 @@ namespace DALBENIA
                     HOperatorSet.IntersectionCircleContourXld(ho_LeftPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row11, out hv_Column11);
                     HOperatorSet.IntersectionCircleContourXld(ho_BottomPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row21, out hv_Column21);
                     ho_RegionLineBL.Dispose();
-                    // The start column is moved 40 px to the left and the end row 40 px down.
-                    // These offsets apply both to the box and to the line passed to FindLine.
+                    // The left point is moved 40 px to the left and the bottom point 40 px down.
+                    // These offsets apply both to the box and to the line passed to FindLine,
+                    // which runs from the bottom point to the left one, the same way round the
+                    // wafer as at the other corners.
                     HOperatorSet.GenRegionLine(out ho_RegionLineBL, hv_Row11, hv_Column11 - 40, hv_Row21 + 40, hv_Column21);
                     HOperatorSet.SmallestRectangle2(ho_RegionLineBL, out hv_Rect3CenterRow, out hv_Rect3CenterCol, out hv_Rect3Phi, out hv_Rect3Length1, out hv_Rect3Length2);
                     ho_RectangleBL.Dispose();
