@@ -229,59 +229,12 @@ namespace DALBENIA
         #region HDevelop标准过程
         /// <summary>
         /// HDevelop's disp_message: writes the text into the window at (row, column), in window
-        /// or image coordinates, in the colour. Box "false" draws no box behind the text, "true"
-        /// the default box, another value a box in that colour; a second Box entry does the same
-        /// for the shadow.
+        /// or image coordinates, in the colour; the host SDK's HalconUtil holds the procedure.
         /// </summary>
         public void disp_message(HTuple hv_WindowHandle, HTuple hv_String, HTuple hv_CoordSystem,
             HTuple hv_Row, HTuple hv_Column, HTuple hv_Color, HTuple hv_Box)
         {
-            // Local control variables 
-
-            HTuple hv_GenParamName = new HTuple(), hv_GenParamValue = new HTuple();
-            HTuple hv_Color_COPY_INP_TMP = new HTuple(hv_Color);
-            HTuple hv_CoordSystem_COPY_INP_TMP = new HTuple(hv_CoordSystem);
-
-            if ((int)(new HTuple((new HTuple(hv_Box.TupleLength())).TupleGreater(0))) != 0)
-            {
-                if ((int)(new HTuple(((hv_Box.TupleSelect(0))).TupleEqual("false"))) != 0)
-                {
-                    hv_GenParamName = hv_GenParamName.TupleConcat("box");
-                    hv_GenParamValue = hv_GenParamValue.TupleConcat("false");
-                }
-                else if ((int)(new HTuple(((hv_Box.TupleSelect(0))).TupleNotEqual("true"))) != 0)
-                {
-                    hv_GenParamName = hv_GenParamName.TupleConcat("box_color");
-                    hv_GenParamValue = hv_GenParamValue.TupleConcat(hv_Box.TupleSelect(0));
-                }
-            }
-            if ((int)(new HTuple((new HTuple(hv_Box.TupleLength())).TupleGreater(1))) != 0)
-            {
-                if ((int)(new HTuple(((hv_Box.TupleSelect(1))).TupleEqual("false"))) != 0)
-                {
-                    hv_GenParamName = hv_GenParamName.TupleConcat("shadow");
-                    hv_GenParamValue = hv_GenParamValue.TupleConcat("false");
-                }
-                else if ((int)(new HTuple(((hv_Box.TupleSelect(1))).TupleNotEqual("true"))) != 0)
-                {
-                    hv_GenParamName = hv_GenParamName.TupleConcat("shadow_color");
-                    hv_GenParamValue = hv_GenParamValue.TupleConcat(hv_Box.TupleSelect(1));
-                }
-            }
-            // Any coordinate system other than "window" means image coordinates.
-            if ((int)(new HTuple(hv_CoordSystem_COPY_INP_TMP.TupleNotEqual("window"))) != 0)
-            {
-                hv_CoordSystem_COPY_INP_TMP = "image";
-            }
-            // An empty colour means the window's default colour.
-            if ((int)(new HTuple(hv_Color_COPY_INP_TMP.TupleEqual(""))) != 0)
-            {
-                hv_Color_COPY_INP_TMP = new HTuple();
-            }
-            HOperatorSet.DispText(hv_WindowHandle, hv_String, hv_CoordSystem_COPY_INP_TMP,
-                hv_Row, hv_Column, hv_Color_COPY_INP_TMP, hv_GenParamName, hv_GenParamValue);
-
-            return;
+            HalconUtil.disp_message(hv_WindowHandle, hv_String, hv_CoordSystem, hv_Row, hv_Column, hv_Color, hv_Box);
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace ClassBase
 
         public void AT_AddExecDataValue(HTuple group, HTuple name, HTuple label, HTuple value, HTuple unit)
         {
-            execDataValueList.Add(new ExecDataValue(Text(group), Text(name), Text(label), value, Text(unit)));
+            execDataValueList.Add(new ExecDataValue(Text(group), Text(name), Text(label), value));
         }
 
         public void AT_AddErrorInfor(HTuple name, HTuple err)

@@ -8,21 +8,13 @@ namespace ClassBase
     /// <summary>One entry of the plug-in's defect catalogue.</summary>
     public class DetectClass
     {
-        public int Code { get; }
-        public string ClassName { get; }
         public string TestItemDisName { get; }
         public string TestItemName { get; }
-        public Grade Grade { get; }
-        public string NoNeedAiClassName { get; }
 
         public DetectClass(int code, string className, string disName, string testItemName, Grade grade = default, string NoNeedAiClassName = null)
         {
-            Code = code;
-            ClassName = className;
             TestItemDisName = disName;
             TestItemName = testItemName;
-            Grade = grade;
-            this.NoNeedAiClassName = NoNeedAiClassName;
         }
     }
 
@@ -78,14 +70,12 @@ namespace ClassBase
         public string Label { get; }
         public string Name { get; }
         public bool Result { get; }
-        public string Info { get; }
 
         public ExecResultBool(string label, string name, bool result, string info)
         {
             Label = label;
             Name = name;
             Result = result;
-            Info = info;
         }
     }
 
@@ -96,15 +86,13 @@ namespace ClassBase
         public string Name { get; }
         public string Label { get; }
         public HTuple Value { get; }
-        public string Unit { get; }
 
-        public ExecDataValue(string group, string name, string label, HTuple value, string unit)
+        public ExecDataValue(string group, string name, string label, HTuple value)
         {
             Group = group;
             Name = name;
             Label = label;
             Value = value;
-            Unit = unit;
         }
     }
 

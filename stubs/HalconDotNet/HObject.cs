@@ -16,7 +16,6 @@ namespace HalconDotNet
     {
         internal List<Iconic> items;
         internal HObjectBase(List<Iconic> list) { items = list; }
-        public bool IsInitialized() => items != null;
         public void Dispose() { items = null; }
 
         // The objects, or a HalconException for a disposed or uninitialised object.
@@ -47,7 +46,6 @@ namespace HalconDotNet
 
     public class HObjectVector
     {
-        internal readonly List<HObject> Items = new List<HObject>();
         public HObjectVector(int dimension) { }
     }
 
@@ -72,12 +70,11 @@ namespace HalconDotNet
         }
     }
 
+    // HDevelop's stack of open windows. The plug-in pushes none, so the stack stays empty.
     public static class HDevWindowStack
     {
-        private static readonly Stack<HTuple> windows = new Stack<HTuple>();
-        public static bool IsOpen() => windows.Count > 0;
-        public static HTuple GetActive() => windows.Count > 0 ? windows.Peek() : new HTuple();
-        public static void Push(HTuple window) => windows.Push(window);
+        public static bool IsOpen() => false;
+        public static HTuple GetActive() => new HTuple();
     }
 
     internal abstract class Iconic { }

@@ -10,8 +10,6 @@ namespace HalconDotNet
 {
     public static partial class HOperatorSet
     {
-        internal static readonly Dictionary<string, string> System = new Dictionary<string, string>();
-
         public static void GenEmptyObj(out HObject emptyObject) => emptyObject = new HObject(new Iconic[0]);
 
         public static void ConcatObj(HObject objects1, HObject objects2, out HObject objectsConcat)
@@ -76,7 +74,7 @@ namespace HalconDotNet
         public static void ReadImage(out HObject image, HTuple fileName)
         {
             string name = fileName.S;
-            if (!global::System.IO.File.Exists(name)) throw new HalconException("read_image: could not find image file '" + name + "'");
+            if (!System.IO.File.Exists(name)) throw new HalconException("read_image: could not find image file '" + name + "'");
             using (var bmp = new Bitmap(name))
                 image = new HObject(FromBitmap(bmp));
         }
@@ -154,13 +152,14 @@ namespace HalconDotNet
                 (Iconic)new Image(i.Width, i.Height, t, i.Ch.Select(ch => ch.Select(v => Image.ToType(t, v)).ToArray()).ToArray(), i.Domain)).ToList());
         }
 
-        private static readonly string[] SystemParameters = { "clip_region", "do_low_error", "border_shape_models", "store_empty_region", "neighborhood" };
+        // The replacement keeps no system state: it reports no low-level errors, and its regions
+        // carry no image size to clip to, so the two parameters the plug-in sets change nothing.
+        private static readonly string[] SystemParameters = { "clip_region", "do_low_error" };
 
         public static void SetSystem(HTuple systemParameter, HTuple value)
         {
             string p = systemParameter.S;
             if (!SystemParameters.Contains(p)) throw new HalconException("set_system: unknown parameter '" + p + "'");
-            System[p] = value.ToString();
         }
 
         public static void TupleAbs(HTuple t, out HTuple abs) => abs = t.TupleAbs();

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using DALBENIA;
 using HalconDotNet;
@@ -20,19 +18,7 @@ namespace SolorDetect_TALRADOR.Tests
 
         private static DALBENIA.SolorDetect_TALRADOR Inspect(Point[] wafer, Rectangle hole = default)
         {
-            string path = Path.GetTempFileName() + ".png";
-            using (var bmp = new Bitmap(1600, 1600))
-            {
-                using (var g = Graphics.FromImage(bmp))
-                {
-                    g.Clear(Color.FromArgb(5, 5, 5));
-                    using (var b = new SolidBrush(Color.FromArgb(130, 130, 130))) g.FillPolygon(b, wafer);
-                    using (var b = new SolidBrush(Color.FromArgb(5, 5, 5))) g.FillRectangle(b, hole);
-                }
-                bmp.Save(path);
-            }
-            HOperatorSet.ReadImage(out HObject image, path);
-            File.Delete(path);
+            HObject image = RunTests.Picture(1600, 1600, 5, g => { g.FillPolygon(RunTests.Gray(130), wafer); g.FillRectangle(RunTests.Gray(5), hole); });
             return RunTests.Run(image, new AlgVar_TALRADOR { Enable_BlackGroud = true });
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using DALBENIA;
@@ -14,22 +13,7 @@ namespace SolorDetect_TALRADOR.Tests
     public class ContourTests
     {
         private static HObject Picture(int width, int height, int background, int fill, params Point[][] polygons)
-        {
-            string path = Path.GetTempFileName() + ".png";
-            using (var bmp = new Bitmap(width, height))
-            {
-                using (var g = Graphics.FromImage(bmp))
-                {
-                    g.Clear(Color.FromArgb(background, background, background));
-                    using (var b = new SolidBrush(Color.FromArgb(fill, fill, fill)))
-                        foreach (var p in polygons) g.FillPolygon(b, p);
-                }
-                bmp.Save(path);
-            }
-            HOperatorSet.ReadImage(out HObject image, path);
-            File.Delete(path);
-            return image;
-        }
+            => RunTests.Picture(width, height, background, g => { foreach (var p in polygons) g.FillPolygon(RunTests.Gray(fill), p); });
 
         private static double D(HTuple t, int i = 0) => Convert.ToDouble(t[i]);
 

@@ -13,22 +13,7 @@ namespace SolorDetect_TALRADOR.Tests
     {
         // A gray wafer on a black background; `notch` (background colour) cut into it.
         private static HObject BlackWafer(int width, int height, Rectangle wafer, Rectangle notch)
-        {
-            string path = Path.GetTempFileName() + ".png";
-            using (var bmp = new Bitmap(width, height))
-            {
-                using (var g = Graphics.FromImage(bmp))
-                {
-                    g.Clear(Color.Black);
-                    using (var b = new SolidBrush(Color.FromArgb(100, 100, 100))) g.FillRectangle(b, wafer);
-                    g.FillRectangle(Brushes.Black, notch);
-                }
-                bmp.Save(path);
-            }
-            HOperatorSet.ReadImage(out HObject image, path);
-            File.Delete(path);
-            return image;
-        }
+            => RunTests.Picture(width, height, 0, g => { g.FillRectangle(RunTests.Gray(100), wafer); g.FillRectangle(Brushes.Black, notch); });
 
         // The picture as the example writes it, read back.
         private static Bitmap Picture(HObject picture)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using ClassBase;
@@ -16,19 +15,11 @@ namespace SolorDetect_TALRADOR.Tests
         // Black picture, the wafer, then black cut-outs (breaks, notches) over it.
         private static DALBENIA.SolorDetect_TALRADOR Prepared(int width, int height, Rectangle wafer, params Rectangle[] cuts)
         {
-            string path = Path.GetTempFileName() + ".png";
-            using (var bmp = new Bitmap(width, height))
+            HObject image = RunTests.Picture(width, height, 0, g =>
             {
-                using (var g = Graphics.FromImage(bmp))
-                {
-                    g.Clear(Color.Black);
-                    using (var b = new SolidBrush(Color.FromArgb(120, 120, 120))) g.FillRectangle(b, wafer);
-                    foreach (var c in cuts) g.FillRectangle(Brushes.Black, c);
-                }
-                bmp.Save(path);
-            }
-            HOperatorSet.ReadImage(out HObject image, path);
-            File.Delete(path);
+                g.FillRectangle(RunTests.Gray(120), wafer);
+                foreach (var c in cuts) g.FillRectangle(Brushes.Black, c);
+            });
             var p = new DALBENIA.SolorDetect_TALRADOR();
             p.InitDetectList();
             p.InitAlgVar(new AlgVar_TALRADOR { Enable_BlackGroud = true, WhriteBreak_EnableBrokenNewBig = true });

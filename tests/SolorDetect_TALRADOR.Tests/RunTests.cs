@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using ClassBase;
 using DALBENIA;
 using HalconDotNet;
@@ -13,22 +12,24 @@ namespace SolorDetect_TALRADOR.Tests
     // The host's part of a run: settings bound behind the licence check, one image in, verdicts out.
     public class RunTests
     {
-        internal static HObject Wafer(int width, int height, int background, int wafer, Rectangle waferRect)
+        // A gray picture drawn with System.Drawing, read in as the host reads its images.
+        internal static HObject Picture(int width, int height, int background, System.Action<Graphics> draw)
         {
-            string path = Path.GetTempFileName() + ".png";
             using (var bmp = new Bitmap(width, height))
             {
                 using (var g = Graphics.FromImage(bmp))
                 {
                     g.Clear(Color.FromArgb(background, background, background));
-                    using (var b = new SolidBrush(Color.FromArgb(wafer, wafer, wafer))) g.FillRectangle(b, waferRect);
+                    draw(g);
                 }
-                bmp.Save(path);
+                return ImageTests.Read(bmp);
             }
-            HOperatorSet.ReadImage(out HObject image, path);
-            File.Delete(path);
-            return image;
         }
+
+        internal static Brush Gray(int value) => new SolidBrush(Color.FromArgb(value, value, value));
+
+        internal static HObject Wafer(int width, int height, int background, int wafer, Rectangle waferRect)
+            => Picture(width, height, background, g => g.FillRectangle(Gray(wafer), waferRect));
 
         internal static DALBENIA.SolorDetect_TALRADOR Run(HObject image, AlgVar_TALRADOR alg)
         {
