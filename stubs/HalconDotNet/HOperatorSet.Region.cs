@@ -37,42 +37,26 @@ namespace HalconDotNet
             region = RegObj(image.All<Image>("threshold").Select(i => { var g = i.Ch[0]; return Select(i, i.Domain, k => g[k] >= lo && g[k] <= hi); }).ToList());
         }
 
-        private static Func<double, double, bool> LightDark(string op, string mode)
-        {
-            switch (mode)
-            {
-                case "light": return (d, v) => d >= v;
-                case "dark": return (d, v) => d <= -v;
-                case "equal": return (d, v) => Math.Abs(d) <= v;
-                case "not_equal": return (d, v) => Math.Abs(d) > v;
-                default: throw new HalconException(op + ": wrong value of LightDark '" + mode + "'");
-            }
-        }
-
-        // Pixels where orig - threshold passes the light/dark test with the offset; one region per image pair.
+        // Pixels where orig - threshold >= offset ('light', the only value passed); one region per image pair.
         public static void DynThreshold(HObject origImage, HObject thresholdImage, out HObject regionDynThresh, HTuple offset, HTuple lightDark)
         {
-            var test = LightDark("dyn_threshold", lightDark.S);
+            if (lightDark.S != "light") throw new HalconException("dyn_threshold: wrong value of LightDark '" + lightDark.S + "'");
             double off = offset.D;
-            var o = origImage.All<Image>("dyn_threshold").ToList(); var t = thresholdImage.All<Image>("dyn_threshold").ToList();
-            if (t.Count != o.Count && t.Count != 1) throw new HalconException("dyn_threshold: different number of images");
-            regionDynThresh = RegObj(o.Select((img, n) =>
+            regionDynThresh = RegObj(ImageKit.Pairs(origImage, thresholdImage, "dyn_threshold").Select(p =>
             {
-                var ti = t[t.Count == 1 ? 0 : n];
-                if (ti.Width != img.Width || ti.Height != img.Height) throw new HalconException("dyn_threshold: images of different size");
-                float[] a = img.Ch[0], b = ti.Ch[0];
-                return Select(img, img.Domain.Intersect(ti.Domain), k => test(a[k] - b[k], off));
+                float[] a = p.Item1.Ch[0], b = p.Item2.Ch[0];
+                return Select(p.Item1, p.Item1.Domain.Intersect(p.Item2.Domain), k => a[k] - b[k] >= off);
             }).ToList());
         }
 
         // Local mean m and deviation d over the mask (mirrored at the border); v = max(scale*d, abs)
-        // (min for a negative scale); light: g >= m + v, dark: g <= m - v.
+        // ('dark', the only value passed): g <= m - v.
         public static void VarThreshold(HObject image, out HObject region, HTuple maskWidth, HTuple maskHeight, HTuple stdDevScale, HTuple absThreshold, HTuple lightDark)
         {
-            var test = LightDark("var_threshold", lightDark.S);
+            if (lightDark.S != "dark") throw new HalconException("var_threshold: wrong value of LightDark '" + lightDark.S + "'");
             int mw = maskWidth.I, mh = maskHeight.I;
             double scale = stdDevScale.D, abs = absThreshold.D;
-            if (mw < 1 || mh < 1) throw new HalconException("var_threshold: wrong mask size");
+            if (mw < 1 || mh < 1 || scale < 0) throw new HalconException("var_threshold: wrong mask size or scale");
             region = RegObj(image.All<Image>("var_threshold").Select(img =>
             {
                 var g = img.Ch[0];
@@ -80,8 +64,8 @@ namespace HalconDotNet
                 var m2 = BoxMean(g, img.Width, img.Height, mw, mh, true);
                 return Select(img, img.Domain, k =>
                 {
-                    double d = Math.Sqrt(Math.Max(0, m2[k] - m[k] * m[k])), v = scale >= 0 ? Math.Max(scale * d, abs) : Math.Min(scale * d, abs);
-                    return test(g[k] - m[k], v);
+                    double d = Math.Sqrt(Math.Max(0, m2[k] - m[k] * m[k]));
+                    return g[k] - m[k] <= -Math.Max(scale * d, abs);
                 });
             }).ToList());
         }
@@ -110,7 +94,7 @@ namespace HalconDotNet
         public static void Connection(HObject region, out HObject connectedRegions)
             => connectedRegions = RegObj(Regs(region, "connection").SelectMany(r => RegionOps.Components(r, true)).ToList());
 
-        private static readonly string[] ShapeFeatures = { "area", "row", "column", "width", "height", "hor_dist", "phi", "convexity", "rectangularity", "outer_radius", "max_area", "max_length1" };
+        private static readonly string[] ShapeFeatures = { "area", "column", "width", "height", "hor_dist", "convexity", "rectangularity", "outer_radius", "max_area", "max_length1" };
 
         // 'hor_dist' is the horizontal extent, 'max_area' the area and 'max_length1' the half length of
         // the smallest enclosing rectangle, as the comments at their calls say (GAPS.md §7).
@@ -121,12 +105,9 @@ namespace HalconDotNet
             switch (name)
             {
                 case "area": case "max_area": return r.Area;
-                case "row": case "column":
-                    RegionOps.Moments(r, out _, out double row, out double col, out _, out _, out _);
-                    return name == "row" ? row : col;
+                case "column": RegionOps.Moments(r, out _, out _, out double col, out _, out _, out _); return col;
                 case "width": case "hor_dist": return c2 - c1 + 1;
                 case "height": return r2 - r1 + 1;
-                case "phi": return RegionOps.Phi(r);
                 case "convexity": return r.Area / (double)RegionOps.HullRegion(r).Area;
                 case "rectangularity": return RegionOps.Rectangularity(r);
                 case "outer_radius": return RegionOps.OuterRadius(r);
@@ -146,15 +127,11 @@ namespace HalconDotNet
         public static void SelectShape(HObject regions, out HObject selectedRegions, HTuple features, HTuple operation, HTuple min, HTuple max)
         {
             var names = FeatureNames(features, "select_shape");
-            string op = operation.S;
-            if (op != "and" && op != "or") throw new HalconException("select_shape: wrong operation '" + op + "'");
+            if (operation.S != "and") throw new HalconException("select_shape: wrong operation '" + operation.S + "'");
             double[] lo = min.DArr, hi = max.DArr;
             if (lo.Length != names.Length || hi.Length != names.Length) throw new HalconException("select_shape: number of limits differs from the number of features");
             selectedRegions = RegObj(Regs(regions, "select_shape").Where(r =>
-            {
-                var ok = names.Select((n, i) => { double v = Feature(r, n); return v >= lo[i] && v <= hi[i]; });
-                return op == "and" ? ok.All(b => b) : ok.Any(b => b);
-            }).ToList());
+                names.Select((n, i) => { double v = Feature(r, n); return v >= lo[i] && v <= hi[i]; }).All(b => b)).ToList());
         }
 
         // 'max_area': the largest region; 'area' (DAL/11:43): the regions of at least Percent % of the largest area.
@@ -208,55 +185,40 @@ namespace HalconDotNet
             length1 = HTuple.Of(b.Select(v => v[3])); length2 = HTuple.Of(b.Select(v => v[4]));
         }
 
-        private static Run[] DiscSE(HTuple radius, string op)
+        // Each region eroded, dilated, opened or closed (f) with a disc of the radius or a width x height rectangle.
+        private static HObject ByDisc(HObject region, HTuple radius, string op, Func<Region, Run[], Region> f)
         {
             double r = radius.D;
             if (r < 0.5 || r > 511.5) throw new HalconException(op + ": wrong radius " + r);
-            return RegionOps.Disc(r);
+            var se = RegionOps.Disc(r);
+            return PerRegion(region, op, x => f(x, se));
         }
 
-        private static Run[] RectSE(HTuple width, HTuple height, string op)
+        private static HObject ByRect(HObject region, HTuple width, HTuple height, string op, Func<Region, Run[], Region> f)
         {
             int w = width.I, h = height.I;
             if (w < 1 || h < 1) throw new HalconException(op + ": wrong rectangle size " + w + "x" + h);
-            return RegionOps.Rect(w, h);
+            var se = RegionOps.Rect(w, h);
+            return PerRegion(region, op, x => f(x, se));
         }
 
         public static void ErosionCircle(HObject region, out HObject regionErosion, HTuple radius)
-        {
-            var se = DiscSE(radius, "erosion_circle");
-            regionErosion = PerRegion(region, "erosion_circle", r => RegionOps.Erode(r, se));
-        }
+            => regionErosion = ByDisc(region, radius, "erosion_circle", RegionOps.Erode);
 
         public static void DilationCircle(HObject region, out HObject regionDilation, HTuple radius)
-        {
-            var se = DiscSE(radius, "dilation_circle");
-            regionDilation = PerRegion(region, "dilation_circle", r => RegionOps.Dilate(r, se));
-        }
+            => regionDilation = ByDisc(region, radius, "dilation_circle", RegionOps.Dilate);
 
         public static void ErosionRectangle1(HObject region, out HObject regionErosion, HTuple width, HTuple height)
-        {
-            var se = RectSE(width, height, "erosion_rectangle1");
-            regionErosion = PerRegion(region, "erosion_rectangle1", r => RegionOps.Erode(r, se));
-        }
+            => regionErosion = ByRect(region, width, height, "erosion_rectangle1", RegionOps.Erode);
 
         public static void DilationRectangle1(HObject region, out HObject regionDilation, HTuple width, HTuple height)
-        {
-            var se = RectSE(width, height, "dilation_rectangle1");
-            regionDilation = PerRegion(region, "dilation_rectangle1", r => RegionOps.Dilate(r, se));
-        }
+            => regionDilation = ByRect(region, width, height, "dilation_rectangle1", RegionOps.Dilate);
 
         public static void OpeningRectangle1(HObject region, out HObject regionOpening, HTuple width, HTuple height)
-        {
-            var se = RectSE(width, height, "opening_rectangle1");
-            regionOpening = PerRegion(region, "opening_rectangle1", r => RegionOps.Open(r, se));
-        }
+            => regionOpening = ByRect(region, width, height, "opening_rectangle1", RegionOps.Open);
 
         public static void ClosingRectangle1(HObject region, out HObject regionClosing, HTuple width, HTuple height)
-        {
-            var se = RectSE(width, height, "closing_rectangle1");
-            regionClosing = PerRegion(region, "closing_rectangle1", r => RegionOps.Close(r, se));
-        }
+            => regionClosing = ByRect(region, width, height, "closing_rectangle1", RegionOps.Close);
 
         // The opening does not depend on the structuring element's position.
         public static void Opening(HObject region, HObject structElement, out HObject regionOpening)
@@ -272,23 +234,21 @@ namespace HalconDotNet
 
         public static void Union1(HObject region, out HObject regionUnion) => regionUnion = new HObject(RegionOps.Union(Regs(region, "union1")));
 
-        public static void Union2(HObject region1, HObject region2, out HObject regionUnion)
+        // Each region of the first input combined (f) with the union of the second input's regions.
+        private static HObject WithUnion(HObject a, HObject b, string op, Func<Region, Region, Region> f)
         {
-            var u = RegionOps.Union(Regs(region2, "union2"));
-            regionUnion = PerRegion(region1, "union2", r => RegionOps.Union(new[] { r, u }));
+            var u = RegionOps.Union(Regs(b, op));
+            return PerRegion(a, op, r => f(r, u));
         }
+
+        public static void Union2(HObject region1, HObject region2, out HObject regionUnion)
+            => regionUnion = WithUnion(region1, region2, "union2", (r, u) => RegionOps.Union(new[] { r, u }));
 
         public static void Intersection(HObject region1, HObject region2, out HObject regionIntersection)
-        {
-            var u = RegionOps.Union(Regs(region2, "intersection"));
-            regionIntersection = PerRegion(region1, "intersection", r => r.Intersect(u));
-        }
+            => regionIntersection = WithUnion(region1, region2, "intersection", (r, u) => r.Intersect(u));
 
         public static void Difference(HObject region, HObject sub, out HObject regionDifference)
-        {
-            var u = RegionOps.Union(Regs(sub, "difference"));
-            regionDifference = PerRegion(region, "difference", r => RegionOps.Subtract(r, u));
-        }
+            => regionDifference = WithUnion(region, sub, "difference", RegionOps.Subtract);
 
         // Tuple parameters generate one region per value (one-value tuples are repeated).
         private static HObject Generate(string op, Func<Func<HTuple, double>, Region> gen, params HTuple[] p)
@@ -339,9 +299,8 @@ namespace HalconDotNet
         public static void AffineTransRegion(HObject region, out HObject regionAffineTrans, HTuple homMat2D, HTuple interpolate)
         {
             var h = homMat2D.DArr;
-            if (h.Length != 6 && h.Length != 9) throw new HalconException("affine_trans_region: wrong matrix");
-            string mode = interpolate.S;
-            if (!new[] { "true", "false", "nearest_neighbor", "constant" }.Contains(mode)) throw new HalconException("affine_trans_region: wrong interpolation '" + mode + "'");
+            if (h.Length != 6) throw new HalconException("affine_trans_region: wrong matrix");
+            if (interpolate.S != "true") throw new HalconException("affine_trans_region: wrong interpolation '" + interpolate.S + "'");
             double det = h[0] * h[4] - h[1] * h[3];
             if (Math.Abs(det) < 1e-12) throw new HalconException("affine_trans_region: matrix not invertible");
             double i0 = h[4] / det, i1 = -h[1] / det, i3 = -h[3] / det, i4 = h[0] / det;
@@ -351,9 +310,10 @@ namespace HalconDotNet
                 var rows = new RegionOps.Rows(reg);
                 reg.Bounds(out int r1, out int c1, out int r2, out int c2);
                 double rmin = double.MaxValue, rmax = double.MinValue, cmin = double.MaxValue, cmax = double.MinValue;
-                foreach (var p in new[] { new[] { r1 - 0.5, c1 - 0.5 }, new[] { r1 - 0.5, c2 + 0.5 }, new[] { r2 + 0.5, c1 - 0.5 }, new[] { r2 + 0.5, c2 + 0.5 } })
+                // The corners of the pixel rectangle (pixel centres + 0.5) mapped, back to pixel coordinates.
+                foreach (double R in new[] { r1, r2 + 1 }) foreach (double C in new[] { c1, c2 + 1 })
                 {
-                    double y = h[0] * (p[0] + 0.5) + h[1] * (p[1] + 0.5) + h[2] - 0.5, x = h[3] * (p[0] + 0.5) + h[4] * (p[1] + 0.5) + h[5] - 0.5;
+                    double y = h[0] * R + h[1] * C + h[2] - 0.5, x = h[3] * R + h[4] * C + h[5] - 0.5;
                     rmin = Math.Min(rmin, y); rmax = Math.Max(rmax, y); cmin = Math.Min(cmin, x); cmax = Math.Max(cmax, x);
                 }
                 var res = new List<Run>();
@@ -397,7 +357,7 @@ namespace HalconDotNet
         {
             string mode = sortMode.S, ord = order.S, rc = rowOrCol.S;
             if (mode != "first_point" && mode != "character") throw new HalconException("sort_region: wrong sort mode '" + mode + "'");
-            if (ord != "true" && ord != "false") throw new HalconException("sort_region: wrong order '" + ord + "'");
+            if (ord != "true") throw new HalconException("sort_region: wrong order '" + ord + "'");
             if (rc != "row" && rc != "column") throw new HalconException("sort_region: wrong RowOrCol '" + rc + "'");
             bool byRow = rc == "row";
             var list = Regs(regions, "sort_region");
@@ -410,27 +370,22 @@ namespace HalconDotNet
             }
             int Cmp(int[] a, int[] b)
             {
-                if (mode == "character" && a[2] <= b[3] && b[2] <= a[3]) return a[4] != b[4] ? a[4].CompareTo(b[4]) : a[2].CompareTo(b[2]);
-                if (mode == "character") return a[2].CompareTo(b[2]);
+                if (mode == "character") return a[2] <= b[3] && b[2] <= a[3] && a[4] != b[4] ? a[4].CompareTo(b[4]) : a[2].CompareTo(b[2]);
                 return a[0] != b[0] ? a[0].CompareTo(b[0]) : a[1].CompareTo(b[1]);
             }
             var keyed = list.Select(r => new { r, k = Key(r) }).ToList();
             // Insertion sort: stable, and safe for the non-transitive 'character' order.
             for (int i = 1; i < keyed.Count; i++)
-                for (int j = i; j > 0 && Cmp(keyed[j - 1].k, keyed[j].k) * (ord == "true" ? 1 : -1) > 0; j--)
+                for (int j = i; j > 0 && Cmp(keyed[j - 1].k, keyed[j].k) > 0; j--)
                 { var t = keyed[j]; keyed[j] = keyed[j - 1]; keyed[j - 1] = t; }
             sortedRegions = RegObj(keyed.Select(x => x.r).ToList());
         }
 
-        // 'inner': the region's pixels with a 4-neighbour outside; 'outer': the pixels outside with an 8-neighbour inside.
+        // 'outer' (the only type passed): the pixels outside with an 8-neighbour inside.
         public static void Boundary(HObject region, out HObject regionBorder, HTuple boundaryType)
         {
-            string t = boundaryType.S;
-            if (t != "inner" && t != "outer") throw new HalconException("boundary: wrong boundary type '" + t + "'");
-            var cross = new[] { new Run(-1, 0, 0), new Run(0, -1, 1), new Run(1, 0, 0) };
-            regionBorder = PerRegion(region, "boundary", r => t == "outer"
-                ? RegionOps.Subtract(RegionOps.Dilate(r, RegionOps.Rect(3, 3)), r)
-                : RegionOps.Subtract(r, RegionOps.Erode(r, cross)));
+            if (boundaryType.S != "outer") throw new HalconException("boundary: wrong boundary type '" + boundaryType.S + "'");
+            regionBorder = PerRegion(region, "boundary", r => RegionOps.Subtract(RegionOps.Dilate(r, RegionOps.Rect(3, 3)), r));
         }
 
         public static void Convexity(HObject regions, out HTuple convexity)
@@ -444,13 +399,14 @@ namespace HalconDotNet
                 for (int c = run.C1; c <= run.C2; c++) res.Add(g[run.Row * img.Width + c]);
             return res;
         }
+        private static double Mean(List<float> g) => g.Count == 0 ? 0 : g.Average(v => (double)v);
 
         public static void GrayFeatures(HObject regions, HObject image, HTuple features, out HTuple value)
         {
             var names = features.SArr;
             foreach (var n in names) if (n != "mean") throw new HalconException("gray_features: wrong feature '" + n + "'");
             var img = image.One<Image>("gray_features");
-            value = HTuple.Of(Regs(regions, "gray_features").SelectMany(r => names.Select(n => { var g = GrayValues(r, img); return g.Count == 0 ? 0.0 : g.Average(v => (double)v); })).ToList());
+            value = HTuple.Of(Regs(regions, "gray_features").SelectMany(r => names.Select(n => Mean(GrayValues(r, img)))).ToList());
         }
 
         public static void Intensity(HObject regions, HObject image, out HTuple mean, out HTuple deviation)
@@ -459,26 +415,23 @@ namespace HalconDotNet
             var m = Regs(regions, "intensity").Select(r =>
             {
                 var g = GrayValues(r, img);
-                if (g.Count == 0) return new[] { 0.0, 0.0 };
-                double a = g.Average(v => (double)v);
-                return new[] { a, Math.Sqrt(g.Sum(v => (v - a) * (v - a)) / g.Count) };
+                double a = Mean(g);
+                return new[] { a, g.Count == 0 ? 0 : Math.Sqrt(g.Sum(v => (v - a) * (v - a)) / g.Count) };
             }).ToList();
             mean = HTuple.Of(m.Select(v => v[0])); deviation = HTuple.Of(m.Select(v => v[1]));
         }
 
-        // Percent % of the pixels are left out at each end of the gray value range.
+        // Percent 0 (the only value passed): the plain minimum and maximum.
         public static void MinMaxGray(HObject regions, HObject image, HTuple percent, out HTuple min, out HTuple max, out HTuple range)
         {
-            double p = percent.D;
-            if (p < 0 || p > 50) throw new HalconException("min_max_gray: wrong percent " + p);
+            if (percent.D != 0) throw new HalconException("min_max_gray: wrong percent " + percent.D);
             var img = image.One<Image>("min_max_gray");
             var m = Regs(regions, "min_max_gray").Select(r =>
             {
                 var g = GrayValues(r, img);
                 if (g.Count == 0) return new double[3];
-                g.Sort();
-                int k = (int)(g.Count * p / 100);
-                return new double[] { g[k], g[g.Count - 1 - k], g[g.Count - 1 - k] - g[k] };
+                float lo = g.Min(), hi = g.Max();
+                return new double[] { lo, hi, hi - lo };
             }).ToList();
             min = HTuple.Of(m.Select(v => v[0])); max = HTuple.Of(m.Select(v => v[1])); range = HTuple.Of(m.Select(v => v[2]));
         }

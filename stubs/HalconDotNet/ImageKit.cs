@@ -174,22 +174,19 @@ namespace HalconDotNet
             return res;
         }
 
-        // Bilinear (or nearest) value at a sub-pixel position; false when it lies outside the image.
-        public static bool Sample(float[] p, int W, int H, double y, double x, bool nearest, out float v)
+        // Bilinear value at a sub-pixel position inside the image (border pixels repeated outwards).
+        private static float Bilinear(float[] p, int W, int H, double y, double x)
         {
-            v = 0;
-            if (y < -0.5 || x < -0.5 || y > H - 0.5 || x > W - 0.5) return false;
-            if (nearest) { v = p[Math.Min(H - 1, (int)Math.Round(y)) * W + Math.Min(W - 1, (int)Math.Round(x))]; return true; }
             int y0 = (int)Math.Floor(y), x0 = (int)Math.Floor(x);
             double fy = y - y0, fx = x - x0;
             int ya = Math.Max(0, y0), yb = Math.Min(H - 1, y0 + 1), xa = Math.Max(0, x0), xb = Math.Min(W - 1, x0 + 1);
-            v = (float)((1 - fy) * ((1 - fx) * p[ya * W + xa] + fx * p[ya * W + xb]) + fy * ((1 - fx) * p[yb * W + xa] + fx * p[yb * W + xb]));
-            return true;
+            return (float)((1 - fy) * ((1 - fx) * p[ya * W + xa] + fx * p[ya * W + xb]) + fy * ((1 - fx) * p[yb * W + xa] + fx * p[yb * W + xb]));
         }
 
         // Maps every pixel of a W2 x H2 result back into the image (inv: result position -> source position,
-        // pixel centres); the result domain holds the pixels whose source lies in the input domain.
-        public static Image Warp(Image im, int W2, int H2, Func<double, double, (double y, double x)> inv, bool nearest, bool keepDomain = true)
+        // pixel centres) and samples it bilinearly; the result domain holds the pixels whose source lies in
+        // the input domain (or, without keepDomain, the whole result).
+        public static Image Warp(Image im, int W2, int H2, Func<double, double, (double y, double x)> inv, bool keepDomain = true)
         {
             var inDom = new bool[im.Width * im.Height];
             foreach (var r in im.Domain.Runs) for (int c = r.C1; c <= r.C2; c++) inDom[r.Row * im.Width + c] = true;
@@ -209,11 +206,7 @@ namespace HalconDotNet
                     if (inside && start < 0) start = x;
                     if (!inside && start >= 0) { runs.Add(new Run(y, start, x - 1)); start = -1; }
                     if (!inside) continue;
-                    for (int k = 0; k < im.Ch.Length; k++)
-                    {
-                        Sample(im.Ch[k], im.Width, im.Height, sy, sx, nearest, out float v);
-                        res.Ch[k][y * W2 + x] = Image.ToType(im.Type, v);
-                    }
+                    for (int k = 0; k < im.Ch.Length; k++) res.Ch[k][y * W2 + x] = Image.ToType(im.Type, Bilinear(im.Ch[k], im.Width, im.Height, sy, sx));
                 }
             res.Domain = keepDomain ? new Region(runs.ToArray()) : Region.Rect(0, 0, H2 - 1, W2 - 1);
             return res;
@@ -231,29 +224,19 @@ namespace HalconDotNet
         // Pixel buffers handed out by get_image_pointer1: one per image, freed when the image is collected.
         private sealed class Buffer
         {
-            public IntPtr P; public int Size;
-            ~Buffer() { if (P != IntPtr.Zero) Marshal.FreeHGlobal(P); }
+            public IntPtr P;
+            ~Buffer() { Marshal.FreeHGlobal(P); }
         }
         private static readonly ConditionalWeakTable<Image, Buffer> Buffers = new ConditionalWeakTable<Image, Buffer>();
 
-        // Writes the first channel in the pixel type's memory layout into the image's buffer and returns it.
+        // Writes the first channel of a byte image (the only type the code asks for) into the image's buffer
+        // and returns it.
         public static IntPtr Pointer(Image im)
         {
-            int n = im.Width * im.Height, bpp = im.Type == "byte" || im.Type == "int1" ? 1 : im.Type == "int2" || im.Type == "uint2" ? 2 : 4;
-            var buf = Buffers.GetValue(im, _ => new Buffer());
-            lock (buf)
-            {
-                if (buf.Size != n * bpp) { if (buf.P != IntPtr.Zero) Marshal.FreeHGlobal(buf.P); buf.P = Marshal.AllocHGlobal(n * bpp); buf.Size = n * bpp; }
-                var ch = im.Ch[0];
-                switch (im.Type)
-                {
-                    case "byte": case "int1": Marshal.Copy(ch.Select(v => unchecked((byte)(int)v)).ToArray(), 0, buf.P, n); break;
-                    case "int2": case "uint2": Marshal.Copy(ch.Select(v => unchecked((short)(int)v)).ToArray(), 0, buf.P, n); break;
-                    case "int4": Marshal.Copy(ch.Select(v => (int)v).ToArray(), 0, buf.P, n); break;
-                    default: Marshal.Copy(ch, 0, buf.P, n); break;
-                }
-                return buf.P;
-            }
+            if (im.Type != "byte") throw new HalconException("get_image_pointer1: image type '" + im.Type + "' not supported");
+            var buf = Buffers.GetValue(im, i => new Buffer { P = Marshal.AllocHGlobal(i.Width * i.Height) });
+            Marshal.Copy(im.Ch[0].Select(v => (byte)v).ToArray(), 0, buf.P, im.Width * im.Height);
+            return buf.P;
         }
     }
 }

@@ -121,32 +121,22 @@ namespace HalconDotNet
             var cur = new List<Run>(); var next = new List<Run>();
             for (int row = rows.R0 - dyMin; row <= rows.R0 + rows.Count - 1 - dyMax; row++)
             {
-                bool first = true;
+                // Start from the whole row and keep, per element run, the columns it allows.
+                cur.Clear(); cur.Add(new Run(row, int.MinValue, int.MaxValue));
                 foreach (var s in se)
                 {
                     next.Clear();
-                    int k = rows.From(row + s.Row), e = rows.To(row + s.Row);
-                    if (first)
+                    for (int k = rows.From(row + s.Row), e = rows.To(row + s.Row), j = 0; k < e && j < cur.Count; )
                     {
-                        for (; k < e; k++) if (rows.Runs[k].C2 - s.C2 >= rows.Runs[k].C1 - s.C1) next.Add(new Run(row, rows.Runs[k].C1 - s.C1, rows.Runs[k].C2 - s.C2));
-                        first = false;
-                    }
-                    else
-                    {
-                        int j = 0;
-                        for (; k < e && j < cur.Count; )
-                        {
-                            int b1 = rows.Runs[k].C1 - s.C1, b2 = rows.Runs[k].C2 - s.C2;
-                            int c1 = Math.Max(b1, cur[j].C1), c2 = Math.Min(b2, cur[j].C2);
-                            if (c1 <= c2) next.Add(new Run(row, c1, c2));
-                            if (b2 < cur[j].C2) k++; else j++;
-                        }
+                        int b1 = rows.Runs[k].C1 - s.C1, b2 = rows.Runs[k].C2 - s.C2;
+                        int c1 = Math.Max(b1, cur[j].C1), c2 = Math.Min(b2, cur[j].C2);
+                        if (c1 <= c2) next.Add(new Run(row, c1, c2));
+                        if (b2 < cur[j].C2) k++; else j++;
                     }
                     var t = cur; cur = next; next = t;
                     if (cur.Count == 0) break;
                 }
                 res.AddRange(cur);
-                cur.Clear();
             }
             return new Region(res.ToArray());
         }
@@ -194,8 +184,8 @@ namespace HalconDotNet
             if (a.Runs.Length == 0) return a;
             a.Bounds(out int r1, out int c1, out int r2, out int c2);
             var frame = Region.Rect(r1 - 1, c1 - 1, r2 + 1, c2 + 1);
-            var background = Components(Subtract(frame, a), false);
-            var outside = background.First(b => b.Runs[0].Row == r1 - 1);
+            // Components come in the order of their first run: the first holds the frame's top row, the outside.
+            var outside = Components(Subtract(frame, a), false)[0];
             return Subtract(Region.Rect(r1, c1, r2, c2), outside);
         }
 
@@ -303,7 +293,7 @@ namespace HalconDotNet
             }
         }
 
-        public static double NormPhi(double phi)
+        private static double NormPhi(double phi)
         {
             while (phi > Math.PI / 2 + 1e-12) phi -= Math.PI;
             while (phi <= -Math.PI / 2 + 1e-12) phi += Math.PI;
