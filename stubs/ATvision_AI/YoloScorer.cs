@@ -17,7 +17,6 @@ namespace ATvision_AI
 {
     public class YoloLabel
     {
-        public int Id { get; set; }
         public string Name { get; set; }
         public Color Color { get; set; }
     }

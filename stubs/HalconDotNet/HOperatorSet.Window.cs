@@ -54,30 +54,27 @@ namespace HalconDotNet
             w.Font = f;
         }
 
-        public static void SetColor(HTuple windowHandle, HTuple color)
-        {
-            var w = Win(windowHandle, "set_color");
-            if (color.Length == 0) throw new HalconException("set_color: no colour");
-            w.Colors = color.SArr.Select(c => WindowPicture.ParseColor("set_color", c)).ToArray();
-        }
+        // One or more colour names; an empty tuple or an unknown name throws.
+        private static Color[] Colors(HTuple color, string op)
+            => color.Length > 0 ? color.SArr.Select(c => WindowPicture.ParseColor(op, c)).ToArray() : throw new HalconException(op + ": no colour");
+
+        public static void SetColor(HTuple windowHandle, HTuple color) => Win(windowHandle, "set_color").Colors = Colors(color, "set_color");
 
         private static readonly string[] ColoredNames = { "red", "green", "blue", "cyan", "magenta", "yellow", "dim gray", "gray", "light gray", "medium slate blue", "coral", "slate blue" };
 
-        // 3, 6 or 12 colours, given in turn to the objects that one DispObj shows.
+        // 12 colours, given in turn to the objects that one DispObj shows.
         public static void SetColored(HTuple windowHandle, HTuple numberOfColors)
         {
             var w = Win(windowHandle, "set_colored");
-            int n = numberOfColors.I;
-            if (n != 3 && n != 6 && n != 12) throw new HalconException("set_colored: wrong number of colours " + n);
-            w.Colors = ColoredNames.Take(n).Select(c => WindowPicture.ParseColor("set_colored", c)).ToArray();
+            if (numberOfColors.I != 12) throw new HalconException("set_colored: wrong number of colours " + numberOfColors.I);
+            w.Colors = ColoredNames.Select(c => WindowPicture.ParseColor("set_colored", c)).ToArray();
         }
 
+        // Regions are always drawn as their margins: 'margin' is the one mode the code sets.
         public static void SetDraw(HTuple windowHandle, HTuple mode)
         {
-            var w = Win(windowHandle, "set_draw");
-            string m = mode.S;
-            if (m != "fill" && m != "margin") throw new HalconException("set_draw: wrong mode '" + m + "'");
-            w.Fill = m == "fill";
+            Win(windowHandle, "set_draw");
+            if (mode.S != "margin") throw new HalconException("set_draw: wrong mode '" + mode.S + "'");
         }
 
         public static void SetLineWidth(HTuple windowHandle, HTuple width)
@@ -104,56 +101,34 @@ namespace HalconDotNet
             }
         }
 
-        // HALCON's disp_text: the lines of text (tuple elements, '\n' splits further) at row, column of
-        // the window or of the image; colours in turn per line; 'box' (default 'true'), 'box_color'
-        // (default '#fce9d4'), 'shadow' (default 'true') and 'shadow_color' as generic parameters.
+        // HALCON's disp_text without its box (generic parameter 'box' 'false', the only one the code
+        // passes): the lines of text (tuple elements, '\n' splits further) at row, column of the window
+        // or of the image; colours in turn per line.
         public static void DispText(HTuple windowHandle, HTuple @string, HTuple coordSystem, HTuple row, HTuple column, HTuple color, HTuple genParamName, HTuple genParamValue)
         {
             var w = Win(windowHandle, "disp_text");
             string cs = coordSystem.S;
             if (cs != "window" && cs != "image") throw new HalconException("disp_text: wrong coordinate system '" + cs + "'");
-            if (genParamName.Length != genParamValue.Length) throw new HalconException("disp_text: generic parameter names and values differ in number");
-            bool box = true, shadow = true;
-            Color boxColor = WindowPicture.ParseColor("disp_text", "#fce9d4"), shadowColor = WindowPicture.ParseColor("disp_text", "#00000080");
-            for (int i = 0; i < genParamName.Length; i++)
-            {
-                string n = genParamName.V[i] as string, v = genParamValue.V[i] as string;
-                switch (n)
-                {
-                    case "box": box = Bool(v, n); break;
-                    case "shadow": shadow = Bool(v, n); break;
-                    case "box_color": boxColor = WindowPicture.ParseColor("disp_text", v ?? ""); break;
-                    case "shadow_color": shadowColor = WindowPicture.ParseColor("disp_text", v ?? ""); break;
-                    default: throw new HalconException("disp_text: unknown generic parameter '" + n + "'");
-                }
-            }
-            var lines = @string.V.SelectMany(o => (o is string s ? s : new HTuple(new[] { o }).ToString()).Split('\n')).ToArray();
-            var colors = color.Length == 0 ? new[] { Color.Black } : color.SArr.Select(c => WindowPicture.ParseColor("disp_text", c)).ToArray();
+            if (genParamName.Length != 1 || genParamName.V[0] as string != "box" || genParamValue.Length != 1 || genParamValue.V[0] as string != "false")
+                throw new HalconException("disp_text: only the generic parameter 'box' 'false' is supported");
+            var lines = @string.SArr.SelectMany(s => s.Split('\n')).ToArray();
             double r = row.D, c0 = column.D;
             double x = cs == "image" ? w.X(c0) - w.Sx / 2 : c0, y = cs == "image" ? w.Y(r) - w.Sy / 2 : r;
-            w.DrawText(lines, x, y, colors, box ? boxColor : (Color?)null, shadow ? shadowColor : (Color?)null);
+            w.DrawText(lines, x, y, Colors(color, "disp_text"));
         }
-
-        private static bool Bool(string v, string name)
-            => v == "true" ? true : v == "false" ? false : throw new HalconException("disp_text: wrong value for '" + name + "'");
 
         public static void DumpWindowImage(out HObject image, HTuple windowHandle)
             => image = new HObject(Win(windowHandle, "dump_window_image").Dump());
 
         private static string WithExtension(string name, string ext) => Path.HasExtension(name) ? name : name + "." + ext;
 
-        // Writes 'png', 'bmp', 'tiff' or 'jpeg' byte images (1 or 3 channels); pixels outside the domain
-        // get fillColor. The format's extension is added when the name has none.
+        // Writes a byte image (1 or 3 channels) as 'png'; pixels outside the domain get fillColor. '.png'
+        // is added when the name has no extension.
         public static void WriteImage(HObject image, HTuple format, HTuple fillColor, HTuple fileName)
         {
             var img = image.One<Image>("write_image");
-            string f = format.S;
-            var formats = new Dictionary<string, (ImageFormat, string)>
-            {
-                ["png"] = (ImageFormat.Png, "png"), ["bmp"] = (ImageFormat.Bmp, "bmp"), ["tiff"] = (ImageFormat.Tiff, "tif"), ["jpeg"] = (ImageFormat.Jpeg, "jpg"),
-            };
-            if (!formats.TryGetValue(f, out var fmt)) throw new HalconException("write_image: unknown format '" + f + "'");
-            if (img.Type != "byte") throw new HalconException("write_image: format '" + f + "' needs a byte image, not " + img.Type);
+            if (format.S != "png") throw new HalconException("write_image: unknown format '" + format.S + "'");
+            if (img.Type != "byte") throw new HalconException("write_image: 'png' needs a byte image, not " + img.Type);
             int fill = fillColor.I, wd = img.Width, ht = img.Height;
             var inDomain = new bool[wd * ht];
             foreach (var run in img.Domain.Runs) for (int c = run.C1; c <= run.C2; c++) inDomain[run.Row * wd + c] = true;
@@ -166,8 +141,8 @@ namespace HalconDotNet
                 var data = bmp.LockBits(new Rectangle(0, 0, wd, ht), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
                 for (int y = 0; y < ht; y++) global::System.Runtime.InteropServices.Marshal.Copy(px, y * wd, data.Scan0 + y * data.Stride, wd);
                 bmp.UnlockBits(data);
-                try { bmp.Save(WithExtension(fileName.S, fmt.Item2), fmt.Item1); }
-                catch (Exception e) when (!(e is HalconException)) { throw new HalconException("write_image: cannot write '" + fileName.S + "': " + e.Message); }
+                try { bmp.Save(WithExtension(fileName.S, "png"), ImageFormat.Png); }
+                catch (Exception e) { throw new HalconException("write_image: cannot write '" + fileName.S + "': " + e.Message); }
             }
         }
 

@@ -40,22 +40,21 @@ namespace HalconDotNet
             }).ToList());
         }
 
-        // Circle arc from startPhi to endPhi; neighbouring points at most resolution apart; closed for a full circle.
+        // Circle arc counter-clockwise ('positive') from startPhi to endPhi; neighbouring points at most
+        // resolution apart; closed for a full circle.
         public static void GenCircleContourXld(out HObject contCircle, HTuple row, HTuple column, HTuple radius, HTuple startPhi, HTuple endPhi, HTuple pointOrder, HTuple resolution)
         {
-            string order = pointOrder.S;
-            if (order != "positive" && order != "negative") throw new HalconException("gen_circle_contour_xld: wrong value of PointOrder '" + order + "'");
+            if (pointOrder.S != "positive") throw new HalconException("gen_circle_contour_xld: wrong value of PointOrder '" + pointOrder.S + "'");
             double res = resolution.D, p1 = startPhi.D, p2 = endPhi.D;
             if (res <= 0) throw new HalconException("gen_circle_contour_xld: wrong value of Resolution");
             int n = row.Length;
-            double[] r = Vals(row, n, "gen_circle_contour_xld", "Row"), c = Vals(column, n, "gen_circle_contour_xld", "Column"), rad = Vals(radius, n, "gen_circle_contour_xld", "Radius");
+            double[] r = row.DArr, c = Vals(column, n, "gen_circle_contour_xld", "Column"), rad = Vals(radius, n, "gen_circle_contour_xld", "Radius");
             contCircle = XldObj(Enumerable.Range(0, n).Select(i =>
             {
                 double span = p2 - p1;
                 span -= 2 * Math.PI * Math.Floor(span / (2 * Math.PI));
                 bool full = Math.Abs(p2 - p1) >= 2 * Math.PI - 1e-4;
                 if (full) span = 2 * Math.PI;
-                if (order == "negative") span -= 2 * Math.PI;
                 int k = Math.Max(2, (int)Math.Ceiling(Math.Abs(span) * rad[i] / res));
                 var rs = new double[k + 1]; var cs = new double[k + 1];
                 for (int j = 0; j <= k; j++)
@@ -92,10 +91,10 @@ namespace HalconDotNet
 
         public static void LengthXld(HObject XLD, out HTuple length) => length = HTuple.Of(Xlds(XLD, "length_xld").Select(XldGeom.Length));
 
-        // Features: 'contour_length' (= 'contlength', the length along the contour), 'orientation_line' (the
-        // orientation of the line through the first and last point, ]-pi/2, pi/2]), and the enclosing
-        // axis-parallel rectangle 'row1', 'column1', 'row2', 'column2', 'width', 'height'.
-        private static readonly string[] XldFeatures = { "contour_length", "contlength", "orientation_line", "row1", "column1", "row2", "column2", "width", "height" };
+        // Features: 'contour_length' (the length along the contour), 'orientation_line' (the orientation
+        // of the line through the first and last point, ]-pi/2, pi/2]), and 'row2', 'column2' (the
+        // largest row and column of the points).
+        private static readonly string[] XldFeatures = { "contour_length", "orientation_line", "row2", "column2" };
 
         private static double XldFeature(Xld x, string f)
         {
@@ -103,14 +102,10 @@ namespace HalconDotNet
             if (n == 0) return 0;
             switch (f)
             {
-                case "contour_length": case "contlength": return XldGeom.Length(x);
+                case "contour_length": return XldGeom.Length(x);
                 case "orientation_line": return n < 2 ? 0 : XldGeom.LineAngle(x.Rows[0], x.Cols[0], x.Rows[n - 1], x.Cols[n - 1]);
-                case "row1": return x.Rows.Min();
-                case "column1": return x.Cols.Min();
                 case "row2": return x.Rows.Max();
-                case "column2": return x.Cols.Max();
-                case "width": return x.Cols.Max() - x.Cols.Min();
-                default: return x.Rows.Max() - x.Rows.Min(); // "height"
+                default: return x.Cols.Max(); // "column2"
             }
         }
 
@@ -172,8 +167,7 @@ namespace HalconDotNet
         // keep the input points, neighbouring pieces share their end point.
         public static void SegmentContoursXld(HObject contours, out HObject contoursSplit, HTuple mode, HTuple smoothCont, HTuple maxLineDist1, HTuple maxLineDist2)
         {
-            string m = mode.S;
-            if (m != "lines_circles" && m != "lines") throw new HalconException("segment_contours_xld: wrong value of Mode '" + m + "'");
+            if (mode.S != "lines_circles") throw new HalconException("segment_contours_xld: wrong value of Mode '" + mode.S + "'");
             int sm = smoothCont.I;
             double d1 = maxLineDist1.D, d2 = maxLineDist2.D;
             var res = new List<Xld>();
@@ -197,7 +191,7 @@ namespace HalconDotNet
                 var pieces = new List<(int a, int b)>();
                 for (int i = 0; i + 1 < idx.Count; i++)
                 {
-                    if (m == "lines_circles" && pieces.Count > 0 && OnCircle(x, pieces[pieces.Count - 1].a, idx[i + 1], d2))
+                    if (pieces.Count > 0 && OnCircle(x, pieces[pieces.Count - 1].a, idx[i + 1], d2))
                         pieces[pieces.Count - 1] = (pieces[pieces.Count - 1].a, idx[i + 1]);
                     else pieces.Add((idx[i], idx[i + 1]));
                 }
@@ -251,8 +245,7 @@ namespace HalconDotNet
 
         private static void CheckAttrMode(HTuple mode, string op)
         {
-            string m = mode.S;
-            if (m != "attr_keep" && m != "attr_forget") throw new HalconException(op + ": wrong value of Mode '" + m + "'");
+            if (mode.S != "attr_keep") throw new HalconException(op + ": wrong value of Mode '" + mode.S + "'");
         }
 
         // Joins contours lying on one line: the shorter one's end points lie within maxShift of the longer
@@ -324,24 +317,15 @@ namespace HalconDotNet
             unionContours = XldObj(list);
         }
 
-        // 'length' (and 'all', per its call site: trims both ends) removes that length along the contour at
-        // each end; 'num_points' removes that many points at each end. A contour shorter than that is emptied.
+        // 'all' (per its call site: trims both ends) removes that length along the contour at each end;
+        // a contour not longer than twice that is emptied.
         public static void ClipEndPointsContoursXld(HObject contours, out HObject clippedContours, HTuple mode, HTuple length)
         {
-            string m = mode.S;
-            if (m != "all" && m != "length" && m != "num_points") throw new HalconException("clip_end_points_contours_xld: wrong value of Mode '" + m + "'");
+            if (mode.S != "all") throw new HalconException("clip_end_points_contours_xld: wrong value of Mode '" + mode.S + "'");
             double len = length.D;
             if (len < 0) throw new HalconException("clip_end_points_contours_xld: wrong value of Length");
-            clippedContours = XldObj(Xlds(contours, "clip_end_points_contours_xld").Select(x =>
-            {
-                if (m == "num_points")
-                {
-                    int k = (int)len;
-                    return x.Count > 2 * k ? XldGeom.Part(x, k, x.Count - 1 - k) : new Xld(new double[0], new double[0]);
-                }
-                if (XldGeom.Length(x) <= 2 * len) return new Xld(new double[0], new double[0]);
-                return XldGeom.Reverse(ClipStart(XldGeom.Reverse(ClipStart(x, len)), len));
-            }).ToList());
+            clippedContours = XldObj(Xlds(contours, "clip_end_points_contours_xld").Select(x => XldGeom.Length(x) <= 2 * len ? new Xld(new double[0], new double[0])
+                : XldGeom.Reverse(ClipStart(XldGeom.Reverse(ClipStart(x, len)), len))).ToList());
         }
 
         private static Xld ClipStart(Xld x, double len)
@@ -367,16 +351,16 @@ namespace HalconDotNet
                 : new Xld(x.Rows.Concat(new[] { x.Rows[0] }).ToArray(), x.Cols.Concat(new[] { x.Cols[0] }).ToArray())).ToList());
 
         // 'tukey': least-squares line, then `iterations` reweightings with Tukey's biweight, the clipping
-        // distance being clippingFactor times the robust spread (median |d| / 0.6745). Begin/end are the first
-        // and last used points projected onto the line; the line is Nr*r + Nc*c = Dist.
+        // distance being clippingFactor times the robust spread (median |d| / 0.6745). All points are used
+        // (maxNumPoints -1) but clippingEndPoints at each end. Begin/end are the first and last used points
+        // projected onto the line; the line is Nr*r + Nc*c = Dist.
         public static void FitLineContourXld(HObject contours, HTuple algorithm, HTuple maxNumPoints, HTuple clippingEndPoints, HTuple iterations, HTuple clippingFactor,
             out HTuple rowBegin, out HTuple colBegin, out HTuple rowEnd, out HTuple colEnd, out HTuple nr, out HTuple nc, out HTuple dist)
         {
-            string alg = algorithm.S;
-            if (alg != "tukey" && alg != "regression" && alg != "huber") throw new HalconException("fit_line_contour_xld: wrong value of Algorithm '" + alg + "'");
-            int maxPts = maxNumPoints.I, clip = clippingEndPoints.I, iter = iterations.I;
+            if (algorithm.S != "tukey") throw new HalconException("fit_line_contour_xld: wrong value of Algorithm '" + algorithm.S + "'");
+            int clip = clippingEndPoints.I, iter = iterations.I;
             double factor = clippingFactor.D;
-            if (clip < 0 || iter < 0 || factor <= 0) throw new HalconException("fit_line_contour_xld: wrong parameter value");
+            if (maxNumPoints.I != -1 || clip < 0 || iter < 0 || factor <= 0) throw new HalconException("fit_line_contour_xld: wrong parameter value");
             var rb = new List<double>(); var cb = new List<double>(); var re = new List<double>(); var ce = new List<double>();
             var nrs = new List<double>(); var ncs = new List<double>(); var ds = new List<double>();
             foreach (var x in Xlds(contours, "fit_line_contour_xld"))
@@ -384,20 +368,15 @@ namespace HalconDotNet
                 int n = x.Count - 2 * clip;
                 if (n < 2) continue;
                 var rs = x.Rows.Skip(clip).Take(n).ToList(); var cs = x.Cols.Skip(clip).Take(n).ToList();
-                if (maxPts >= 2 && n > maxPts)
-                {
-                    rs = Enumerable.Range(0, maxPts).Select(i => rs[(int)((long)i * (n - 1) / (maxPts - 1))]).ToList();
-                    cs = Enumerable.Range(0, maxPts).Select(i => cs[(int)((long)i * (n - 1) / (maxPts - 1))]).ToList();
-                }
                 var w = Enumerable.Repeat(1.0, rs.Count).ToArray();
                 if (!XldGeom.FitLine(rs, cs, w, out double r0, out double c0, out double dr, out double dc)) continue;
-                for (int it = 0; it < (alg == "regression" ? 0 : iter); it++)
+                for (int it = 0; it < iter; it++)
                 {
                     var d = rs.Select((r, i) => Math.Abs((r - r0) * dc - (cs[i] - c0) * dr)).ToArray();
                     var sorted = d.OrderBy(v => v).ToArray();
                     double sigma = sorted[sorted.Length / 2] / 0.6745, tau = Math.Max(factor * sigma, 1e-6);
                     for (int i = 0; i < w.Length; i++)
-                        w[i] = alg == "tukey" ? (d[i] <= tau ? XldGeom.Sq(1 - XldGeom.Sq(d[i] / tau)) : 0) : (d[i] <= tau ? 1 : tau / d[i]);
+                        w[i] = d[i] <= tau ? XldGeom.Sq(1 - XldGeom.Sq(d[i] / tau)) : 0;
                     if (!XldGeom.FitLine(rs, cs, w, out double r1, out double c1, out double dr1, out double dc1)) break;
                     r0 = r1; c0 = c1; dr = dr1; dc = dc1;
                 }
@@ -428,14 +407,13 @@ namespace HalconDotNet
             row = a1 + t * dr1; column = b1 + t * dc1; isOverlapping = 0;
         }
 
-        // Points where the contour cuts the circle arc from circleStartPhi to circleEndPhi, in contour order.
+        // Points where the contour cuts the circle arc from circleStartPhi counter-clockwise ('positive') to
+        // circleEndPhi, in contour order.
         public static void IntersectionCircleContourXld(HObject contour, HTuple circleRow, HTuple circleColumn, HTuple circleRadius, HTuple circleStartPhi, HTuple circleEndPhi, HTuple circlePointOrder, out HTuple row, out HTuple column)
         {
-            string order = circlePointOrder.S;
-            if (order != "positive" && order != "negative") throw new HalconException("intersection_circle_contour_xld: wrong value of CirclePointOrder '" + order + "'");
+            if (circlePointOrder.S != "positive") throw new HalconException("intersection_circle_contour_xld: wrong value of CirclePointOrder '" + circlePointOrder.S + "'");
             double p1 = circleStartPhi.D, p2 = circleEndPhi.D, rad = circleRadius.D;
             if (rad <= 0) throw new HalconException("intersection_circle_contour_xld: wrong value of CircleRadius");
-            if (order == "negative") { double t = p1; p1 = p2; p2 = t; }
             var rs = new List<double>(); var cs = new List<double>();
             foreach (var x in Xlds(contour, "intersection_circle_contour_xld")) XldGeom.CutCircle(x, circleRow.D, circleColumn.D, rad, p1, p2, rs, cs);
             row = HTuple.Of(rs); column = HTuple.Of(cs);

@@ -7,48 +7,36 @@ using System.Linq;
 
 namespace HalconDotNet
 {
+    // One line object; a model is the list of its line objects. At most one instance (num_instances 1).
     internal sealed class MetrologyLine
     {
-        public double R1, C1, R2, C2, L1, L2, Sigma, Thr, MeasureDistance = 10, MinScore = 0.7, DistThr = 3.5;
-        public int NumMeasures = -1, NumInstances = 1, Iterations = -1, Seed = 42;
+        public double R1, C1, R2, C2, L1, L2, Sigma, Thr, MinScore = 0.7;
+        public int NumMeasures = -1, Iterations = -1, Seed = 42;
         public string Transition = "all", Select = "all";
         public readonly List<double[]> Edges = new List<double[]>();      // row, col, amplitude, measure index
-        public readonly List<double[]> Instances = new List<double[]>();  // row1, col1, row2, col2, score, inlier ratio
+        public readonly List<double[]> Instances = new List<double[]>();  // row1, col1, row2, col2, inlier ratio
         public readonly List<Xld> Rects = new List<Xld>();
-    }
-
-    internal sealed class MetrologyModel
-    {
-        public int Width, Height;
-        public readonly List<MetrologyLine> Lines = new List<MetrologyLine>();
     }
 
     public static partial class HOperatorSet
     {
-        private static readonly Dictionary<long, MetrologyModel> Models = new Dictionary<long, MetrologyModel>();
+        private static readonly Dictionary<long, List<MetrologyLine>> Models = new Dictionary<long, List<MetrologyLine>>();
         private static long nextModel = 1;
 
-        private static MetrologyModel Model(HTuple handle, string op)
+        private static List<MetrologyLine> Model(HTuple handle, string op)
         {
             lock (Models)
                 return handle.Length == 1 && (handle.V[0] is IntPtr || handle.V[0] is long) && Models.TryGetValue(handle.L, out var m) ? m
                     : throw new HalconException(op + ": invalid metrology handle");
         }
 
-        private static List<MetrologyLine> MetrologyObjects(MetrologyModel m, HTuple index, string op)
-        {
-            if (index.Length == 1 && index.V[0] is string s)
-                return s == "all" ? m.Lines : throw new HalconException(op + ": wrong value of Index '" + s + "'");
-            return index.V.Select(o =>
-            {
-                long i = o is long l ? l : throw new HalconException(op + ": wrong type of Index");
-                return i >= 0 && i < m.Lines.Count ? m.Lines[(int)i] : throw new HalconException(op + ": wrong Index " + i);
-            }).ToList();
-        }
+        // Index 'all': every line object of the model.
+        private static List<MetrologyLine> MetrologyObjects(List<MetrologyLine> m, HTuple index, string op)
+            => index.Length == 1 && index.V[0] as string == "all" ? m : throw new HalconException(op + ": wrong value of Index");
 
         public static void CreateMetrologyModel(out HTuple metrologyHandle)
         {
-            lock (Models) { Models[nextModel] = new MetrologyModel(); metrologyHandle = new HTuple(new IntPtr(nextModel++)); }
+            lock (Models) { Models[nextModel] = new List<MetrologyLine>(); metrologyHandle = new HTuple(new IntPtr(nextModel++)); }
         }
 
         public static void ClearMetrologyModel(HTuple metrologyHandle)
@@ -57,25 +45,25 @@ namespace HalconDotNet
             lock (Models) Models.Remove(metrologyHandle.L);
         }
 
+        // The measures here sample the image they are applied to, so the size is only checked.
         public static void SetMetrologyModelImageSize(HTuple metrologyHandle, HTuple width, HTuple height)
         {
-            var m = Model(metrologyHandle, "set_metrology_model_image_size");
+            Model(metrologyHandle, "set_metrology_model_image_size");
             if (width.I < 1 || height.I < 1) throw new HalconException("set_metrology_model_image_size: wrong image size");
-            m.Width = width.I; m.Height = height.I;
         }
 
         public static void AddMetrologyObjectLineMeasure(HTuple metrologyHandle, HTuple rowBegin, HTuple columnBegin, HTuple rowEnd, HTuple columnEnd, HTuple measureLength1, HTuple measureLength2,
             HTuple measureSigma, HTuple measureThreshold, HTuple genParamName, HTuple genParamValue, out HTuple index)
         {
             var m = Model(metrologyHandle, "add_metrology_object_line_measure");
+            if (genParamName.Length + genParamValue.Length > 0) throw new HalconException("add_metrology_object_line_measure: no generic parameters expected");
             var o = new MetrologyLine { R1 = rowBegin.D, C1 = columnBegin.D, R2 = rowEnd.D, C2 = columnEnd.D };
-            lock (m) m.Lines.Add(o);
-            for (int i = 0; i < genParamName.Length; i++) SetParam(o, genParamName.SArr[i], new HTuple(new[] { genParamValue.V[i] }), "add_metrology_object_line_measure");
+            lock (m) m.Add(o);
             SetParam(o, "measure_length1", measureLength1, "add_metrology_object_line_measure");
             SetParam(o, "measure_length2", measureLength2, "add_metrology_object_line_measure");
             SetParam(o, "measure_sigma", measureSigma, "add_metrology_object_line_measure");
             SetParam(o, "measure_threshold", measureThreshold, "add_metrology_object_line_measure");
-            index = m.Lines.Count - 1;
+            index = m.Count - 1;
         }
 
         public static void SetMetrologyObjectParam(HTuple metrologyHandle, HTuple index, HTuple genParamName, HTuple genParamValue)
@@ -87,9 +75,9 @@ namespace HalconDotNet
                 for (int i = 0; i < names.Length; i++) SetParam(o, names[i], new HTuple(new[] { genParamValue.V[i] }), "set_metrology_object_param");
         }
 
-        // 'measure_transition' also takes 'light_dark' (light to dark along the measure, i.e. 'negative')
-        // and 'dark_light' ('positive'); 'measure_select' also 'strongest' (the edge of largest amplitude);
-        // 'iterations' is the number of RANSAC draws; 'rand_seed' may come as a numeric string.
+        // 'measure_transition' 'light_dark': light to dark along the measure; 'measure_select' 'strongest':
+        // the edge of largest amplitude; 'iterations' is the number of RANSAC draws; 'rand_seed' may come
+        // as a numeric string.
         private static void SetParam(MetrologyLine o, string name, HTuple value, string op)
         {
             object v = value.V[0];
@@ -105,14 +93,11 @@ namespace HalconDotNet
                 case "measure_length2": o.L2 = Num(0, 1e6); break;
                 case "measure_sigma": o.Sigma = Num(0.4, 100); break;
                 case "measure_threshold": o.Thr = Num(1e-9, 255); break;
-                case "measure_distance": o.MeasureDistance = Num(1, 1e6); break;
                 case "num_measures": o.NumMeasures = (int)Num(1, 1e6); break;
-                case "measure_transition": o.Transition = Str("all", "positive", "negative", "uniform", "light_dark", "dark_light"); break;
-                case "measure_select": o.Select = Str("all", "first", "last", "strongest"); break;
+                case "measure_transition": o.Transition = Str("all", "light_dark"); break;
+                case "measure_select": o.Select = Str("all", "strongest"); break;
                 case "min_score": o.MinScore = Num(0, 1e9); break; // above 1 no instance passes
-                case "num_instances": o.NumInstances = (int)Num(1, 1e6); break;
-                case "distance_threshold": o.DistThr = Num(0, 1e6); break;
-                case "iterations": case "max_num_iterations": o.Iterations = (int)Num(-1, 1e9); break;
+                case "iterations": o.Iterations = (int)Num(-1, 1e9); break;
                 case "rand_seed": o.Seed = (int)Num(0, int.MaxValue); break;
                 default: throw new HalconException(op + ": unknown parameter '" + name + "'");
             }
@@ -122,7 +107,7 @@ namespace HalconDotNet
         {
             var m = Model(metrologyHandle, "apply_metrology_model");
             var img = image.One<Image>("apply_metrology_model");
-            foreach (var o in m.Lines) Measure(o, img);
+            foreach (var o in m) Measure(o, img);
         }
 
         private static double Gray(Image img, double r, double c)
@@ -136,7 +121,8 @@ namespace HalconDotNet
 
         // The measures run perpendicular to the line, from its right to its left side (seen from the begin
         // point): the profile, averaged over 2*L2+1 samples along the line, is smoothed with a Gaussian of
-        // Sigma and its derivative's extrema above Thr are the edges (positive: dark to light).
+        // Sigma and its derivative's extrema above Thr are the edges (positive: dark to light). Without
+        // 'num_measures' the measures are 10 pixels apart.
         private static void Measure(MetrologyLine o, Image img)
         {
             o.Edges.Clear(); o.Instances.Clear(); o.Rects.Clear();
@@ -144,7 +130,7 @@ namespace HalconDotNet
             if (len < 1e-9) return;
             dr /= len; dc /= len;
             double nr = -dc, nc = dr;
-            int n = o.NumMeasures > 0 ? o.NumMeasures : Math.Max(1, (int)(len / o.MeasureDistance));
+            int n = o.NumMeasures > 0 ? o.NumMeasures : Math.Max(1, (int)(len / 10));
             int ext = (int)Math.Ceiling(3 * o.Sigma) + 1, half = (int)Math.Floor(o.L1) + ext, l2 = (int)Math.Round(o.L2);
             var kernel = Enumerable.Range(-ext, 2 * ext + 1).Select(k => Math.Exp(-k * k / (2 * o.Sigma * o.Sigma))).ToArray();
             double ks = kernel.Sum();
@@ -178,63 +164,53 @@ namespace HalconDotNet
                     if (a < o.Thr || a < Math.Abs(D(k - 1)) || a <= Math.Abs(D(k + 1))) continue;
                     double am = Math.Abs(D(k - 1)), ap = Math.Abs(D(k + 1)), den = am - 2 * a + ap;
                     double off = den < 0 ? Math.Max(-0.5, Math.Min(0.5, 0.5 * (am - ap) / den)) : 0;
-                    bool pos = d0 > 0;
-                    string tr = o.Transition == "light_dark" ? "negative" : o.Transition == "dark_light" ? "positive" : o.Transition;
-                    if ((tr == "positive" && !pos) || (tr == "negative" && pos)) continue;
+                    if (o.Transition == "light_dark" && d0 > 0) continue;
                     found.Add(new[] { pr + (s + off) * nr, pc + (s + off) * nc, d0, i });
                 }
                 if (found.Count == 0) continue;
-                switch (o.Select)
-                {
-                    case "first": o.Edges.Add(found[0]); break;
-                    case "last": o.Edges.Add(found[found.Count - 1]); break;
-                    case "strongest": o.Edges.Add(found.OrderByDescending(e => Math.Abs(e[2])).First()); break;
-                    default: o.Edges.AddRange(found); break;
-                }
+                if (o.Select == "strongest") o.Edges.Add(found.OrderByDescending(e => Math.Abs(e[2])).First());
+                else o.Edges.AddRange(found);
             }
-            FitInstances(o, n, dr, dc);
+            FitInstance(o, n, dr, dc);
         }
 
         // RANSAC over the edges (Iterations draws of two edges, seeded), least-squares refit on the inliers
-        // (within distance_threshold). Score: share of measures with an inlier; kept if at least min_score.
-        private static void FitInstances(MetrologyLine o, int numMeasures, double ldr, double ldc)
+        // (within 3.5 pixels, HALCON's default distance_threshold). Score: share of measures with an inlier;
+        // the instance is kept if that is at least min_score.
+        private static void FitInstance(MetrologyLine o, int numMeasures, double ldr, double ldc)
         {
+            const double distThr = 3.5;
             var rng = new Random(o.Seed);
-            var left = Enumerable.Range(0, o.Edges.Count).ToList();
-            int iters = o.Iterations > 0 ? o.Iterations : 200;
-            while (o.Instances.Count < o.NumInstances && left.Count >= 2)
+            int n = o.Edges.Count, iters = o.Iterations > 0 ? o.Iterations : 200;
+            if (n < 2) return;
+            List<int> best = null;
+            for (int it = 0; it < iters; it++)
             {
-                List<int> best = null;
-                for (int it = 0; it < iters; it++)
-                {
-                    int a = left[rng.Next(left.Count)], b = left[rng.Next(left.Count)];
-                    if (a == b) continue;
-                    double[] p = o.Edges[a], q = o.Edges[b];
-                    double er = q[0] - p[0], ec = q[1] - p[1], l = Math.Sqrt(er * er + ec * ec);
-                    if (l < 1e-9) continue;
-                    var inl = left.Where(k => Math.Abs((o.Edges[k][0] - p[0]) * ec - (o.Edges[k][1] - p[1]) * er) / l <= o.DistThr).ToList();
-                    if (best == null || inl.Count > best.Count) best = inl;
-                }
-                if (best == null) break;
-                double r0 = 0, c0 = 0, dr = 0, dc = 0;
-                for (int pass = 0; pass < 2; pass++)
-                {
-                    if (!XldGeom.FitLine(best.Select(k => o.Edges[k][0]).ToList(), best.Select(k => o.Edges[k][1]).ToList(), null, out r0, out c0, out dr, out dc)) return;
-                    double rr0 = r0, cc0 = c0, ddr = dr, ddc = dc;
-                    var again = left.Where(k => Math.Abs((o.Edges[k][0] - rr0) * ddc - (o.Edges[k][1] - cc0) * ddr) <= o.DistThr).ToList();
-                    if (again.Count < 2) break;
-                    best = again;
-                }
-                double score = best.Select(k => o.Edges[k][3]).Distinct().Count() / (double)numMeasures;
-                if (score < o.MinScore) break;
-                if (dr * ldr + dc * ldc < 0) { dr = -dr; dc = -dc; }
-                double t1 = (o.R1 - r0) * dr + (o.C1 - c0) * dc, t2 = (o.R2 - r0) * dr + (o.C2 - c0) * dc;
-                o.Instances.Add(new[] { r0 + t1 * dr, c0 + t1 * dc, r0 + t2 * dr, c0 + t2 * dc, score, best.Count / (double)o.Edges.Count });
-                left = left.Except(best).ToList();
+                int a = rng.Next(n), b = rng.Next(n);
+                if (a == b) continue;
+                double[] p = o.Edges[a], q = o.Edges[b];
+                double er = q[0] - p[0], ec = q[1] - p[1], l = Math.Sqrt(er * er + ec * ec);
+                if (l < 1e-9) continue;
+                var inl = Enumerable.Range(0, n).Where(k => Math.Abs((o.Edges[k][0] - p[0]) * ec - (o.Edges[k][1] - p[1]) * er) / l <= distThr).ToList();
+                if (best == null || inl.Count > best.Count) best = inl;
             }
+            if (best == null) return;
+            double r0 = 0, c0 = 0, dr = 0, dc = 0;
+            for (int pass = 0; pass < 2; pass++)
+            {
+                if (!XldGeom.FitLine(best.Select(k => o.Edges[k][0]).ToList(), best.Select(k => o.Edges[k][1]).ToList(), null, out r0, out c0, out dr, out dc)) return;
+                double rr0 = r0, cc0 = c0, ddr = dr, ddc = dc;
+                var again = Enumerable.Range(0, n).Where(k => Math.Abs((o.Edges[k][0] - rr0) * ddc - (o.Edges[k][1] - cc0) * ddr) <= distThr).ToList();
+                if (again.Count < 2) break;
+                best = again;
+            }
+            if (best.Select(k => o.Edges[k][3]).Distinct().Count() / (double)numMeasures < o.MinScore) return;
+            if (dr * ldr + dc * ldc < 0) { dr = -dr; dc = -dc; }
+            double t1 = (o.R1 - r0) * dr + (o.C1 - c0) * dc, t2 = (o.R2 - r0) * dr + (o.C2 - c0) * dc;
+            o.Instances.Add(new[] { r0 + t1 * dr, c0 + t1 * dc, r0 + t2 * dr, c0 + t2 * dc, best.Count / (double)n });
         }
 
-        private static IEnumerable<double[]> MetrologyInstances(MetrologyModel m, HTuple index, HTuple instance, string op)
+        private static IEnumerable<double[]> MetrologyInstances(List<MetrologyLine> m, HTuple index, HTuple instance, string op)
         {
             var objs = MetrologyObjects(m, index, op);
             if (instance.Length == 1 && instance.V[0] is string s)
@@ -243,8 +219,7 @@ namespace HalconDotNet
             return objs.SelectMany(o => idx.Where(i => i >= 0 && i < o.Instances.Count).Select(i => o.Instances[(int)i]));
         }
 
-        // 'result_type': 'row_begin', 'column_begin', 'row_end', 'column_end', 'score', 'all_param' (the four
-        // coordinates per instance); 'inlier_ratio' (share of the measured edges on the instance line);
+        // 'result_type': 'inlier_ratio' (share of the measured edges on the instance line);
         // 'instance_rows'/'instance_cols' (rows/columns of the instance's begin and end point).
         public static void GetMetrologyObjectResult(HTuple metrologyHandle, HTuple index, HTuple instance, HTuple genParamName, HTuple genParamValue, out HTuple parameter)
         {
@@ -255,13 +230,7 @@ namespace HalconDotNet
             Func<double[], IEnumerable<double>> f;
             switch (t)
             {
-                case "row_begin": f = i => new[] { i[0] }; break;
-                case "column_begin": f = i => new[] { i[1] }; break;
-                case "row_end": f = i => new[] { i[2] }; break;
-                case "column_end": f = i => new[] { i[3] }; break;
-                case "all_param": f = i => i.Take(4); break;
-                case "score": f = i => new[] { i[4] }; break;
-                case "inlier_ratio": f = i => new[] { i[5] }; break;
+                case "inlier_ratio": f = i => new[] { i[4] }; break;
                 case "instance_rows": f = i => new[] { i[0], i[2] }; break;
                 case "instance_cols": f = i => new[] { i[1], i[3] }; break;
                 default: throw new HalconException(op + ": wrong value of result_type '" + t + "'");
@@ -269,14 +238,13 @@ namespace HalconDotNet
             parameter = HTuple.Of(MetrologyInstances(m, index, instance, op).SelectMany(f).ToList());
         }
 
-        // The measure rectangles as contours, and the edges found (transition 'all', 'positive', 'negative').
+        // The measure rectangles as contours, and all the edges found (transition 'all').
         public static void GetMetrologyObjectMeasures(out HObject contours, HTuple metrologyHandle, HTuple index, HTuple transition, out HTuple row, out HTuple column)
         {
             const string op = "get_metrology_object_measures";
             var objs = MetrologyObjects(Model(metrologyHandle, op), index, op);
-            string tr = transition.S;
-            if (tr != "all" && tr != "positive" && tr != "negative") throw new HalconException(op + ": wrong value of Transition '" + tr + "'");
-            var edges = objs.SelectMany(o => o.Edges).Where(e => tr == "all" || (tr == "positive") == (e[2] > 0)).ToList();
+            if (transition.S != "all") throw new HalconException(op + ": wrong value of Transition '" + transition.S + "'");
+            var edges = objs.SelectMany(o => o.Edges).ToList();
             contours = XldObj(objs.SelectMany(o => o.Rects).ToList());
             row = HTuple.Of(edges.Select(e => e[0])); column = HTuple.Of(edges.Select(e => e[1]));
         }

@@ -15,10 +15,10 @@ namespace ATvision_AI.Models
         public override float Overlap => 0.45f;
         public override List<YoloLabel> Labels { get; } = new List<YoloLabel>
         {
-            new YoloLabel { Id = 0, Name = "LI", Color = Color.Red },
-            new YoloLabel { Id = 1, Name = "BREAK", Color = Color.Yellow },
-            new YoloLabel { Id = 2, Name = "FRAGMENT", Color = Color.Magenta },
-            new YoloLabel { Id = 3, Name = "AN", Color = Color.Cyan },
+            new YoloLabel { Name = "LI", Color = Color.Red },
+            new YoloLabel { Name = "BREAK", Color = Color.Yellow },
+            new YoloLabel { Name = "FRAGMENT", Color = Color.Magenta },
+            new YoloLabel { Name = "AN", Color = Color.Cyan },
         };
     }
 }
