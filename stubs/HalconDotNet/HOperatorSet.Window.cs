@@ -70,11 +70,11 @@ namespace HalconDotNet
             w.Colors = ColoredNames.Select(c => WindowPicture.ParseColor("set_colored", c)).ToArray();
         }
 
-        // Regions are always drawn as their margins: 'margin' is the one mode the code sets.
         public static void SetDraw(HTuple windowHandle, HTuple mode)
         {
-            Win(windowHandle, "set_draw");
-            if (mode.S != "margin") throw new HalconException("set_draw: wrong mode '" + mode.S + "'");
+            var w = Win(windowHandle, "set_draw");
+            if (mode.S != "margin" && mode.S != "fill") throw new HalconException("set_draw: wrong mode '" + mode.S + "'");
+            w.Fill = mode.S == "fill";
         }
 
         public static void SetLineWidth(HTuple windowHandle, HTuple width)
