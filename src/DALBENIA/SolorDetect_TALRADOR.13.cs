@@ -242,8 +242,8 @@ namespace DALBENIA
 
                     return;
                 }
-                // In crosswise mode, many marks (more than three) fail and few pass. In the other
-                // branch the verdicts are reversed: few marks fail and many pass.
+                // In crosswise mode, many marks (more than three) fail and few (three or fewer)
+                // pass. In the other branch the verdicts are reversed: few marks fail and many pass.
                 if ((int)(ExpGetGlobalVar_alg_LineIvert_IsCrosswise()) != 0)
                 {
                     //*倾斜型高度检测
@@ -255,7 +255,7 @@ namespace DALBENIA
                         AT_AddExecRegion(ho_SelectedRegions2, "p_blackArea_linvert", "Channel_1", "灰度均值检测区域",
                             "倾斜型", 0, "Region1");
                     }
-                    else if ((int)(new HTuple(hv_Number.TupleLess(3))) != 0)
+                    else if ((int)(new HTuple(hv_Number.TupleLessEqual(3))) != 0)
                     {
                         AT_AddExecResultBool("p_blackArea_linvert", "结果是否满足BOOL", 1, "线痕检测");
                         AT_AddExecRegion(ho_ImageMeanAmpImage, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
@@ -264,7 +264,7 @@ namespace DALBENIA
                             "倾斜型", 0, "Region1");
                     }
                 }
-                else if ((int)(new HTuple(hv_Number.TupleLess(3))) != 0)
+                else if ((int)(new HTuple(hv_Number.TupleLessEqual(3))) != 0)
                 {
                     AT_AddExecResultBool("p_blackArea_linvert", "结果是否满足BOOL", 0, "线痕检测");
                     AT_AddExecRegion(ho_ImageMeanAmpImage, "p_blackArea_linvert", "Channel_2", "线痕检测区域",

@@ -78,7 +78,9 @@ namespace SolorDetect_TALRADOR.Tests
         [InlineData(120, 0, true, true)]   // clean wafer: passes both
         [InlineData(120, 10, true, false)] // ten dark vertical saw marks: line check fails
         [InlineData(80, 0, false, true)]   // wafer darker than the setting (100): double wafer
-        public void BlackChainLevelsTheWaferAndFindsDoubleWafersAndSawMarks(int gray, int marks, bool single, bool noMarks)
+        [InlineData(120, 1, true, true, true, 10)]   // one wide saw mark, three edge pieces: few, crosswise passes
+        [InlineData(120, 1, true, false, false, 10)] // the same lengthwise: few pieces fail
+        public void BlackChainLevelsTheWaferAndFindsDoubleWafersAndSawMarks(int gray, int marks, bool single, bool noMarks, bool crosswise = true, int markWidth = 3)
         {
             HObject image;
             using (var bmp = new Bitmap(1500, 1500))
@@ -87,12 +89,12 @@ namespace SolorDetect_TALRADOR.Tests
                 g.Clear(Color.FromArgb(5, 5, 5));
                 g.TranslateTransform(750, 750); g.RotateTransform(2); g.TranslateTransform(-750, -750);
                 g.FillRectangle(new SolidBrush(Color.FromArgb(gray, gray, gray)), 150, 150, 1200, 1200);
-                for (int i = 0; i < marks; i++) g.FillRectangle(new SolidBrush(Color.FromArgb(gray - 20, gray - 20, gray - 20)), 300 + i * 60, 150, 3, 1200);
+                for (int i = 0; i < marks; i++) g.FillRectangle(new SolidBrush(Color.FromArgb(gray - 20, gray - 20, gray - 20)), 300 + i * 60, 150, markWidth, 1200);
                 image = Read(bmp);
             }
             var p = new DALBENIA.SolorDetect_TALRADOR();
             p.InitDetectList();
-            p.InitAlgVar(new AlgVar_TALRADOR { DoubleSolor_GrayMean = 100 });
+            p.InitAlgVar(new AlgVar_TALRADOR { DoubleSolor_GrayMean = 100, LineIvert_IsCrosswise = crosswise });
             p.UpdataPare(image, new List<object>());
             p.BlackGenSeachRoi();
             p.BlackImageCorrect();
@@ -108,7 +110,7 @@ namespace SolorDetect_TALRADOR.Tests
             if (!single) return; // the chain stops here
             p.DetectBlackLineIvert();
             Assert.Equal(noMarks, p.execResultBoolList.Single(r => r.Label == "p_blackArea_linvert").Result);
-            Assert.Equal(noMarks ? "竖直" : "水平", p.execDataValueList.Single(d => d.Group == "p_blackArea_linvert").Value.ToString());
+            Assert.Equal(marks > 3 ? "水平" : "竖直", p.execDataValueList.Single(d => d.Group == "p_blackArea_linvert").Value.ToString());
         }
     }
 }
