@@ -139,8 +139,8 @@ namespace DALBENIA
                     }
                     #region 横竖向线痕判定
                     // The crosswise setting flips the verdict. When it is set, more than three
-                    // pieces fails (0) and fewer than three passes (1). When it is clear, fewer
-                    // than three fails and more than three passes.
+                    // pieces fails (0) and three or fewer passes (1). When it is clear, three or
+                    // fewer fails and more than three passes.
                     if ((int)ExpGetGlobalVar_alg_LineIvert_IsCrosswise() != 0)
                     {
                         if ((int)(new HTuple(hv_Number.TupleGreater(3))) != 0)
@@ -152,7 +152,7 @@ namespace DALBENIA
                             this.AT_AddExecRegion(ho_RegionHot, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjI5MThfNTI0MTgz"));
                             this.AT_AddExecRegion(ho_OriginImage, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
                         }
-                        else if ((int)(new HTuple(hv_Number.TupleLess(3))) != 0)
+                        else if ((int)(new HTuple(hv_Number.TupleLessEqual(3))) != 0)
                         {
                             this.AT_AddExecResultBool(new HTuple("film"), GlobalVar.glo_T("R2VuZXJhbA=="), 1, GlobalVar.glo_T("TkctMTUzMTg2MjQ0NTk3NTI2OA=="));
 
@@ -162,7 +162,7 @@ namespace DALBENIA
                     }
                     else
                     {
-                        if ((int)(new HTuple(hv_Number.TupleLess(3))) != 0)
+                        if ((int)(new HTuple(hv_Number.TupleLessEqual(3))) != 0)
                         {
                             this.AT_AddExecResultBool(new HTuple("film"), GlobalVar.glo_T("R2VuZXJhbA=="), 0, GlobalVar.glo_T("TkctMTUzMTg2MjQ0NTk3NTI2OA=="));
 
