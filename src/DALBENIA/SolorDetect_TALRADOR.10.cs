@@ -349,6 +349,7 @@ namespace DALBENIA
                 {
                     // With the traditional chain disabled no step runs, all timings stay empty,
                     // and the output is a copy of the raw image.
+                    ho_ImageOri?.Dispose();
                     ho_ImageOri = glo_Image.CopyObj(1, -1);
                 }
             }
@@ -369,15 +370,18 @@ namespace DALBENIA
                 string tt2 = $"EL2.5大尺寸破片:{t5}；找到fov:{t6}；anchor定位:{t7}；";
                 string tt3 = $"基础点:{t8}；白色片:{t9}；透光问题图像矫正:{t10}";
                 timeTradSignal = tt1 + tt2 + tt3;
-                HTuple area, row, col;
-                // AreaCenter runs on ho_ImageOri before the validity check, so if the chain failed
-                // before ho_ImageOri was assigned, this call can itself throw out of the finally
-                // block.
-                HOperatorSet.AreaCenter(ho_ImageOri, out area, out row, out col);
-                // The fallback copy of glo_Image is taken only when the object is both invalid and
-                // has no positive area; a valid but empty region keeps its current value.
-                if (!HalconUtil.IsHObjValid(ho_ImageOri) && !(area > 0))
+                HTuple area = new HTuple(), row, col;
+                // AreaCenter runs only on a valid object: if the chain failed right after
+                // ho_ImageOri was released, it would otherwise throw out of the finally block.
+                if (HalconUtil.IsHObjValid(ho_ImageOri))
                 {
+                    HOperatorSet.AreaCenter(ho_ImageOri, out area, out row, out col);
+                }
+                // The fallback copy of glo_Image is taken when the object is invalid or has no
+                // positive area.
+                if (!HalconUtil.IsHObjValid(ho_ImageOri) || !(area > 0))
+                {
+                    ho_ImageOri?.Dispose();
                     ho_ImageOri = glo_Image.CopyObj(1, -1);
                 }
             }
