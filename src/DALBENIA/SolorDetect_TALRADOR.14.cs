@@ -81,7 +81,7 @@ namespace DALBENIA
                     // Gray values from 15 up to the location threshold mark the wafer. Each later
                     // step disposes its output object before reuse, because HALCON objects hold
                     // native memory.
-                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_ImageCorrect(), out ho_SmallMin, 15, ExpGetGlobalVar_alg_Location_Thr());
+                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_Image(), out ho_SmallMin, 15, ExpGetGlobalVar_alg_Location_Thr());
 
                     ho_Threshold.Dispose();
                     HOperatorSet.FillUp(ho_SmallMin, out ho_Threshold);

@@ -104,28 +104,20 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.Empty(p.execResultBoolList);
         }
 
-        // In the chain it runs before BlackImageCorrect, on the still empty corrected image, and finds
-        // nothing; after BlackImageCorrect it finds a notch bitten out of the wafer's edge.
+        // In the chain it runs before BlackImageCorrect, on the image as taken, and finds a notch
+        // bitten out of the wafer's edge.
         [Fact]
-        public void DetectBlackBrokenBig_FindsANotchInTheCorrectedImage()
+        public void DetectBlackBrokenBig_FindsANotchBeforeTheLevelling()
         {
             var wafer = new Rectangle(150, 150, 500, 500);
             var p = Prepared(800, 800, wafer, new Rectangle(350, 150, 100, 60));
             p.DetectBlackBrokenBig(out HTuple goOn);
-            Assert.Equal(1, (int)goOn);
-            Assert.Empty(p.execResultBoolList);
-
-            p.BlackGenSeachRoi();
-            p.BlackImageCorrect();
-            p.DetectBlackBrokenBig(out goOn);
             Assert.Equal(0, (int)goOn);
             Assert.Equal(new[] { false }, Results(p, "HTW_DiaoPian"));
             HOperatorSet.AreaCenter(p.hObjList.First(r => r.regionDisName == "排除大范围碎片").regionHobj, out HTuple area, out HTuple row, out HTuple col);
             Assert.InRange(System.Convert.ToDouble(col[0]), 395, 405);
 
             p = Prepared(800, 800, wafer);
-            p.BlackGenSeachRoi();
-            p.BlackImageCorrect();
             p.DetectBlackBrokenBig(out goOn);
             Assert.Equal(1, (int)goOn);
             Assert.Empty(Results(p, "HTW_DiaoPian"));
