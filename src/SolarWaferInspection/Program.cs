@@ -214,7 +214,6 @@ namespace DALBENIA
             Graphics g = Graphics.FromImage(mapImage);
             foreach (var prediction in result)
             {
-                ImgIsok = false;
                 double score = Math.Round(prediction.Score, 2);
                 AtvisionAitype atvisionAitype = atvisionAitypesList.Find(o => o.LableName == prediction.Label.Name);
 
@@ -224,8 +223,12 @@ namespace DALBENIA
                 }
                 if (atvisionAitype != null && score >= atvisionAitype.SetScore)
                 {
+                    ImgIsok = false;
                     Rectangle dResetDete = new Rectangle((int)prediction.Rectangle.X - 5 <= 0 ? 0 : (int)prediction.Rectangle.X - 5, (int)prediction.Rectangle.Y - 10, (int)prediction.Rectangle.Width + 20, (int)prediction.Rectangle.Height + 20);
-                    g.DrawRectangles(new Pen(prediction.Label.Color, 2), new[] { dResetDete });
+                    using (Pen pen = new Pen(prediction.Label.Color, 2))
+                    {
+                        g.DrawRectangles(pen, new[] { dResetDete });
+                    }
                     float showX = prediction.Rectangle.X;
                     float showY = prediction.Rectangle.Y;
                     if (prediction.Rectangle.X < 30f)
@@ -246,7 +249,11 @@ namespace DALBENIA
                     }
                     float drawX = showX - 10f;
                     float drawY = showY - 30f;
-                    g.DrawString($"{atvisionAitype.DetectName}  {score.ToString()}", new Font("宋体", 25f, GraphicsUnit.Pixel), new SolidBrush(prediction.Label.Color), new PointF(drawX, drawY));
+                    using (Font font = new Font("宋体", 25f, GraphicsUnit.Pixel))
+                    using (SolidBrush brush = new SolidBrush(prediction.Label.Color))
+                    {
+                        g.DrawString($"{atvisionAitype.DetectName}  {score.ToString()}", font, brush, new PointF(drawX, drawY));
+                    }
                     atvisionAitype.ResScore.Add(score);
                     for (int i = 0; i < atvisionAitypesList.Count; i++)
                     {
@@ -264,6 +271,7 @@ namespace DALBENIA
 
                 }
             }
+            g.Dispose();
         }
 
         public AtvisionAiClass(int imageIndex, string modlePath, Boolean isGpu)

@@ -48,14 +48,17 @@ namespace SolorDetect_TALRADOR.Tests
             var point = Assert.Single(li.ngPoints);
             Assert.Equal(new[] { 1008.0, 112, 1344, 1344 }, new[] { point.X, point.Y, point.Width, point.Height });
 
-            // A plain tile gives nothing; a score below Score_AISubfissure or a class switched off is not recorded.
+            // A plain tile gives nothing; a score below Score_AISubfissure or a class switched off is not recorded
+            // and leaves the tile OK.
             ai.Predicthions(Tile(Color.Black, Rectangle.Empty), 1, alg);
             Assert.True(ai.ImgIsok);
             alg.Score_AISubfissure = 0.8;
             ai.Predicthions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
+            Assert.True(ai.ImgIsok);
             alg.Score_AISubfissure = 0.4;
             alg.Enable_AISubfissure = false;
             ai.Predicthions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
+            Assert.True(ai.ImgIsok);
             Assert.True(ai.atvisionAitypesList.All(t => t.Result && t.NgRegionInfos.Count == 0 && t.ngPoints.Count == 0));
         }
     
