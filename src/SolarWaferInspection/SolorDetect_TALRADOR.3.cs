@@ -27,7 +27,8 @@ namespace DALBENIA
                 stopwatchTotal.Start();
                 stopwatchAi.Restart();
                 // The AI step gets its own copy of the global image because AtAiimageDetect
-                // disposes the image it is given, both after detection and when AI is disabled.
+                // disposes the image it is given, both after detection and when the AI pass is
+                // skipped (AI disabled or its models not loaded).
                 ImgProData imgProData = AtAiimageDetect(new AcqImageInfo(ExpGetGlobalVar_glo_Image().CopyObj(1, -1)), this.algVars, false);
                 stopwatchAi.Stop();
                 timeAi = stopwatchAi.ElapsedMilliseconds.ToString();
@@ -53,16 +54,19 @@ namespace DALBENIA
                 GetTestResult(new List<ResultAnalysis>());
 
                 base.GenerateDisplayImg();
+                HObject ExpTmpOutVar_0;
                 if (imgProData == null)
                 {
                     // With no AI result, the raw global image is the display image; otherwise the
                     // merged tiles plus the highlighted image are appended.
-                    HOperatorSet.ConcatObj(ho_imageDisp, ExpGetGlobalVar_glo_Image(), out ho_imageDisp);
+                    HOperatorSet.ConcatObj(ho_imageDisp, ExpGetGlobalVar_glo_Image(), out ExpTmpOutVar_0);
                 }
                 else
                 {
-                    HOperatorSet.ConcatObj(ho_imageDisp, imgProData.ho_Image, out ho_imageDisp);
+                    HOperatorSet.ConcatObj(ho_imageDisp, imgProData.ho_Image, out ExpTmpOutVar_0);
                 }
+                ho_imageDisp.Dispose();
+                ho_imageDisp = ExpTmpOutVar_0;
                 stopwatch2.Stop();
                 time = stopwatch2.ElapsedMilliseconds.ToString();
             }
@@ -295,7 +299,10 @@ namespace DALBENIA
 
                         // ho_enhanced ends up holding two objects: the merged tile image first,
                         // then the highlighted image.
-                        HOperatorSet.ConcatObj(ho_enhanced, highLighttedimage, out ho_enhanced);
+                        HObject ExpTmpOutVar_0;
+                        HOperatorSet.ConcatObj(ho_enhanced, highLighttedimage, out ExpTmpOutVar_0);
+                        ho_enhanced.Dispose();
+                        ho_enhanced = ExpTmpOutVar_0;
 
                         highLighttedimage?.Dispose();
                         segmentedImage?.Dispose();
@@ -329,7 +336,7 @@ namespace DALBENIA
                     aiBitmap.Ho_Image?.Dispose();
                 }
             }
-            if (!algVars.Enable_Ai)
+            if (!algVars.Enable_Ai || !isIniAi)
             {
                aiBitmap.Ho_Image?.Dispose();
             }
@@ -383,13 +390,23 @@ namespace DALBENIA
                     HOperatorSet.GenRectangle2(out rect, row, column, phi, length1, length2);
                     // Each defect box is widened by a 5x5 dilation before the union, so nearby
                     // boxes merge into one connected region.
-                    HOperatorSet.DilationRectangle1(rect, out rect, 5, 5);
-                    HOperatorSet.ConcatObj(unionMask, rect, out unionMask);
+                    HObject ExpTmpOutVar_0;
+                    HOperatorSet.DilationRectangle1(rect, out ExpTmpOutVar_0, 5, 5);
+                    rect.Dispose();
+                    rect = ExpTmpOutVar_0;
+                    HObject ExpTmpOutVar_1;
+                    HOperatorSet.ConcatObj(unionMask, rect, out ExpTmpOutVar_1);
+                    unionMask.Dispose();
+                    unionMask = ExpTmpOutVar_1;
+                    rect.Dispose();
 
                     list.Add(item.DefectName);
                 }
 
+                unionRect.Dispose();
                 HOperatorSet.Union1(unionMask, out unionRect);
+                unionMask.Dispose();
+                connectedRegions.Dispose();
                 HOperatorSet.Connection(unionRect, out connectedRegions);
 
                 unionRect.Dispose();
@@ -401,21 +418,27 @@ namespace DALBENIA
                 {
                     HObject region = null;
                     HOperatorSet.GenEmptyObj(out region);
+                    region.Dispose();
                     HOperatorSet.SelectObj(connectedRegions, out region, i);
 
                     HTuple region_x, region_y, region_phi, region_samallest_width, region_samallest_height;
                     HOperatorSet.SmallestRectangle2(region, out region_y, out region_x, out region_phi, out region_samallest_width, out region_samallest_height);
 
+                    imageReduced?.Dispose();
                     HOperatorSet.ReduceDomain(oriImg, region, out imageReduced);
+                    imageConst?.Dispose();
                     HOperatorSet.GenImageConst(out imageConst, "byte", hv_width, hv_height);
 
                     HOperatorSet.HomMat2dIdentity(out homMat2DIdentity);
                     // The scale is 3 about the region's center. For example, with the center at
                     // (100,200), a pixel at row 110 moves to row 130.
                     HOperatorSet.HomMat2dScale(homMat2DIdentity, scaleFactor, scaleFactor, region_y, region_x, out homMat2DScale);
+                    reducedImage?.Dispose();
                     HOperatorSet.AffineTransImage(imageReduced, out reducedImage, homMat2DScale, "constant", "false");
                     HOperatorSet.AffineTransRegion(region, out transRegion, homMat2DScale, "true");
+                    reduced1?.Dispose();
                     HOperatorSet.ReduceDomain(reducedImage, transRegion, out reduced1);
+                    image?.Dispose();
                     HOperatorSet.Emphasize(reduced1, out image, region_samallest_width, region_samallest_height, 1);
                     // OverpaintGray writes into oriImg in place, so the caller's image is altered,
                     // and later regions are drawn over earlier magnifications.
@@ -446,7 +469,9 @@ namespace DALBENIA
                     HTuple region_row1, region_col1, region_row2, region_col2;
                     HOperatorSet.SmallestRectangle1(transRegion, out region_row1, out region_col1, out region_row2, out region_col2);
                     disp_message(_halHandle, list[i - 1], "image", region_row1, region_col2, "green", "false");
+                    transRegion.Dispose();
                 }
+                connectedRegions.Dispose();
 
                 if (!(_halHandle is null))
                 {

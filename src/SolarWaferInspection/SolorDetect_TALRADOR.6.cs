@@ -56,6 +56,13 @@ namespace DALBENIA
                 if ((int)(new HTuple(Area.TupleGreater(0))) == 0)
                 {
                     hv_IsGoon1 = 1;
+                    ho_Border2432.Dispose();
+                    ho_Border.Dispose();
+                    ho_ImageReduced.Dispose();
+                    ho_RegionDifference.Dispose();
+                    ho_Border16.Dispose();
+                    ho_ConnectedRegions2.Dispose();
+                    ho_SelectedRegions2.Dispose();
                     return;
                 }
 
@@ -93,9 +100,11 @@ namespace DALBENIA
                     ho_Border16.Dispose();
                     HOperatorSet.Connection(ho_Border2432, out ho_Border16);
                     ho_ConnectedRegions2.Dispose();
+                    // Keeps the large blobs: area from 100000 to 9999999 pixels and height from
+                    // 200 to 10000 rows.
                     HOperatorSet.SelectShape(ho_Border16, out ho_ConnectedRegions2, new HTuple((new HTuple("area"
                          )).TupleConcat(
-                        "rectangularity")), "and", new HTuple(100000).TupleConcat(
+                        "height")), "and", new HTuple(100000).TupleConcat(
                         200), new HTuple(9999999).TupleConcat(
                         10000));
 
@@ -111,7 +120,7 @@ namespace DALBENIA
                     hv_IsGoon1 = 0;
 
                     // A total intersected area above 1000 pixels flags the image.
-                    if ((int)(new HTuple(Area1.TupleGreater(1000))) != 0)
+                    if ((int)(new HTuple(Area1.TupleSum().TupleGreater(1000))) != 0)
                     {
                         hv_IsGoon1 = 1;
                     }
@@ -173,16 +182,19 @@ namespace DALBENIA
             g.DrawImage(arrMap[3], 704, 384, 704, 384);
             // Labels are light green when the flag is true and red when false. 上 follows Left; 下
             // follows Right.
-            g.DrawString("上", new System.Drawing.Font("Verdana",
+            using (System.Drawing.Font font = new System.Drawing.Font("Verdana",
                 50F,
-                System.Drawing.GraphicsUnit.Pixel),
-                new System.Drawing.SolidBrush(Left ? Color.LightGreen : Color.Red),
-                new System.Drawing.PointF(336, 337));//写出来的字符串的位置
-            g.DrawString("下", new System.Drawing.Font("Verdana",
-                50F,
-                System.Drawing.GraphicsUnit.Pixel),
-                new System.Drawing.SolidBrush(Right ? Color.LightGreen : Color.Red),
-                new System.Drawing.PointF(1009, 337));//写出来的字符串的位置
+                System.Drawing.GraphicsUnit.Pixel))
+            using (System.Drawing.SolidBrush leftBrush = new System.Drawing.SolidBrush(Left ? Color.LightGreen : Color.Red))
+            using (System.Drawing.SolidBrush rightBrush = new System.Drawing.SolidBrush(Right ? Color.LightGreen : Color.Red))
+            {
+                g.DrawString("上", font,
+                    leftBrush,
+                    new System.Drawing.PointF(336, 337));//写出来的字符串的位置
+                g.DrawString("下", font,
+                    rightBrush,
+                    new System.Drawing.PointF(1009, 337));//写出来的字符串的位置
+            }
             g.Dispose();
 
             return newImg;
@@ -207,11 +219,15 @@ namespace DALBENIA
             g.DrawImage(arrMap[2], 0, arrMap[0].Height, arrMap[0].Width, arrMap[0].Height);
             g.DrawImage(arrMap[1], arrMap[0].Width, 0, arrMap[0].Width, arrMap[0].Height);
             g.DrawImage(arrMap[3], arrMap[0].Width, arrMap[0].Height, arrMap[0].Width, arrMap[0].Height);
-            g.DrawString(KX0HrYNeb(11210), new System.Drawing.Font("Verdana",
+            using (System.Drawing.Font font = new System.Drawing.Font("Verdana",
                 150F,
-                System.Drawing.GraphicsUnit.Pixel),
-                new System.Drawing.SolidBrush(Res ? Color.LightGreen : Color.Red),
-                new System.Drawing.PointF(arrMap[0].Width - 75, arrMap[0].Height - 75));//写出来的字符串的位置
+                System.Drawing.GraphicsUnit.Pixel))
+            using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Res ? Color.LightGreen : Color.Red))
+            {
+                g.DrawString(KX0HrYNeb(11210), font,
+                    brush,
+                    new System.Drawing.PointF(arrMap[0].Width - 75, arrMap[0].Height - 75));//写出来的字符串的位置
+            }
 
             g.Dispose();
 

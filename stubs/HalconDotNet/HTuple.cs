@@ -208,6 +208,7 @@ namespace HalconDotNet
         public HTuple TupleAbs() => new HTuple(V.Select(o => o is long l ? (object)Math.Abs(l) : Math.Abs(Num(o))));
         public HTuple TupleInverse() { var r = new List<object>(V); r.Reverse(); return new HTuple(r); }
         public HTuple TupleMin2(HTuple t) => Elem(this, t, (x, y) => CompareElem(x, y) <= 0 ? x : y);
+        public HTuple TupleSum() => new HTuple(new[] { V.Aggregate((object)0L, Add) });
 
         public HTuple TupleMin()
         {

@@ -61,7 +61,33 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.True(ai.ImgIsok);
             Assert.True(ai.atvisionAitypesList.All(t => t.Result && t.NgRegionInfos.Count == 0 && t.ngPoints.Count == 0));
         }
-    
+
+        // The AI pre-check DetecUnreggller flags a wafer whose large piece reaches the 10 px band at the
+        // picture's border (here it runs off the top and bottom); a wafer inside the picture passes.
+        [Fact]
+        public void UnregularCheckFlagsAWaferRunningOffThePicture()
+        {
+            var p = new DALBENIA.SolorDetect_TALRADOR();
+            p.InitAlgVar(new AlgVar_TALRADOR { Enable_BlackGroud = true });
+            p.DetecUnreggller(RunTests.Wafer(600, 400, 0, 130, new Rectangle(100, 0, 400, 400)), out HTuple offPicture);
+            p.DetecUnreggller(RunTests.Wafer(600, 400, 0, 130, new Rectangle(100, 50, 400, 300)), out HTuple inside);
+            Assert.Equal(new[] { 1, 0 }, new[] { (int)offPicture, (int)inside });
+        }
+
+        // With Enable_Ai on but no models loaded (AtAiIni stays behind the dongle) the AI pass is skipped,
+        // and the image handed to it is released as when the pass runs.
+        [Fact]
+        public void SkippedAiPassReleasesItsImage()
+        {
+            var p = new DALBENIA.SolorDetect_TALRADOR();
+            var alg = new AlgVar_TALRADOR { Enable_Ai = true };
+            p.InitAlgVar(alg);
+            HObject image = RunTests.Wafer(100, 100, 0, 130, new Rectangle(20, 20, 60, 60));
+            var detect = typeof(DALBENIA.SolorDetect_TALRADOR).GetMethod("AtAiimageDetect", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.Null(detect.Invoke(p, new object[] { new AcqImageInfo(image), alg, false }));
+            Assert.Throws<HalconException>(() => HOperatorSet.CountObj(image, out HTuple _));
+        }
+
         static byte[] Pixels(Bitmap bmp)
         {
             var data = bmp.LockBits(new Rectangle(Point.Empty, bmp.Size), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
