@@ -149,6 +149,7 @@ namespace DALBENIA
                 }
                 else
                 {
+                    ho_ImageOri?.Dispose();
                     ho_ImageOri = glo_Image.CopyObj(1, -1);
                 }
             }
@@ -165,16 +166,20 @@ namespace DALBENIA
                 string timeInfoSecond = "C5崩缺:" + c5BreakTime + ";\r\nC1崩缺:" + c1BreakTime + ";\r\n纠偏耗时:" + correctTime + ";\r\n";
                 string timeInfoThird = "纠偏判断:" + doubleSolarTime + ";\r\n切线反转:" + lineInvertTime + ";\r\n建模:" + modelTime + ";\r\n检查碎片:" + brokenTime + ";\r\n崩边:" + edgeChipTime + ";\r\n二次检测耗时:" + brokenNewTime;
                 timeTradSignal = timeInfoFirst + timeInfoSecond + timeInfoThird;
-                HTuple area;
+                HTuple area = 0;
                 HTuple row;
                 HTuple column;
-                // AreaCenter runs on ho_ImageOri before its validity is checked; if ho_ImageOri is
-                // unset, this call throws out of the finally block.
-                HOperatorSet.AreaCenter(ho_ImageOri, out area, out row, out column);
-                // Falls back to a copy of the source image only when the object is invalid and its
-                // area is not positive.
-                if (!HalconUtil.IsHObjValid(ho_ImageOri) && !(area > 0))
+                // AreaCenter runs only on a valid ho_ImageOri, so an unset or empty object cannot
+                // make it throw out of the finally block.
+                if (HalconUtil.IsHObjValid(ho_ImageOri))
                 {
+                    HOperatorSet.AreaCenter(ho_ImageOri, out area, out row, out column);
+                }
+                // Falls back to a copy of the source image when the object is invalid or its area
+                // is not positive.
+                if (!HalconUtil.IsHObjValid(ho_ImageOri) || !(area > 0))
+                {
+                    ho_ImageOri?.Dispose();
                     ho_ImageOri = glo_Image.CopyObj(1, -1);
                 }
             }

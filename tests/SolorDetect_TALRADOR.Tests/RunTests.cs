@@ -58,6 +58,18 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.Equal("", plugin.testError);
             Assert.All(plugin.DetectResultList, r => Assert.True(r.TestResult));
         }
+
+        // With the checks off the output image is a new copy of the input; the one it replaces is released.
+        [Fact]
+        public void TradionOffReleasesTheEarlierOutputImage()
+        {
+            var plugin = new DALBENIA.SolorDetect_TALRADOR();
+            plugin.InitAlgVar(new AlgVar_TALRADOR { Enable_Tradion = false });
+            plugin.UpdataPare(Wafer(400, 300, 240, 90, new Rectangle(60, 40, 280, 220)), new List<object>());
+            HObject earlier = plugin.ho_ImageOri;
+            plugin.TestMain();
+            Assert.Throws<HalconException>(() => HOperatorSet.CountObj(earlier, out HTuple _));
+        }
     }
 }
 namespace SolorDetect_TALRADOR.Tests
