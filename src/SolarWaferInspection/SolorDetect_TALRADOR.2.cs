@@ -266,13 +266,15 @@ namespace DALBENIA
         /// <summary>
         /// Renders the original image, the enabled regions and the result text into an off-screen
         /// buffer window, then returns a snapshot of it. On an exception, the empty object created
-        /// at the start is returned and the error text is appended to testError.
+        /// at the start is returned, the error text is appended to testError and the window is
+        /// closed.
         /// </summary>
         public override HObject DrawDisplayImg()
         {
             Stopwatch sw = new Stopwatch();
             sw.Restart();
             HObject res = null;
+            HTuple hw = null;
             HOperatorSet.GenEmptyObj(out res);
             try
             {
@@ -280,7 +282,7 @@ namespace DALBENIA
                 // The window is opened at half size, but SetPart maps the full image onto it. The
                 // dumped image is therefore half resolution. For example, a 4000x3000 image gives
                 // a 2000x1500 result.
-                HOperatorSet.OpenWindow(0, 0, hWidth / 2, hHeigh / 2, 0, "buffer", "", out HTuple hw);
+                HOperatorSet.OpenWindow(0, 0, hWidth / 2, hHeigh / 2, 0, "buffer", "", out hw);
                 HOperatorSet.SetPart(hw, 0, 0, hHeigh - 1, hWidth - 1);
                 // This builds the font name from the configured size. For example, a Font_Size of
                 // 20 gives "mono_bold_ext-20".
@@ -300,6 +302,11 @@ namespace DALBENIA
                         ExecError[j] = dr.TestResult;
                         if (!dr.TestResult)
                         {
+                            // A ':' parts these names from those of an earlier failed result.
+                            if (st1.Length > 0)
+                            {
+                                st1 += ":";
+                            }
                             foreach (String item2 in dr.TestItemDataList)
                             {
                                 // Only the first class with a matching TestItemName is used. Names
@@ -317,9 +324,8 @@ namespace DALBENIA
                                 }
 
                             }
-                            // The names are joined with ':', but this check strips a trailing '_'.
-                            // So the ':' after the last name stays in the text.
-                            if (st1.Length > 0 && st1[st1.Length - 1] == '_')
+                            // The names are joined with ':'; the ':' after the last name is stripped.
+                            if (st1.Length > 0 && st1[st1.Length - 1] == ':')
                             {
                                 st1 = st1.Substring(0, st1.Length - 1);
                             }
@@ -351,7 +357,8 @@ namespace DALBENIA
                 }
 
                 // The dump is taken before the window is closed. If an exception happens earlier,
-                // CloseWindow is skipped and the buffer window stays open.
+                // the catch block closes the window.
+                res.Dispose();
                 HOperatorSet.DumpWindowImage(out res, hw);
                 HOperatorSet.CloseWindow(hw);
 
@@ -360,6 +367,10 @@ namespace DALBENIA
             {
                 testError += "执行DrawDisplayImg异常:\r\n" + ex.ToString();
                 LogUtil.LogError("SolorInspect.详细报错:" + testError);
+                if (hw != null)
+                {
+                    HOperatorSet.CloseWindow(hw);
+                }
             }
             finally
             {
