@@ -751,9 +751,9 @@ namespace DALBENIA
                     ExpSetGlobalVar_glo_CornerTR(ho_CornerTR);
                     ho_BottomPolygon.Dispose();
                     HOperatorSet.GenContourPolygonXld(out ho_BottomPolygon, hv_BottomRows, hv_BottomCols);
-                    // At the bottom-left corner both circles use CornerLenH, including the one on
-                    // the left edge.
-                    HOperatorSet.IntersectionCircleContourXld(ho_LeftPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row11, out hv_Column11);
+                    // At the bottom-left corner the circle on the left edge uses CornerLenV and
+                    // the one on the bottom edge CornerLenH, as at the top corners.
+                    HOperatorSet.IntersectionCircleContourXld(ho_LeftPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row11, out hv_Column11);
                     HOperatorSet.IntersectionCircleContourXld(ho_BottomPolygon, hv_IntersectionRow2, hv_IntersectionCol2, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row21, out hv_Column21);
                     ho_RegionLineBL.Dispose();
                     // The left point is moved 40 px to the left and the bottom point 40 px down.
@@ -802,9 +802,9 @@ namespace DALBENIA
                     // point.
                     HOperatorSet.GenContourPolygonXld(out ho_CornerBL, hv_BottomRows.TupleSelect(hv_BottomRows.TupleLength() - 1).TupleConcat(hv_LeftRows.TupleSelect(0)), hv_BottomCols.TupleSelect(hv_BottomCols.TupleLength() - 1).TupleConcat(hv_LeftCols.TupleSelect(0)));
                     ExpSetGlobalVar_glo_CornerBL(ho_CornerBL);
-                    // At the bottom-right corner the circles on the right edge and on the bottom
-                    // edge both use CornerLenH.
-                    HOperatorSet.IntersectionCircleContourXld(ho_RightPolygon, hv_IntersectionRow3, hv_IntersectionCol3, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row3, out hv_Column3);
+                    // At the bottom-right corner the circle on the right edge uses CornerLenV and
+                    // the one on the bottom edge CornerLenH.
+                    HOperatorSet.IntersectionCircleContourXld(ho_RightPolygon, hv_IntersectionRow3, hv_IntersectionCol3, this.ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row3, out hv_Column3);
                     HOperatorSet.IntersectionCircleContourXld(ho_BottomPolygon, hv_IntersectionRow3, hv_IntersectionCol3, this.ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, (new HTuple(360)).TupleRad(), "positive", out hv_Row4, out hv_Column4);
                     ho_RegionLineBR.Dispose();
                     HOperatorSet.GenRegionLine(out ho_RegionLineBR, hv_Row3, hv_Column3, hv_Row4, hv_Column4);

@@ -422,7 +422,7 @@ namespace DALBENIA
                 // Bottom left corner.
                 bottomPolygon.Dispose();
                 HOperatorSet.GenContourPolygonXld(out bottomPolygon, bottomRows, bottomCols);
-                HOperatorSet.IntersectionCircleContourXld(leftPolygon, blRow, blCol, ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, Radians(360), Text(8780), out HTuple blLeftRow, out HTuple blLeftCol);
+                HOperatorSet.IntersectionCircleContourXld(leftPolygon, blRow, blCol, ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, Radians(360), Text(8780), out HTuple blLeftRow, out HTuple blLeftCol);
                 HOperatorSet.IntersectionCircleContourXld(bottomPolygon, blRow, blCol, ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, Radians(360), Text(8780), out HTuple blBottomRow, out HTuple blBottomCol);
                 blChordLine.Dispose();
                 // Both chord ends are pushed 40 px outward, left and down, which widens the search
@@ -464,7 +464,7 @@ namespace DALBENIA
                 ExpSetGlobalVar_glo_CornerBL(cornerBl);
 
                 // Bottom right corner.
-                HOperatorSet.IntersectionCircleContourXld(rightPolygon, brRow, brCol, ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, Radians(360), Text(8780), out HTuple brRightRow, out HTuple brRightCol);
+                HOperatorSet.IntersectionCircleContourXld(rightPolygon, brRow, brCol, ExpGetGlobalVar_alg_Broken_CornerLenV(), 0, Radians(360), Text(8780), out HTuple brRightRow, out HTuple brRightCol);
                 HOperatorSet.IntersectionCircleContourXld(bottomPolygon, brRow, brCol, ExpGetGlobalVar_alg_Broken_CornerLenH(), 0, Radians(360), Text(8780), out HTuple brBottomRow, out HTuple brBottomCol);
                 brChordLine.Dispose();
                 HOperatorSet.GenRegionLine(out brChordLine, brRightRow, brRightCol, brBottomRow, brBottomCol);

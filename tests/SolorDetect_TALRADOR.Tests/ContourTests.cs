@@ -44,11 +44,11 @@ namespace SolorDetect_TALRADOR.Tests
             new Point(950, 970), new Point(250, 970), new Point(190, 910), new Point(190, 210)
         };
 
-        private static DALBENIA.SolorDetect_TALRADOR BlackChainUpToTheModel(HObject image)
+        private static DALBENIA.SolorDetect_TALRADOR BlackChainUpToTheModel(HObject image, AlgVar_TALRADOR alg = null)
         {
             var p = new DALBENIA.SolorDetect_TALRADOR();
             p.InitDetectList();
-            p.InitAlgVar(new AlgVar_TALRADOR { Enable_BlackGroud = true });
+            p.InitAlgVar(alg ?? new AlgVar_TALRADOR { Enable_BlackGroud = true });
             p.UpdataPare(image, new List<object>());
             p.BlackGenSeachRoi();
             p.BlackImageCorrect();
@@ -74,6 +74,23 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.InRange(D(area), 665200, 665200 + 1800 + 4000);
             Assert.Contains(p.hObjList, e => e.regionItem == "太阳区域");
             Assert.Equal("", p.testError);
+        }
+
+        // Chamfers 100 px along the top and bottom edges and 30 px down the sides (CornerLenH 100,
+        // CornerLenV 30): the bottom corners, too, are searched along their own chamfers, whose side
+        // ends lie at row 939.5.
+        [Fact]
+        public void BlackGenSolarModelTakesTheSideChamferLengthAtTheBottomCorners()
+        {
+            Point[] wafer = { new Point(290, 150), new Point(910, 150), new Point(1010, 180), new Point(1010, 940),
+                new Point(910, 970), new Point(290, 970), new Point(190, 940), new Point(190, 180) };
+            var p = BlackChainUpToTheModel(Picture(1200, 1200, 5, 130, wafer), new AlgVar_TALRADOR { Enable_BlackGroud = true, Broken_CornerLenH = 100, Broken_CornerLenV = 30 });
+            p.BlackGenSolarModel();
+            foreach (var n in new[] { "glo_CornerBL", "glo_CornerBR" })
+            {
+                HOperatorSet.GetContourXld(Global<HObject>(p, n), out HTuple r, out HTuple c);
+                Assert.InRange(D(r, 1), 937.5, 941.5);
+            }
         }
 
         [Fact]
