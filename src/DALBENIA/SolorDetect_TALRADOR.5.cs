@@ -85,21 +85,26 @@ namespace DALBENIA
                         new HTuple(100000).TupleConcat(200), new HTuple(9999999).TupleConcat(10000));
                     hv_SelectedRegions.Dispose();
                     HOperatorSet.Intersection(hvShapeRegions, hvSelectRegions, out hv_SelectedRegions);
+                    // A blob that does not reach the band leaves an empty piece; only the pieces
+                    // of more than 1000 pixels in the band are kept, whatever their order.
+                    {
+                        HObject ExpTmpOutVar_0;
+                        HOperatorSet.SelectShape(hv_SelectedRegions, out ExpTmpOutVar_0, "area", "and", 1001, 99999999);
+                        hv_SelectedRegions.Dispose();
+                        hv_SelectedRegions = ExpTmpOutVar_0;
+                    }
 
                     HOperatorSet.AreaCenter(hv_SelectedRegions, out hvArea, out hvRow, out hvColumn);
-                    // The out parameter receives the number of band regions found, not a yes/no
-                    // flag, so the caller gets 0 when nothing lies in the band.
+                    // The out parameter receives the number of such pieces, not a yes/no flag, so
+                    // the caller gets 0 when nothing lies in the band.
                     HOperatorSet.CountObj(hv_SelectedRegions, out hv_IsErrors);
                     HTuple hv_Index = 0;
-                    // Trips only when the first entry of the area tuple exceeds 1000 pixels, so
-                    // the result depends on region order and any later band regions are not
-                    // checked. With no band region the tuple is empty and the comparison yields
-                    // false. On a trip, the flag passed as 1 sits beside the "defect" tag.
-                    if (new HTuple(hvArea.TupleGreater(1000)) != 0)
+                    // Any such piece is a defect and fails the wafer (verdict 0).
+                    if (new HTuple(hv_IsErrors.TupleGreater(0)) != 0)
                     {
                         hv_Index = 1;
                         AT_AddExecRegion(hv_SelectedRegions, "DetectPostion", "err-dust", "red", "fill", 1, "defect");
-                        AT_AddExecResultBool("DetectPostion", "err-dust", hv_Index, "defect");
+                        AT_AddExecResultBool("DetectPostion", "err-dust", 0, "defect");
                     }
                 }
                 catch (HalconException toExp)

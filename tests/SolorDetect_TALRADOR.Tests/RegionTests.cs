@@ -9,7 +9,8 @@ using Xunit;
 
 namespace SolorDetect_TALRADOR.Tests
 {
-    // The black chain's first steps on pictures of a bright wafer (gray 120) on a black background.
+    // The black chain's first steps on pictures of a bright wafer (gray 120) on a black background, and
+    // the white chain's position check on a dark wafer on white.
     public class RegionTests
     {
         // Black picture, the wafer, then black cut-outs (breaks, notches) over it.
@@ -102,6 +103,32 @@ namespace SolorDetect_TALRADOR.Tests
             p.DetectBlackPosition(out goOn);
             Assert.Equal(1, (int)goOn);
             Assert.Empty(p.execResultBoolList);
+        }
+
+        // White chain: a wafer clear of the 10-pixel band along the ROI passes on; of two large blobs,
+        // the second reaching 4000 pixels into the band fails the wafer though the first has only 800.
+        [Fact]
+        public void DetectPostion_FailsOnlyAWaferReachingTheBand()
+        {
+            DALBENIA.SolorDetect_TALRADOR White(params Rectangle[] blobs)
+            {
+                var w = new DALBENIA.SolorDetect_TALRADOR();
+                w.InitDetectList();
+                w.InitAlgVar(new AlgVar_TALRADOR());
+                w.UpdataPare(RunTests.Picture(1000, 700, 240, g => { foreach (var b in blobs) g.FillRectangle(RunTests.Gray(90), b); }), new List<object>());
+                w.GenSeachRoi();
+                return w;
+            }
+            var p = White(new Rectangle(100, 100, 500, 400));
+            p.DetectPostion(out HTuple errors);
+            Assert.Equal(0, (int)errors);
+            Assert.Empty(p.execResultBoolList);
+
+            p = White(new Rectangle(8, 50, 392, 400), new Rectangle(500, 100, 500, 400));
+            p.DetectPostion(out errors);
+            Assert.Equal(1, (int)errors);
+            Assert.Equal(new[] { false }, Results(p, "DetectPostion"));
+            Assert.Equal("", p.testError);
         }
 
         // In the chain it runs before BlackImageCorrect, on the still empty corrected image, and finds
