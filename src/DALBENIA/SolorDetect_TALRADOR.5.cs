@@ -205,16 +205,23 @@ namespace DALBENIA
                     HOperatorSet.ReduceDomain(ExpGetGlobalVar_glo_ImageCorrect(), hvErosionImage, out hvImage);
                     hvConnectedImage.Dispose();
                     // Erosion of the model region minus the actual solar region leaves the parts
-                    // the model expects but the cell lacks, which are the candidate chips.
+                    // the model expects but the cell lacks, which are the candidate chips. They are
+                    // split into one region per chip, so each is filtered and measured alone.
                     HOperatorSet.Difference(hvErosionImage, ExpGetGlobalVar_glo_SolarRegion(), out hvConnectedImage);
+                    {
+                        HObject ExpTmpOutVar_0;
+                        HOperatorSet.Connection(hvConnectedImage, out ExpTmpOutVar_0);
+                        hvConnectedImage.Dispose();
+                        hvConnectedImage = ExpTmpOutVar_0;
+                    }
                     hvSelectRegions.Dispose();
                     // The area-filtered result is not used further. The shape check below reads
-                    // the raw difference.
+                    // the unfiltered chips.
                     HOperatorSet.SelectShape(hvConnectedImage, out hvSelectRegions, "area", "and", 5, 99999999); // 噪声   
                     hvConnectedRegions.Dispose();
-                    // The "depth" pixel value is used as the lower bound on convexity. Convexity
-                    // is a 0–1 ratio, so any depth above 1 pixel rejects every region.
-                    HOperatorSet.SelectShape(hvConnectedImage, out hvConnectedRegions, new HTuple("height").TupleConcat("convexity"), "and",
+                    // A chip counts when it is at least the width in pixels high and the depth in
+                    // pixels wide.
+                    HOperatorSet.SelectShape(hvConnectedImage, out hvConnectedRegions, new HTuple("height").TupleConcat("width"), "and",
                         hvWidthPixels.TupleConcat(hvDepthPixels), new HTuple(99999).TupleConcat(99999));
                     hvUnionRegion.Dispose();
                     HOperatorSet.Union1(hvConnectedRegions, out hvUnionRegion);
@@ -228,11 +235,10 @@ namespace DALBENIA
                         // These are per-region features, so TupleMin reports the smallest chip,
                         // converted back to microns by multiplying by the scale.
                         HOperatorSet.RegionFeatures(hvConnectedRegions, "height", out hvValueWidthPixels);
-                        HOperatorSet.RegionFeatures(hvConnectedRegions, "convexity", out hvValueDepthPixels);
+                        HOperatorSet.RegionFeatures(hvConnectedRegions, "width", out hvValueDepthPixels);
                         AT_AddExecDataValue("DetectBroken", "height", "value", hvValueWidthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
-                        AT_AddExecDataValue("DetectBroken", "convexity", "value", hvValueDepthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
-                        // The "broken" flag is 0 when chips are found and 1 when none are, the
-                        // inverse of the dust check's use of 1.
+                        AT_AddExecDataValue("DetectBroken", "width", "value", hvValueDepthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
+                        // The "broken" flag is 0 when chips are found and 1 when none are.
                         AT_AddExecResultBool("DetectBroken", "broken", 0, "defect");
                         AT_AddExecRegion(hvExpImg, "DetectBroken", "err-broken", "red", "fill", 0, "err-broken");
                     }
@@ -251,9 +257,7 @@ namespace DALBENIA
                 }
                 
                 AT_CountSecondsStop("DetectBroken", ref hvExecTime);
-                // Execution time is logged under "defect" rather than under the method name as in
-                // DetectPostion.
-                AT_AddTestInfo("defect", hvExecTime);
+                AT_AddTestInfo("DetectBroken", hvExecTime);
                 hvErosionImage.Dispose();
                 hvImage.Dispose();
                 hvConnectedImage.Dispose();

@@ -9,7 +9,8 @@ using Xunit;
 
 namespace SolorDetect_TALRADOR.Tests
 {
-    // Edges and corners: FindLine's caliper line fit (DAL/2) and the black chain's wafer model (DAL/15).
+    // Edges and corners: FindLine's caliper line fit (DAL/2), the black chain's wafer model (DAL/15) and
+    // the broken-edge check on that model (DAL/5).
     public class ContourTests
     {
         private static HObject Picture(int width, int height, int background, int fill, params Point[][] polygons)
@@ -91,6 +92,33 @@ namespace SolorDetect_TALRADOR.Tests
                 HOperatorSet.GetContourXld(Global<HObject>(p, n), out HTuple r, out HTuple c);
                 Assert.InRange(D(r, 1), 937.5, 941.5);
             }
+        }
+
+        // DetectBroken on the model: with Broken_Width 7.2 um (40 px at 0.18 um/px) and Broken_Depth
+        // 0.9 um (5 px), a chip 60 rows high and 15 px deep in the left side fails the wafer; two chips
+        // 30 rows high, 300 rows apart, do not.
+        [Fact]
+        public void DetectBrokenMeasuresEachChipAlongTheModel()
+        {
+            DALBENIA.SolorDetect_TALRADOR Broken(params (int row, int high)[] chips)
+            {
+                var image = RunTests.Picture(1200, 1200, 5, g =>
+                {
+                    g.FillPolygon(RunTests.Gray(130), Chamfered);
+                    foreach (var c in chips) g.FillRectangle(RunTests.Gray(5), 190, c.row, 15, c.high);
+                });
+                var b = BlackChainUpToTheModel(image, new AlgVar_TALRADOR { Enable_BlackGroud = true, Broken_Width = 7.2, Broken_Depth = 0.9 });
+                b.BlackGenSolarModel();
+                b.DetectBroken();
+                return b;
+            }
+            bool Passes(DALBENIA.SolorDetect_TALRADOR b) => Assert.Single(b.execResultBoolList, v => v.Label == "DetectBroken").Result;
+            var p = Broken((400, 60));
+            Assert.False(Passes(p));
+            Assert.Contains(p.execDataValueList, v => v.Name == "width" && Math.Abs(Convert.ToDouble(v.Value[0]) - 12 * 0.18) < 0.2);
+            Assert.True(Passes(Broken((400, 30), (700, 30))));
+            Assert.True(Passes(Broken()));
+            Assert.Equal("", p.testError);
         }
 
         [Fact]
