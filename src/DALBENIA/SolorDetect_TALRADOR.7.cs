@@ -200,10 +200,11 @@ namespace DALBENIA
                         AT_AddExecRegion(ho_ImageSub, "DetectEdgeHideCrack", "EdgeHideCrackOut", "ErrorRegion",
                             "断栅，隐裂，崩边缺陷要素", 0, "black");
                         ho_ThresholdRegion.Dispose();
-                        // Any value from the configured threshold up to 255 counts as a defect
-                        // candidate.
+                        // Any value from the configured threshold up to 765 counts as a defect
+                        // candidate. The real difference is not clipped to 255: three times a
+                        // difference of up to 255 gray levels reaches 765.
                         HOperatorSet.Threshold(ho_ImageSub, out ho_ThresholdRegion, ExpGetGlobalVar_alg_Edge_UpDownThthreshold(),
-                            255);
+                            765);
                         ho_RegionIntersection.Dispose();
                         HOperatorSet.Intersection(ho_ThresholdRegion, ho_RegionClosingTamp, out ho_RegionIntersection
                             );
@@ -238,9 +239,11 @@ namespace DALBENIA
 
                     {
                         // The temporary output lets the old region be disposed before the variable
-                        // is rebound, so no handle is leaked.
+                        // is rebound, so no handle is leaked. The found regions come first: Union2
+                        // gives one result per region of its first input, so the empty CloseRegion
+                        // there would drop them all.
                         HObject ExpTmpOutVar_0;
-                        HOperatorSet.Union2(ho_CloseRegion, ho_SolarRegion_relisable, out ExpTmpOutVar_0);
+                        HOperatorSet.Union2(ho_SolarRegion_relisable, ho_CloseRegion, out ExpTmpOutVar_0);
                         ho_SolarRegion_relisable.Dispose();
                         ho_SolarRegion_relisable = ExpTmpOutVar_0;
                     }

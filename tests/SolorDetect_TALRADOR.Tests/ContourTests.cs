@@ -10,7 +10,7 @@ using Xunit;
 namespace SolorDetect_TALRADOR.Tests
 {
     // Edges and corners: FindLine's caliper line fit (DAL/2), the black chain's wafer model (DAL/15) and
-    // the broken-edge check on that model (DAL/5).
+    // the checks on that model: broken edges (DAL/5), dark spots along the edges (DAL/7).
     public class ContourTests
     {
         private static HObject Picture(int width, int height, int background, int fill, params Point[][] polygons)
@@ -118,6 +118,34 @@ namespace SolorDetect_TALRADOR.Tests
             Assert.Contains(p.execDataValueList, v => v.Name == "width" && Math.Abs(Convert.ToDouble(v.Value[0]) - 12 * 0.18) < 0.2);
             Assert.True(Passes(Broken((400, 30), (700, 30))));
             Assert.True(Passes(Broken()));
+            Assert.Equal("", p.testError);
+        }
+
+        // DetectEdgeHideCrack near the model's top edge: a 3 x 3 px spot of gray 5, 25 rows into the
+        // wafer (gray 130), is about 106 levels darker than its row, 319 in the tripled difference.
+        [Fact]
+        public void DetectEdgeHideCrackFindsADarkSpotNearTheTopEdge()
+        {
+            // One channel, as the cameras give it: the picture's gray values in an 8-bit gray bitmap.
+            var rgb = new Bitmap(1200, 1200);
+            var bmp = new Bitmap(1200, 1200, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+            using (var g = Graphics.FromImage(rgb))
+            {
+                g.Clear(Color.FromArgb(5, 5, 5));
+                g.FillPolygon(RunTests.Gray(130), Chamfered);
+                g.FillRectangle(RunTests.Gray(5), 600, 175, 3, 3);
+            }
+            var palette = bmp.Palette;
+            for (int i = 0; i < 256; i++) palette.Entries[i] = Color.FromArgb(i, i, i);
+            bmp.Palette = palette;
+            var px = bmp.LockBits(new Rectangle(0, 0, 1200, 1200), System.Drawing.Imaging.ImageLockMode.WriteOnly, bmp.PixelFormat);
+            for (int y = 0; y < 1200; y++)
+                for (int x = 0; x < 1200; x++) System.Runtime.InteropServices.Marshal.WriteByte(px.Scan0, y * px.Stride + x, rgb.GetPixel(x, y).R);
+            bmp.UnlockBits(px);
+            var p = BlackChainUpToTheModel(ImageTests.Read(bmp));
+            p.BlackGenSolarModel();
+            p.DetectEdgeHideCrack();
+            Assert.False(Assert.Single(p.execResultBoolList, v => v.Label == "DetectEdgeHideCrack").Result);
             Assert.Equal("", p.testError);
         }
 
