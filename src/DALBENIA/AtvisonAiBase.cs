@@ -176,7 +176,7 @@ namespace DALBENIA
 
                     // If a side kept no contour or kept several, the fit returns an empty or
                     // multi-valued tuple and the corner computation fails or misbehaves; failures
-                    // end in the catch block with no bitmaps added.
+                    // reach the caller with no bitmaps added.
                     HOperatorSet.FitLineContourXld(ho_Line1, "tukey", -1, 0, 5, 2, out hv_RowBegin1, out hv_ColBegin1, out hv_RowEnd1, out hv_ColEnd1, out _, out _, out _);
                     HOperatorSet.FitLineContourXld(ho_Line2, "tukey", -1, 0, 5, 2, out hv_RowBegin2, out hv_ColBegin2, out hv_RowEnd2, out hv_ColEnd2, out _, out _, out _);
                     HOperatorSet.FitLineContourXld(ho_Line3, "tukey", -1, 0, 5, 2, out hv_RowBegin3, out hv_ColBegin3, out hv_RowEnd3, out hv_ColEnd3, out _, out _, out _);
@@ -244,6 +244,7 @@ namespace DALBENIA
                     HOperatorSet.Compose3(ho_ImageCropped, ho_ImageCropped, ho_ImageCropped, out ho_ImageCompose);
                     // ImgCrop gets a copy of the single-channel crop, not the three-channel one,
                     // so it survives the disposal in finally.
+                    ImgCrop.Dispose();
                     ImgCrop = ho_ImageCropped.CopyObj(1, -1);
 
                     ho_Partitioned.Dispose();
@@ -280,9 +281,10 @@ namespace DALBENIA
                 }
                 catch (HalconException HDevExpDefaultException)
                 {
-                    // HALCON errors are caught and dropped; the caller sees only that no bitmaps
-                    // were added and that ImgCrop may still be empty.
+                    // HALCON errors are passed on to the caller, which records them; the objects
+                    // are freed in finally.
                     HDevExpDefaultException.ToHTuple(out HTuple hexModRes);
+                    throw HDevExpDefaultException;
                 }
             }
             finally
@@ -417,6 +419,11 @@ namespace DALBENIA
                         HOperatorSet.ZoomImageSize(ho_Image, out ho_ImageZoomed, hv_newimgSize + 10, hv_newimgSize + 10, "constant");
                         ho_Image.Dispose();
                         ho_Image = ho_ImageZoomed;
+                        // The halves are cut again from the zoomed image.
+                        ho_Region.Dispose();
+                        HOperatorSet.GetDomain(ho_Image, out ho_Region);
+                        ho_Rectangle1.Dispose();
+                        HOperatorSet.PartitionRectangle(ho_Region, out ho_Rectangle1, (hv_newimgSize + 10) / 2, hv_newimgSize + 10);
                     }
 
                     ho_Region.Dispose();
@@ -744,6 +751,7 @@ namespace DALBENIA
                 g.DrawImage(img1, new Rectangle(0, 0, img1.Width, img1.Height));
             }
             img1.Dispose();
+            ho_image1.Dispose();
         }
     }
 }
