@@ -42,107 +42,112 @@ namespace DALBENIA
             */
             //generate calipers along the first region
             HOperatorSet.CreateMetrologyModel(out hv_MetrologyHandle);
-            HOperatorSet.GetImageSize(ho_Image, out hv_Width, out hv_Height1);
-            HOperatorSet.SetMetrologyModelImageSize(hv_MetrologyHandle, hv_Width, hv_Height1);
-
-
-
-            // Measure_length1, sigma and threshold given here are overwritten by the parameters
-            // set below. Measure_length2 stays 3.
-            HOperatorSet.AddMetrologyObjectLineMeasure(hv_MetrologyHandle, hv_RowStart,
-                hv_ColStart, hv_RowEnd, hv_ColEnd, new HTuple(3), new HTuple(3), 1, 10, new HTuple(),
-                new HTuple(), out hv_Index);
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_length1",
-                hv_Height);
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_sigma",
-                1);
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "num_measures",
-                hv_PiontNum);
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_threshold",
-                1);
-
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "min_score",
-                hv_Threshold);
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_select",
-                hv_Select);
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_transition",
-                hv_Polarity);
-            // A fixed seed makes the random sampling inside the metrology fit repeatable, so the
-            // same image always yields the same line.
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "rand_seed",
-                "42");
-            // This min_score is set after the one from hv_Threshold, so 0.6 is the value in effect
-            // when the model is applied.
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "min_score",
-                0.6);
-            HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "iterations",
-                40);
-
-            HOperatorSet.ApplyMetrologyModel(ho_Image, hv_MetrologyHandle);
-            ho_Border.Dispose();
-            HOperatorSet.GetMetrologyObjectMeasures(out ho_Border, hv_MetrologyHandle,
-                "all", "all", out hv_Rows, out hv_Cols);
-
-            ho_Line2.Dispose();
-            HOperatorSet.GenCrossContourXld(out ho_Line2, hv_Rows, hv_Cols, 8, 0);
-            ho_Line.Dispose();
-            // This first fit is always replaced below, either by the best metrology contour or by
-            // a second identical fit. It only guarantees that ho_Line and the end points are set
-            // before the metrology results are read.
-            pts_to_best_line(out ho_Line, hv_Rows, hv_Cols, 4, out hv_Row1,
-                out hv_Col1, out hv_Row2, out hv_Col2);
-            //全部测量点
-
-
-            //Results of last operations are searched for false positives
-            HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
-                "result_type", "inlier_ratio", out hv_Distance);
-            HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
-                "result_type", "instance_rows", out hv_InstanceRows);
-            HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
-                "result_type", "instance_cols", out hv_InstanceCols);
-            // The instances are sorted by inlier ratio in ascending order, so the last sorted
-            // index is the instance with the highest ratio.
-            HOperatorSet.TupleSortIndex(hv_Distance, out hv_index1);
-            // With no instances the length is 0 and hv_index2 becomes -1. The check below then
-            // keeps the earlier least-squares line.
-            hv_index2 = (new HTuple(hv_index1.TupleLength())) - 1;
-            if ((int)(new HTuple(hv_index2.TupleGreaterEqual(0))) != 0)
+            try
             {
+                HOperatorSet.GetImageSize(ho_Image, out hv_Width, out hv_Height1);
+                HOperatorSet.SetMetrologyModelImageSize(hv_MetrologyHandle, hv_Width, hv_Height1);
+
+
+
+                // Measure_length1, sigma and threshold given here are overwritten by the parameters
+                // set below. Measure_length2 stays 3.
+                HOperatorSet.AddMetrologyObjectLineMeasure(hv_MetrologyHandle, hv_RowStart,
+                    hv_ColStart, hv_RowEnd, hv_ColEnd, new HTuple(3), new HTuple(3), 1, 10, new HTuple(),
+                    new HTuple(), out hv_Index);
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_length1",
+                    hv_Height);
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_sigma",
+                    1);
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "num_measures",
+                    hv_PiontNum);
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_threshold",
+                    1);
+
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "min_score",
+                    hv_Threshold);
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_select",
+                    hv_Select);
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_transition",
+                    hv_Polarity);
+                // A fixed seed makes the random sampling inside the metrology fit repeatable, so the
+                // same image always yields the same line.
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "rand_seed",
+                    "42");
+                // This min_score is set after the one from hv_Threshold, so 0.6 is the value in effect
+                // when the model is applied.
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "min_score",
+                    0.6);
+                HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "iterations",
+                    40);
+
+                HOperatorSet.ApplyMetrologyModel(ho_Image, hv_MetrologyHandle);
+                ho_Border.Dispose();
+                HOperatorSet.GetMetrologyObjectMeasures(out ho_Border, hv_MetrologyHandle,
+                    "all", "all", out hv_Rows, out hv_Cols);
+
+                ho_Line2.Dispose();
+                HOperatorSet.GenCrossContourXld(out ho_Line2, hv_Rows, hv_Cols, 8, 0);
                 ho_Line.Dispose();
-                HOperatorSet.GetMetrologyObjectResultContour(out ho_Line, hv_MetrologyHandle,
-                    "all", hv_index1.TupleSelect(hv_index2), 1.5);
-            }
-            //好的拟合
-
-
-            if ((int)(new HTuple((new HTuple(hv_InstanceRows.TupleLength())).TupleNotEqual(
-                0))) != 0)
-            {
-                // This overwrites the hv_Rows and hv_Cols outputs, so callers get the contour
-                // points rather than the raw caliper edge points whenever an instance was found.
-                HOperatorSet.GetContourXld(ho_Line, out hv_Rows, out hv_Cols);
-                hv_Row1 = hv_Rows.TupleSelect(0);
-                hv_Col1 = hv_Cols.TupleSelect(0);
-                HOperatorSet.TupleLength(hv_Rows, out hv_ROIIdx1);
-                // The end points are the first and last contour points. For a 200-point contour,
-                // index 0 and index 199 are used.
-                hv_Row2 = hv_Rows.TupleSelect(hv_ROIIdx1 - 1);
-                hv_Col2 = hv_Cols.TupleSelect(hv_ROIIdx1 - 1);
-            }
-            //如果找不到合适的直线，则计算较强的目标点的最小二乘直线。中间的点
-            else
-            {
-                // If no instance is found, the fit falls back to the raw edge points. Fewer than 4
-                // points gives zero end points and an empty line.
-                ho_Line.Dispose();
+                // This first fit is always replaced below, either by the best metrology contour or by
+                // a second identical fit. It only guarantees that ho_Line and the end points are set
+                // before the metrology results are read.
                 pts_to_best_line(out ho_Line, hv_Rows, hv_Cols, 4, out hv_Row1,
                     out hv_Col1, out hv_Row2, out hv_Col2);
-            }
+                //全部测量点
 
-            // The handle is cleared here so each call frees its metrology model. An exception
-            // before this line leaves it allocated.
-            HOperatorSet.ClearMetrologyModel(hv_MetrologyHandle);
+
+                //Results of last operations are searched for false positives
+                HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
+                    "result_type", "inlier_ratio", out hv_Distance);
+                HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
+                    "result_type", "instance_rows", out hv_InstanceRows);
+                HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
+                    "result_type", "instance_cols", out hv_InstanceCols);
+                // The instances are sorted by inlier ratio in ascending order, so the last sorted
+                // index is the instance with the highest ratio.
+                HOperatorSet.TupleSortIndex(hv_Distance, out hv_index1);
+                // With no instances the length is 0 and hv_index2 becomes -1. The check below then
+                // keeps the earlier least-squares line.
+                hv_index2 = (new HTuple(hv_index1.TupleLength())) - 1;
+                if ((int)(new HTuple(hv_index2.TupleGreaterEqual(0))) != 0)
+                {
+                    ho_Line.Dispose();
+                    HOperatorSet.GetMetrologyObjectResultContour(out ho_Line, hv_MetrologyHandle,
+                        "all", hv_index1.TupleSelect(hv_index2), 1.5);
+                }
+                //好的拟合
+
+
+                if ((int)(new HTuple((new HTuple(hv_InstanceRows.TupleLength())).TupleNotEqual(
+                    0))) != 0)
+                {
+                    // This overwrites the hv_Rows and hv_Cols outputs, so callers get the contour
+                    // points rather than the raw caliper edge points whenever an instance was found.
+                    HOperatorSet.GetContourXld(ho_Line, out hv_Rows, out hv_Cols);
+                    hv_Row1 = hv_Rows.TupleSelect(0);
+                    hv_Col1 = hv_Cols.TupleSelect(0);
+                    HOperatorSet.TupleLength(hv_Rows, out hv_ROIIdx1);
+                    // The end points are the first and last contour points. For a 200-point contour,
+                    // index 0 and index 199 are used.
+                    hv_Row2 = hv_Rows.TupleSelect(hv_ROIIdx1 - 1);
+                    hv_Col2 = hv_Cols.TupleSelect(hv_ROIIdx1 - 1);
+                }
+                //如果找不到合适的直线，则计算较强的目标点的最小二乘直线。中间的点
+                else
+                {
+                    // If no instance is found, the fit falls back to the raw edge points. Fewer than 4
+                    // points gives zero end points and an empty line.
+                    ho_Line.Dispose();
+                    pts_to_best_line(out ho_Line, hv_Rows, hv_Cols, 4, out hv_Row1,
+                        out hv_Col1, out hv_Row2, out hv_Col2);
+                }
+            }
+            finally
+            {
+                // The handle is cleared here so each call frees its metrology model, also when
+                // an operator above fails.
+                HOperatorSet.ClearMetrologyModel(hv_MetrologyHandle);
+            }
 
             ho_Border.Dispose();
             ho_Arc.Dispose();
