@@ -85,21 +85,26 @@ namespace DALBENIA
                         new HTuple(100000).TupleConcat(200), new HTuple(9999999).TupleConcat(10000));
                     hv_SelectedRegions.Dispose();
                     HOperatorSet.Intersection(hvShapeRegions, hvSelectRegions, out hv_SelectedRegions);
+                    // A blob that does not reach the band leaves an empty piece; only the pieces
+                    // of more than 1000 pixels in the band are kept, whatever their order.
+                    {
+                        HObject ExpTmpOutVar_0;
+                        HOperatorSet.SelectShape(hv_SelectedRegions, out ExpTmpOutVar_0, "area", "and", 1001, 99999999);
+                        hv_SelectedRegions.Dispose();
+                        hv_SelectedRegions = ExpTmpOutVar_0;
+                    }
 
                     HOperatorSet.AreaCenter(hv_SelectedRegions, out hvArea, out hvRow, out hvColumn);
-                    // The out parameter receives the number of band regions found, not a yes/no
-                    // flag, so the caller gets 0 when nothing lies in the band.
+                    // The out parameter receives the number of such pieces, not a yes/no flag, so
+                    // the caller gets 0 when nothing lies in the band.
                     HOperatorSet.CountObj(hv_SelectedRegions, out hv_IsErrors);
                     HTuple hv_Index = 0;
-                    // Trips only when the first entry of the area tuple exceeds 1000 pixels, so
-                    // the result depends on region order and any later band regions are not
-                    // checked. With no band region the tuple is empty and the comparison yields
-                    // false. On a trip, the flag passed as 1 sits beside the "defect" tag.
-                    if (new HTuple(hvArea.TupleGreater(1000)) != 0)
+                    // Any such piece is a defect and fails the wafer (verdict 0).
+                    if (new HTuple(hv_IsErrors.TupleGreater(0)) != 0)
                     {
                         hv_Index = 1;
                         AT_AddExecRegion(hv_SelectedRegions, "DetectPostion", "err-dust", "red", "fill", 1, "defect");
-                        AT_AddExecResultBool("DetectPostion", "err-dust", hv_Index, "defect");
+                        AT_AddExecResultBool("DetectPostion", "err-dust", 0, "defect");
                     }
                 }
                 catch (HalconException toExp)
@@ -200,16 +205,23 @@ namespace DALBENIA
                     HOperatorSet.ReduceDomain(ExpGetGlobalVar_glo_ImageCorrect(), hvErosionImage, out hvImage);
                     hvConnectedImage.Dispose();
                     // Erosion of the model region minus the actual solar region leaves the parts
-                    // the model expects but the cell lacks, which are the candidate chips.
+                    // the model expects but the cell lacks, which are the candidate chips. They are
+                    // split into one region per chip, so each is filtered and measured alone.
                     HOperatorSet.Difference(hvErosionImage, ExpGetGlobalVar_glo_SolarRegion(), out hvConnectedImage);
+                    {
+                        HObject ExpTmpOutVar_0;
+                        HOperatorSet.Connection(hvConnectedImage, out ExpTmpOutVar_0);
+                        hvConnectedImage.Dispose();
+                        hvConnectedImage = ExpTmpOutVar_0;
+                    }
                     hvSelectRegions.Dispose();
                     // The area-filtered result is not used further. The shape check below reads
-                    // the raw difference.
+                    // the unfiltered chips.
                     HOperatorSet.SelectShape(hvConnectedImage, out hvSelectRegions, "area", "and", 5, 99999999); // 噪声   
                     hvConnectedRegions.Dispose();
-                    // The "depth" pixel value is used as the lower bound on convexity. Convexity
-                    // is a 0–1 ratio, so any depth above 1 pixel rejects every region.
-                    HOperatorSet.SelectShape(hvConnectedImage, out hvConnectedRegions, new HTuple("height").TupleConcat("convexity"), "and",
+                    // A chip counts when it is at least the width in pixels high and the depth in
+                    // pixels wide.
+                    HOperatorSet.SelectShape(hvConnectedImage, out hvConnectedRegions, new HTuple("height").TupleConcat("width"), "and",
                         hvWidthPixels.TupleConcat(hvDepthPixels), new HTuple(99999).TupleConcat(99999));
                     hvUnionRegion.Dispose();
                     HOperatorSet.Union1(hvConnectedRegions, out hvUnionRegion);
@@ -223,11 +235,10 @@ namespace DALBENIA
                         // These are per-region features, so TupleMin reports the smallest chip,
                         // converted back to microns by multiplying by the scale.
                         HOperatorSet.RegionFeatures(hvConnectedRegions, "height", out hvValueWidthPixels);
-                        HOperatorSet.RegionFeatures(hvConnectedRegions, "convexity", out hvValueDepthPixels);
+                        HOperatorSet.RegionFeatures(hvConnectedRegions, "width", out hvValueDepthPixels);
                         AT_AddExecDataValue("DetectBroken", "height", "value", hvValueWidthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
-                        AT_AddExecDataValue("DetectBroken", "convexity", "value", hvValueDepthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
-                        // The "broken" flag is 0 when chips are found and 1 when none are, the
-                        // inverse of the dust check's use of 1.
+                        AT_AddExecDataValue("DetectBroken", "width", "value", hvValueDepthPixels.TupleMin() * ExpGetGlobalVar_alg_Base_Scale(), "um");
+                        // The "broken" flag is 0 when chips are found and 1 when none are.
                         AT_AddExecResultBool("DetectBroken", "broken", 0, "defect");
                         AT_AddExecRegion(hvExpImg, "DetectBroken", "err-broken", "red", "fill", 0, "err-broken");
                     }
@@ -246,9 +257,7 @@ namespace DALBENIA
                 }
                 
                 AT_CountSecondsStop("DetectBroken", ref hvExecTime);
-                // Execution time is logged under "defect" rather than under the method name as in
-                // DetectPostion.
-                AT_AddTestInfo("defect", hvExecTime);
+                AT_AddTestInfo("DetectBroken", hvExecTime);
                 hvErosionImage.Dispose();
                 hvImage.Dispose();
                 hvConnectedImage.Dispose();

@@ -9,7 +9,8 @@ using Xunit;
 
 namespace SolorDetect_TALRADOR.Tests
 {
-    // Edges and corners: FindLine's caliper line fit (DAL/2) and the black chain's wafer model (DAL/15).
+    // Edges and corners: FindLine's caliper line fit (DAL/2), the black chain's wafer model (DAL/15) and
+    // the checks on that model: broken edges (DAL/5), dark spots along the edges (DAL/7).
     public class ContourTests
     {
         private static HObject Picture(int width, int height, int background, int fill, params Point[][] polygons)
@@ -44,11 +45,11 @@ namespace SolorDetect_TALRADOR.Tests
             new Point(950, 970), new Point(250, 970), new Point(190, 910), new Point(190, 210)
         };
 
-        private static DALBENIA.SolorDetect_TALRADOR BlackChainUpToTheModel(HObject image)
+        private static DALBENIA.SolorDetect_TALRADOR BlackChainUpToTheModel(HObject image, AlgVar_TALRADOR alg = null)
         {
             var p = new DALBENIA.SolorDetect_TALRADOR();
             p.InitDetectList();
-            p.InitAlgVar(new AlgVar_TALRADOR { Enable_BlackGroud = true });
+            p.InitAlgVar(alg ?? new AlgVar_TALRADOR { Enable_BlackGroud = true });
             p.UpdataPare(image, new List<object>());
             p.BlackGenSeachRoi();
             p.BlackImageCorrect();
@@ -73,6 +74,78 @@ namespace SolorDetect_TALRADOR.Tests
             HOperatorSet.AreaCenter(Global<HObject>(p, "glo_RegionSolarModel"), out HTuple area, out HTuple row, out HTuple col);
             Assert.InRange(D(area), 665200, 665200 + 1800 + 4000);
             Assert.Contains(p.hObjList, e => e.regionItem == "太阳区域");
+            Assert.Equal("", p.testError);
+        }
+
+        // Chamfers 100 px along the top and bottom edges and 30 px down the sides (CornerLenH 100,
+        // CornerLenV 30): the bottom corners, too, are searched along their own chamfers, whose side
+        // ends lie at row 939.5.
+        [Fact]
+        public void BlackGenSolarModelTakesTheSideChamferLengthAtTheBottomCorners()
+        {
+            Point[] wafer = { new Point(290, 150), new Point(910, 150), new Point(1010, 180), new Point(1010, 940),
+                new Point(910, 970), new Point(290, 970), new Point(190, 940), new Point(190, 180) };
+            var p = BlackChainUpToTheModel(Picture(1200, 1200, 5, 130, wafer), new AlgVar_TALRADOR { Enable_BlackGroud = true, Broken_CornerLenH = 100, Broken_CornerLenV = 30 });
+            p.BlackGenSolarModel();
+            foreach (var n in new[] { "glo_CornerBL", "glo_CornerBR" })
+            {
+                HOperatorSet.GetContourXld(Global<HObject>(p, n), out HTuple r, out HTuple c);
+                Assert.InRange(D(r, 1), 937.5, 941.5);
+            }
+        }
+
+        // DetectBroken on the model: with Broken_Width 7.2 um (40 px at 0.18 um/px) and Broken_Depth
+        // 0.9 um (5 px), a chip 60 rows high and 15 px deep in the left side fails the wafer; two chips
+        // 30 rows high, 300 rows apart, do not.
+        [Fact]
+        public void DetectBrokenMeasuresEachChipAlongTheModel()
+        {
+            DALBENIA.SolorDetect_TALRADOR Broken(params (int row, int high)[] chips)
+            {
+                var image = RunTests.Picture(1200, 1200, 5, g =>
+                {
+                    g.FillPolygon(RunTests.Gray(130), Chamfered);
+                    foreach (var c in chips) g.FillRectangle(RunTests.Gray(5), 190, c.row, 15, c.high);
+                });
+                var b = BlackChainUpToTheModel(image, new AlgVar_TALRADOR { Enable_BlackGroud = true, Broken_Width = 7.2, Broken_Depth = 0.9 });
+                b.BlackGenSolarModel();
+                b.DetectBroken();
+                return b;
+            }
+            bool Passes(DALBENIA.SolorDetect_TALRADOR b) => Assert.Single(b.execResultBoolList, v => v.Label == "DetectBroken").Result;
+            var p = Broken((400, 60));
+            Assert.False(Passes(p));
+            Assert.Contains(p.execDataValueList, v => v.Name == "width" && Math.Abs(Convert.ToDouble(v.Value[0]) - 12 * 0.18) < 0.2);
+            Assert.True(Passes(Broken((400, 30), (700, 30))));
+            Assert.True(Passes(Broken()));
+            Assert.Equal("", p.testError);
+        }
+
+        // DetectEdgeHideCrack near the model's top edge: a 3 x 3 px spot of gray 5, 25 rows into the
+        // wafer (gray 130), is about 106 levels darker than its row, 319 in the tripled difference.
+        [Fact]
+        public void DetectEdgeHideCrackFindsADarkSpotNearTheTopEdge()
+        {
+            // One channel, as the cameras give it: the picture's gray values in an 8-bit gray bitmap.
+            var rgb = new Bitmap(1200, 1200);
+            var bmp = new Bitmap(1200, 1200, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+            using (var g = Graphics.FromImage(rgb))
+            {
+                g.Clear(Color.FromArgb(5, 5, 5));
+                g.FillPolygon(RunTests.Gray(130), Chamfered);
+                g.FillRectangle(RunTests.Gray(5), 600, 175, 3, 3);
+            }
+            var palette = bmp.Palette;
+            for (int i = 0; i < 256; i++) palette.Entries[i] = Color.FromArgb(i, i, i);
+            bmp.Palette = palette;
+            var px = bmp.LockBits(new Rectangle(0, 0, 1200, 1200), System.Drawing.Imaging.ImageLockMode.WriteOnly, bmp.PixelFormat);
+            for (int y = 0; y < 1200; y++)
+                for (int x = 0; x < 1200; x++) System.Runtime.InteropServices.Marshal.WriteByte(px.Scan0, y * px.Stride + x, rgb.GetPixel(x, y).R);
+            bmp.UnlockBits(px);
+            var p = BlackChainUpToTheModel(ImageTests.Read(bmp));
+            p.BlackGenSolarModel();
+            p.DetectEdgeHideCrack();
+            Assert.False(Assert.Single(p.execResultBoolList, v => v.Label == "DetectEdgeHideCrack").Result);
             Assert.Equal("", p.testError);
         }
 
