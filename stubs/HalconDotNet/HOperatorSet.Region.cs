@@ -134,7 +134,7 @@ namespace HalconDotNet
                 names.Select((n, i) => { double v = Feature(r, n); return v >= lo[i] && v <= hi[i]; }).All(b => b)).ToList());
         }
 
-        // 'max_area': the largest region; 'area' (DAL/11:43): the regions of at least Percent % of the largest area.
+        // 'max_area': the largest region; 'area' (DetectBlackEmpty): the regions of at least Percent % of the largest area.
         public static void SelectShapeStd(HObject regions, out HObject selectedRegions, HTuple shape, HTuple percent)
         {
             string s = shape.S;

@@ -9,8 +9,8 @@ using Xunit;
 
 namespace SolorDetect_TALRADOR.Tests
 {
-    // Edges and corners: FindLine's caliper line fit (DAL/2), the black chain's wafer model (DAL/15) and
-    // the checks on that model: broken edges (DAL/5), dark spots along the edges (DAL/7).
+    // Edges and corners: FindLine's caliper line fit, the black chain's wafer model (BlackGenSolarModel)
+    // and the checks on that model: broken edges (DetectBroken), dark spots along the edges (DetectEdgeHideCrack).
     public class ContourTests
     {
         private static HObject Picture(int width, int height, int background, int fill, params Point[][] polygons)

@@ -1,4 +1,4 @@
-// The model the plug-in loads (Program.cs): YOLOv5 P5 on 672x672 tiles, one row per anchor and grid
+// The model the plug-in loads (AtvisionAiClass): YOLOv5 P5 on 672x672 tiles, one row per anchor and grid
 // cell (strides 8, 16, 32: 3 x (84² + 42² + 21²) = 27783 rows of 9), labels LI, BREAK, FRAGMENT, AN.
 // The scorer takes the row count from the output it gets, [1, N, Dimensions].
 using System.Collections.Generic;
