@@ -16,147 +16,78 @@ namespace DALBENIA
         /// </summary>
         public void AlgVar()
         {
-            HTuple hTuple = (HTuple)algVars.Base_Scale;
-            ExpSetGlobalVar_alg_Base_Scale(hTuple);
-            HTuple globalParam_ = (HTuple)algVars.Location_Thr;
-            ExpSetGlobalVar_alg_Location_Thr(globalParam_);
-            HTuple globalParam_2 = (HTuple)algVars.Location_BlackThrMin;
-            ExpSetGlobalVar_alg_Location_BlackThrMin(globalParam_2);
-            HTuple globalParam_3 = (algVars.Broken_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_Broken_Enable(globalParam_3);
-            HTuple globalParam_4 = (HTuple)algVars.Broken_Depth;
-            ExpSetGlobalVar_alg_Broken_Depth(globalParam_4);
-            HTuple globalParam_5 = (HTuple)algVars.Broken_Width;
-            ExpSetGlobalVar_alg_Broken_Width(globalParam_5);
-            HTuple globalParam_6 = (HTuple)algVars.Broken_CornerLenH;
-            ExpSetGlobalVar_alg_Broken_CornerLenH(globalParam_6);
-            HTuple globalParam_7 = (HTuple)algVars.Broken_CornerLenV;
-            ExpSetGlobalVar_alg_Broken_CornerLenV(globalParam_7);
-            HTuple globalParam_8 = (HTuple)algVars.Broken_GrayValue;
-            ExpSetGlobalVar_alg_Broken_GrayValue(globalParam_8);
-            HTuple globalParam_9 = (HTuple)algVars.Broken_OffsetPix;
-            ExpSetGlobalVar_alg_Broken_OffsetPix(globalParam_9);
-            HTuple globalParam_10 = (HTuple)algVars.Broken_Ero;
-            ExpSetGlobalVar_alg_Broken_Ero(globalParam_10);
-            HTuple globalParam_11 = (HTuple)algVars.Broken_BlackGrayValue;
-            ExpSetGlobalVar_alg_Broken_BlackGrayValue(globalParam_11);
-            HTuple globalParam_12 = (algVars.EdgeChip_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_EdgeChip_Enable(globalParam_12);
-            HTuple globalParam_13 = (HTuple)algVars.EdgeChip_Thr;
-            ExpSetGlobalVar_alg_EdgeChip_Thr(globalParam_13);
-            HTuple globalParam_14 = (HTuple)algVars.EdgeChip_RightLeftThr;
-            ExpSetGlobalVar_alg_EdgeChip_RightLeftThr(globalParam_14);
-            HTuple globalParam_15 = (HTuple)algVars.EdgeChip_Area;
-            ExpSetGlobalVar_alg_EdgeChip_Area(globalParam_15);
-            HTuple globalParam_16 = (HTuple)algVars.EdgeChip_Width;
-            ExpSetGlobalVar_alg_EdgeChip_Width(globalParam_16);
-            HTuple globalParam_17 = (HTuple)algVars.EdgeChip_Height;
-            ExpSetGlobalVar_alg_EdgeChip_Height(globalParam_17);
-            HTuple globalParam_18 = (HTuple)algVars.HideCrack_Direction;
-            ExpSetGlobalVar_alg_HideCrack_Direction(globalParam_18);
-            HTuple globalParam_19 = (algVars.HideCrack_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_HideCrack_Enable(globalParam_19);
-            HTuple globalParam_20 = (HTuple)algVars.HideCrack_Ero;
-            ExpSetGlobalVar_alg_HideCrack_Ero(globalParam_20);
-            HTuple globalParam_21 = (HTuple)algVars.HideCrack_Thr;
-            ExpSetGlobalVar_alg_HideCrack_Thr(globalParam_21);
-            HTuple globalParam_22 = (HTuple)algVars.HideCrack_Area;
-            ExpSetGlobalVar_alg_HideCrack_Area(globalParam_22);
-            HTuple globalParam_23 = (HTuple)algVars.HideCrack_Length;
-            ExpSetGlobalVar_alg_HideCrack_Length(globalParam_23);
-            HTuple globalParam_24 = (algVars.Edge_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_Edge_Enable(globalParam_24);
-            HTuple globalParam_25 = (HTuple)algVars.Edge_Ero;
-            ExpSetGlobalVar_alg_Edge_Ero(globalParam_25);
-            HTuple globalParam_26 = (HTuple)algVars.Edge_BDDil;
-            ExpSetGlobalVar_alg_Edge_BDDil(globalParam_26);
-            HTuple globalParam_27 = (HTuple)algVars.Edge_LRDil;
-            ExpSetGlobalVar_alg_Edge_LRDil(globalParam_27);
-            HTuple globalParam_28 = (HTuple)algVars.Edge_BDCarckSize;
-            ExpSetGlobalVar_alg_Edge_BDCarckSize(globalParam_28);
-            HTuple globalParam_29 = (HTuple)algVars.Edge_LRCarckSize;
-            ExpSetGlobalVar_alg_Edge_LRCarckSize(globalParam_29);
-            HTuple globalParam_30 = (HTuple)algVars.Edge_UpDownThthreshold;
-            ExpSetGlobalVar_alg_Edge_UpDownThthreshold(globalParam_30);
-            HTuple globalParam_31 = (algVars.InnerHide_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_InnerHide_Enable(globalParam_31);
-            HTuple globalParam_32 = (HTuple)algVars.InnerHide_Dil;
-            ExpSetGlobalVar_alg_InnerHide_Dil(globalParam_32);
-            HTuple globalParam_33 = (HTuple)algVars.InnerHide_Ero;
-            ExpSetGlobalVar_alg_InnerHide_Ero(globalParam_33);
-            HTuple globalParam_34 = (HTuple)algVars.InnerHide_ThrMin;
-            ExpSetGlobalVar_alg_InnerHide_ThrMin(globalParam_34);
-            HTuple globalParam_35 = (HTuple)algVars.InnerHide_ThrMax;
-            ExpSetGlobalVar_alg_InnerHide_ThrMax(globalParam_35);
-            HTuple globalParam_36 = (HTuple)algVars.InnerHide_SizeMin;
-            ExpSetGlobalVar_alg_InnerHide_SizeMin(globalParam_36);
-            HTuple globalParam_37 = (algVars.Chamfer_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_Chamfer_Enable(globalParam_37);
-            HTuple globalParam_38 = (HTuple)algVars.Chamfer_OldThr;
-            ExpSetGlobalVar_alg_Chamfer_OldThr(globalParam_38);
-            HTuple globalParam_39 = (HTuple)algVars.Chamfer_OldSize;
-            ExpSetGlobalVar_alg_Chamfer_OldSize(globalParam_39);
-            HTuple globalParam_40 = (HTuple)algVars.Chamfer_OldEro;
-            ExpSetGlobalVar_alg_Chamfer_OldEro(globalParam_40);
-            HTuple globalParam_41 = (HTuple)algVars.Chamfer_Size;
-            ExpSetGlobalVar_alg_Chamfer_Size(globalParam_41);
-            HTuple globalParam_42 = (HTuple)algVars.Chamfer_Ero;
-            ExpSetGlobalVar_alg_Chamfer_Ero(globalParam_42);
-            HTuple globalParam_43 = (HTuple)algVars.Chamfer_Ththreshold;
-            ExpSetGlobalVar_alg_Chamfer_Ththreshold(globalParam_43);
-            HTuple globalParam_44 = (algVars.LineIvert_IsCrosswise ? 1 : 0);
-            ExpSetGlobalVar_alg_LineIvert_IsCrosswise(globalParam_44);
-            HTuple globalParam_45 = (algVars.LineIvert_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_LineIvert_Enable(globalParam_45);
-            HTuple globalParam_46 = (HTuple)algVars.LineIvert_Thr;
-            ExpSetGlobalVar_alg_LineIvert_Thr(globalParam_46);
-            HTuple globalParam_47 = (HTuple)algVars.LineIvert_Count;
-            ExpSetGlobalVar_alg_LIneIvert_Count(globalParam_47);
-            HTuple globalParam_48 = (HTuple)algVars.LineIvert_Direction;
-            ExpSetGlobalVar_alg_LineIvert_Direction(globalParam_48);
-            HTuple globalParam_49 = (HTuple)algVars.ROI_LeftX;
-            ExpSetGlobalVar_alg_ROI_LeftX(globalParam_49);
-            HTuple globalParam_50 = (HTuple)algVars.ROI_LeftY;
-            ExpSetGlobalVar_alg_ROI_LeftY(globalParam_50);
-            HTuple globalParam_51 = (HTuple)algVars.ROI_RightX;
-            ExpSetGlobalVar_alg_ROI_RightX(globalParam_51);
-            HTuple globalParam_52 = (HTuple)algVars.ROI_RightY;
-            ExpSetGlobalVar_alg_ROI_RightY(globalParam_52);
-            HTuple globalParam_53 = (algVars.WhriteBreak_EnableBrokenNew ? 1 : 0);
-            ExpSetGlobalVar_alg_EnableBrokenNew(globalParam_53);
-            HTuple globalParam_54 = (HTuple)algVars.WhriteBreak_ConerAare;
-            ExpSetGlobalVar_alg_ConerAare(globalParam_54);
-            HTuple globalParam_55 = (HTuple)algVars.WhriteBreak_ConerWith;
-            ExpSetGlobalVar_alg_ConerWith(globalParam_55);
-            HTuple globalParam_56 = (HTuple)algVars.WhriteBreak_LrWith;
-            ExpSetGlobalVar_alg_LrWith(globalParam_56);
-            HTuple globalParam_57 = (HTuple)algVars.WhriteBreak_LrAare;
-            ExpSetGlobalVar_alg_LrAare(globalParam_57);
-            HTuple globalParam_58 = (HTuple)algVars.WhriteBreak_UdHeght;
-            ExpSetGlobalVar_alg_UdHeght(globalParam_58);
-            HTuple globalParam_59 = (HTuple)algVars.WhriteBreak_UdrAare;
-            ExpSetGlobalVar_alg_UdrAare(globalParam_59);
-            HTuple globalParam_60 = (HTuple)algVars.WhriteBreak_ThredNew;
-            ExpSetGlobalVar_alg_ThredNew(globalParam_60);
-            HTuple globalParam_61 = (algVars.WhriteBreak_EnableBrokenNewBig ? 1 : 0);
-            ExpSetGlobalVar_alg_EnableBrokenNewBig(globalParam_61);
+            ExpSetGlobalVar_alg_Base_Scale(algVars.Base_Scale);
+            ExpSetGlobalVar_alg_Location_Thr(algVars.Location_Thr);
+            ExpSetGlobalVar_alg_Location_BlackThrMin(algVars.Location_BlackThrMin);
+            ExpSetGlobalVar_alg_Broken_Enable(algVars.Broken_Enable ? 1 : 0);
+            ExpSetGlobalVar_alg_Broken_Depth(algVars.Broken_Depth);
+            ExpSetGlobalVar_alg_Broken_Width(algVars.Broken_Width);
+            ExpSetGlobalVar_alg_Broken_CornerLenH(algVars.Broken_CornerLenH);
+            ExpSetGlobalVar_alg_Broken_CornerLenV(algVars.Broken_CornerLenV);
+            ExpSetGlobalVar_alg_Broken_GrayValue(algVars.Broken_GrayValue);
+            ExpSetGlobalVar_alg_Broken_OffsetPix(algVars.Broken_OffsetPix);
+            ExpSetGlobalVar_alg_Broken_Ero(algVars.Broken_Ero);
+            ExpSetGlobalVar_alg_Broken_BlackGrayValue(algVars.Broken_BlackGrayValue);
+            ExpSetGlobalVar_alg_EdgeChip_Enable(algVars.EdgeChip_Enable ? 1 : 0);
+            ExpSetGlobalVar_alg_EdgeChip_Thr(algVars.EdgeChip_Thr);
+            ExpSetGlobalVar_alg_EdgeChip_RightLeftThr(algVars.EdgeChip_RightLeftThr);
+            ExpSetGlobalVar_alg_EdgeChip_Area(algVars.EdgeChip_Area);
+            ExpSetGlobalVar_alg_EdgeChip_Width(algVars.EdgeChip_Width);
+            ExpSetGlobalVar_alg_EdgeChip_Height(algVars.EdgeChip_Height);
+            ExpSetGlobalVar_alg_HideCrack_Direction(algVars.HideCrack_Direction);
+            ExpSetGlobalVar_alg_HideCrack_Enable(algVars.HideCrack_Enable ? 1 : 0);
+            ExpSetGlobalVar_alg_HideCrack_Ero(algVars.HideCrack_Ero);
+            ExpSetGlobalVar_alg_HideCrack_Thr(algVars.HideCrack_Thr);
+            ExpSetGlobalVar_alg_HideCrack_Area(algVars.HideCrack_Area);
+            ExpSetGlobalVar_alg_HideCrack_Length(algVars.HideCrack_Length);
+            ExpSetGlobalVar_alg_Edge_Enable(algVars.Edge_Enable ? 1 : 0);
+            ExpSetGlobalVar_alg_Edge_Ero(algVars.Edge_Ero);
+            ExpSetGlobalVar_alg_Edge_BDDil(algVars.Edge_BDDil);
+            ExpSetGlobalVar_alg_Edge_LRDil(algVars.Edge_LRDil);
+            ExpSetGlobalVar_alg_Edge_BDCarckSize(algVars.Edge_BDCarckSize);
+            ExpSetGlobalVar_alg_Edge_LRCarckSize(algVars.Edge_LRCarckSize);
+            ExpSetGlobalVar_alg_Edge_UpDownThthreshold(algVars.Edge_UpDownThthreshold);
+            ExpSetGlobalVar_alg_InnerHide_Enable(algVars.InnerHide_Enable ? 1 : 0);
+            ExpSetGlobalVar_alg_InnerHide_Dil(algVars.InnerHide_Dil);
+            ExpSetGlobalVar_alg_InnerHide_Ero(algVars.InnerHide_Ero);
+            ExpSetGlobalVar_alg_InnerHide_ThrMin(algVars.InnerHide_ThrMin);
+            ExpSetGlobalVar_alg_InnerHide_ThrMax(algVars.InnerHide_ThrMax);
+            ExpSetGlobalVar_alg_InnerHide_SizeMin(algVars.InnerHide_SizeMin);
+            ExpSetGlobalVar_alg_Chamfer_Enable(algVars.Chamfer_Enable ? 1 : 0);
+            ExpSetGlobalVar_alg_Chamfer_OldThr(algVars.Chamfer_OldThr);
+            ExpSetGlobalVar_alg_Chamfer_OldSize(algVars.Chamfer_OldSize);
+            ExpSetGlobalVar_alg_Chamfer_OldEro(algVars.Chamfer_OldEro);
+            ExpSetGlobalVar_alg_Chamfer_Size(algVars.Chamfer_Size);
+            ExpSetGlobalVar_alg_Chamfer_Ero(algVars.Chamfer_Ero);
+            ExpSetGlobalVar_alg_Chamfer_Ththreshold(algVars.Chamfer_Ththreshold);
+            ExpSetGlobalVar_alg_LineIvert_IsCrosswise(algVars.LineIvert_IsCrosswise ? 1 : 0);
+            ExpSetGlobalVar_alg_LineIvert_Enable(algVars.LineIvert_Enable ? 1 : 0);
+            ExpSetGlobalVar_alg_LineIvert_Thr(algVars.LineIvert_Thr);
+            ExpSetGlobalVar_alg_LIneIvert_Count(algVars.LineIvert_Count);
+            ExpSetGlobalVar_alg_LineIvert_Direction(algVars.LineIvert_Direction);
+            ExpSetGlobalVar_alg_ROI_LeftX(algVars.ROI_LeftX);
+            ExpSetGlobalVar_alg_ROI_LeftY(algVars.ROI_LeftY);
+            ExpSetGlobalVar_alg_ROI_RightX(algVars.ROI_RightX);
+            ExpSetGlobalVar_alg_ROI_RightY(algVars.ROI_RightY);
+            ExpSetGlobalVar_alg_EnableBrokenNew(algVars.WhriteBreak_EnableBrokenNew ? 1 : 0);
+            ExpSetGlobalVar_alg_ConerAare(algVars.WhriteBreak_ConerAare);
+            ExpSetGlobalVar_alg_ConerWith(algVars.WhriteBreak_ConerWith);
+            ExpSetGlobalVar_alg_LrWith(algVars.WhriteBreak_LrWith);
+            ExpSetGlobalVar_alg_LrAare(algVars.WhriteBreak_LrAare);
+            ExpSetGlobalVar_alg_UdHeght(algVars.WhriteBreak_UdHeght);
+            ExpSetGlobalVar_alg_UdrAare(algVars.WhriteBreak_UdrAare);
+            ExpSetGlobalVar_alg_ThredNew(algVars.WhriteBreak_ThredNew);
+            ExpSetGlobalVar_alg_EnableBrokenNewBig(algVars.WhriteBreak_EnableBrokenNewBig ? 1 : 0);
             // EdgeChip_RightLeftThr and EdgeChip_Enable were already pushed above under other
             // global names. They are pushed again here so that both global names the engine reads
             // carry the same value; if one copy is removed, the two can drift apart.
-            HTuple globalParam_62 = 0;
-            globalParam_62 = (HTuple)algVars.EdgeChip_RightLeftThr;
-            ExpSetGlobalVar_alg_EdgeChiprRightLeft_Thr(globalParam_62);
-            HTuple globalParam_63 = 0;
-            globalParam_63 = (algVars.EdgeChip_Enable ? 1 : 0);
-            ExpSetGlobalVar_alg_EnableAdgeChip(globalParam_63);
+            ExpSetGlobalVar_alg_EdgeChiprRightLeft_Thr(algVars.EdgeChip_RightLeftThr);
+            ExpSetGlobalVar_alg_EnableAdgeChip(algVars.EdgeChip_Enable ? 1 : 0);
             // The C# property name and the engine global name do not match in spelling. Keep both
             // exactly as written, because a renamed setter would bind to a different global.
-            HTuple globalParam_64 = (HTuple)algVars.Broken_connerLenthAbs;
-            ExpSetGlobalVar_alg_connerLenthAbs(globalParam_64);
-            HTuple globalParam_65 = (HTuple)algVars.DoubleSolor_GrayMean;
-            ExpSetGlobalVar_alg_DoubleSolor_GrayMean(globalParam_65);
-            HTuple globalParam_66 = (HTuple)algVars.Location_CorrectThr;
-            ExpSetGlobalVar_alg_Correct_Thr(globalParam_66);
+            ExpSetGlobalVar_alg_connerLenthAbs(algVars.Broken_connerLenthAbs);
+            ExpSetGlobalVar_alg_DoubleSolor_GrayMean(algVars.DoubleSolor_GrayMean);
+            ExpSetGlobalVar_alg_Correct_Thr(algVars.Location_CorrectThr);
         }
 
         /// <summary>
@@ -166,9 +97,8 @@ namespace DALBENIA
         public override void InitAlgVar(AlgBase alg)
         {
             LogUtil.Init("", null);
-            // The cast through object throws InvalidCastException unless alg is really an
-            // AlgVar_TALRADOR.
-            algVars = (AlgVar_TALRADOR)(object)alg;
+            // The cast throws InvalidCastException unless alg is really an AlgVar_TALRADOR.
+            algVars = (AlgVar_TALRADOR)alg;
         }
         public override void Init(AlgBase alg)
         {
@@ -181,7 +111,7 @@ namespace DALBENIA
                 MessageBox.Show("密钥检查失败！", "系统提示", MessageBoxButtons.OK);
                 return;
             }
-            algVars = (AlgVar_TALRADOR)(object)alg;
+            algVars = (AlgVar_TALRADOR)alg;
             AtAiIni();
         }
         public override void LoadUserData()
@@ -213,14 +143,8 @@ namespace DALBENIA
             hObjList.Clear();
             execDataValueList.Clear();
             execResultBoolList.Clear();
-            if (ho_imageDisp != null)
-            {
-                ho_imageDisp?.Dispose();
-            }
-            if (ho_ImageOri != null)
-            {
-                ho_ImageOri?.Dispose();
-            }
+            ho_imageDisp?.Dispose();
+            ho_ImageOri?.Dispose();
             AT_InitAlgorithmBase();
             testTime = string.Empty;
             testInfo = string.Empty;
@@ -278,64 +202,62 @@ namespace DALBENIA
             HOperatorSet.GenEmptyObj(out res);
             try
             {
-                HOperatorSet.GetImageSize(Ho_ImageOri, out HTuple hWidth, out HTuple hHeigh);
+                HOperatorSet.GetImageSize(Ho_ImageOri, out HTuple hWidth, out HTuple hHeight);
                 // The window is opened at half size, but SetPart maps the full image onto it. The
                 // dumped image is therefore half resolution. For example, a 4000x3000 image gives
                 // a 2000x1500 result.
-                HOperatorSet.OpenWindow(0, 0, hWidth / 2, hHeigh / 2, 0, "buffer", "", out hw);
-                HOperatorSet.SetPart(hw, 0, 0, hHeigh - 1, hWidth - 1);
+                HOperatorSet.OpenWindow(0, 0, hWidth / 2, hHeight / 2, 0, "buffer", "", out hw);
+                HOperatorSet.SetPart(hw, 0, 0, hHeight - 1, hWidth - 1);
                 // This builds the font name from the configured size. For example, a Font_Size of
                 // 20 gives "mono_bold_ext-20".
-                string st = "mono_bold_ext-" + algVars.Font_Size;
-                HOperatorSet.SetFont(hw, st);
+                string fontName = "mono_bold_ext-" + algVars.Font_Size;
+                HOperatorSet.SetFont(hw, fontName);
                 HOperatorSet.SetLineWidth(hw, 2);
                 HOperatorSet.DispObj(Ho_ImageOri, hw);
                 bool OK = true;
-                bool[] ExecError = new bool[DetectResultList.Count];
+                bool[] testResults = new bool[DetectResultList.Count];
                 int j = 0;
-                string st1 = String.Empty;
-                // st1 collects the display names of the failed items; "合格" when every result passed.
+                string verdictText = String.Empty;
+                // verdictText collects the display names of the failed items; "合格" when every result passed.
                 foreach (DetectResult dr in DetectResultList)
                 {
+                    OK = OK && dr.TestResult;
+                    testResults[j] = dr.TestResult;
+                    if (!dr.TestResult)
                     {
-                        OK = OK && dr.TestResult;
-                        ExecError[j] = dr.TestResult;
-                        if (!dr.TestResult)
+                        // A ':' parts these names from those of an earlier failed result.
+                        if (verdictText.Length > 0)
                         {
-                            // A ':' parts these names from those of an earlier failed result.
-                            if (st1.Length > 0)
-                            {
-                                st1 += ":";
-                            }
-                            foreach (String item2 in dr.TestItemDataList)
-                            {
-                                // Only the first class with a matching TestItemName is used. Names
-                                // not found in the list add nothing to the label.
-                                DetectClass dc = DetectClassesList.Find(t => t.TestItemName == item2);
-                                if (dc != null)
-                                {
-                                    // The check for an existing entry stops a display name from
-                                    // being added twice when several test items share it, such as
-                                    // all the DieOutCrack variants.
-                                    if (!st1.Contains(dc.TestItemDisName))
-                                    {
-                                        st1 += dc.TestItemDisName + ":";
-                                    }
-                                }
-
-                            }
-                            // The names are joined with ':'; the ':' after the last name is stripped.
-                            if (st1.Length > 0 && st1[st1.Length - 1] == ':')
-                            {
-                                st1 = st1.Substring(0, st1.Length - 1);
-                            }
+                            verdictText += ":";
                         }
-                        j++;
-                    };
+                        foreach (String itemName in dr.TestItemDataList)
+                        {
+                            // Only the first class with a matching TestItemName is used. Names
+                            // not found in the list add nothing to the label.
+                            DetectClass dc = DetectClassesList.Find(t => t.TestItemName == itemName);
+                            if (dc != null)
+                            {
+                                // The check for an existing entry stops a display name from
+                                // being added twice when several test items share it, such as
+                                // all the DieOutCrack variants.
+                                if (!verdictText.Contains(dc.TestItemDisName))
+                                {
+                                    verdictText += dc.TestItemDisName + ":";
+                                }
+                            }
+
+                        }
+                        // The names are joined with ':'; the ':' after the last name is stripped.
+                        if (verdictText.Length > 0 && verdictText[verdictText.Length - 1] == ':')
+                        {
+                            verdictText = verdictText.Substring(0, verdictText.Length - 1);
+                        }
+                    }
+                    j++;
                 }
                 if (OK)
                 {
-                    st1 = "合格";
+                    verdictText = "合格";
                 }
 
                 // The ShowRegion indexer is called once for each region name. With a dictionary, a
@@ -347,11 +269,11 @@ namespace DALBENIA
                 }
 
                 j = 0;
-                // The same st1 text is drawn at the same position once for each result, in the
+                // The same verdictText text is drawn at the same position once for each result, in the
                 // colour of the whole verdict.
-                foreach (bool res1 in ExecError)
+                foreach (bool res1 in testResults)
                 {
-                    HalconUtil.disp_message(hw, new HTuple(st1), new HTuple("window"),
+                    HalconUtil.disp_message(hw, new HTuple(verdictText), new HTuple("window"),
                         0, 50, OK ? new HTuple("forest green") : new HTuple("dark red"), "false");
                     j++;
                 }
