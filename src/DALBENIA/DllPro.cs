@@ -40,7 +40,7 @@ namespace DALBENIA
         public AcqImageInfo(HObject ho_Image)
         {
             Ho_Image = ho_Image;
-            WaferId = System.DateTime.Now.ToString(KX0HrYNeb(11220));
+            WaferId = System.DateTime.Now.ToString(Get(11220));
         }
     }
 

@@ -16,7 +16,7 @@ namespace DALBENIA
         [HandleProcessCorruptedStateExceptions, SecurityCritical, MethodImpl(MethodImplOptions.NoInlining)]
         public void GenSolarModel()
         {
-            HTuple Text(int id) => StringTable.StringTable.KX0HrYNeb(id);
+            HTuple Text(int id) => StringTable.StringTable.Get(id);
 
             HObject Empty()
             {
