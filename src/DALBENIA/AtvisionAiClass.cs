@@ -186,7 +186,7 @@ namespace DALBENIA
                 }
             }
         }
-        public void Predicthions(Image mapImage, int index, AlgVar_TALRADOR algVar)
+        public void Predictions(Image mapImage, int index, AlgVar_TALRADOR algVar)
         {
             int imgXex = 0;
             int imgYex = 0;

@@ -19,7 +19,7 @@ namespace DALBENIA
             System.Diagnostics.Stopwatch stopwatchTotal = new System.Diagnostics.Stopwatch();
             string timeAi = string.Empty;
             string timeCrackAndDust = string.Empty;
-            string timeI = string.Empty;
+            string timeTotal = string.Empty;
             System.Diagnostics.Stopwatch stopwatch2 = new System.Diagnostics.Stopwatch();
             string time = string.Empty;
             try
@@ -39,7 +39,7 @@ namespace DALBENIA
                 timeCrackAndDust = stopwatch.ElapsedMilliseconds.ToString();
 
                 stopwatchTotal.Stop();
-                timeI = stopwatchTotal.ElapsedMilliseconds.ToString();
+                timeTotal = stopwatchTotal.ElapsedMilliseconds.ToString();
                 stopwatch2.Restart();
                 if (algVars.Enable_Ai)
                 {
@@ -80,7 +80,7 @@ namespace DALBENIA
                 // SW is stopped in finally, so testTime is set and logged even when a step throws.
                 SW.Stop();
                 this.testTime = SW.ElapsedMilliseconds.ToString();
-                LogUtil.LogResult(TimeAi + "   MURA等缺陷算法耗时" + timeAi + "   " + timeTradSignal + "   TVRAddust算法耗时" + timeCrackAndDust + "  timeCrackAndDust算法耗时" + timeI + "   裁剪显示图像时间" + time + "  总时间：" + testTime);
+                LogUtil.LogResult(TimeAi + "   MURA等缺陷算法耗时" + timeAi + "   " + timeTradSignal + "   TVRAddust算法耗时" + timeCrackAndDust + "  timeCrackAndDust算法耗时" + timeTotal + "   裁剪显示图像时间" + time + "  总时间：" + testTime);
             }
         }
 
@@ -108,14 +108,14 @@ namespace DALBENIA
                 // isIniAi must be true before the warm-up run, because AtAiimageDetect only runs
                 // detection when it is set.
                 isIniAi = true;
-                IniAtAial();
+                AtAiWarmUp();
                 testInfo += "\r\nAI初始化";
                 LogUtil.LogResult("\r\nAI初始化");
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void IniAtAial()
+        private void AtAiWarmUp()
         {
             try
             {
@@ -170,18 +170,16 @@ namespace DALBENIA
                 {
                     this.NgRegionInfos.Clear();
 
-                    DateTime now = DateTime.Now;
-                    _ = new List<System.Threading.Tasks.Task>();
                     System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();
                     stopwatch.Restart();
                     this.empty(aiBitmap.Ho_Image, out HTuple empty);
                     stopwatch.Stop();
-                    string text = ((isINI ? "预热" : "") + "Is_EmptyExec耗时:" + stopwatch.ElapsedMilliseconds.ToString());
+                    string emptyTime = (isINI ? "预热" : "") + "Is_EmptyExec耗时:" + stopwatch.ElapsedMilliseconds.ToString();
 
                     stopwatch.Restart();
-                    this.DetecUnreggller(aiBitmap.Ho_Image, out HTuple unregular);
+                    this.DetectUnregular(aiBitmap.Ho_Image, out HTuple unregular);
                     stopwatch.Stop();
-                    string text2 = "不规则检测耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+                    string unregularTime = "不规则检测耗时:" + stopwatch.ElapsedMilliseconds.ToString();
 
                     AtvisonAiBase atvisonAiBase = new AtvisonAiBase();
                     stopwatch.Restart();
@@ -197,78 +195,66 @@ namespace DALBENIA
                         atvisonAiBase.ImageSegmentation(aiBitmap.Ho_Image.CopyObj(1, -1), 1344, 2, out segmentedImage);
                     }
                     stopwatch.Stop();
-                    string text3 = "图像分割耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+                    string segmentTime = "图像分割耗时:" + stopwatch.ElapsedMilliseconds.ToString();
 
                     stopwatch.Restart();
-                    new HTuple();
                     // With fewer than four tiles, no AI step runs: the result stays null and
                     // TimeAi keeps its previous value.
                     if (atvisonAiBase.Images.Count >= 4)
                     {
-                        AtvisionAiClassList[0].Predicthions(atvisonAiBase.Images[0], 0, algVar);
-                        AtvisionAiClassList[1].Predicthions(atvisonAiBase.Images[1], 1, algVar);
-                        AtvisionAiClassList[2].Predicthions(atvisonAiBase.Images[2], 2, algVar);
-                        AtvisionAiClassList[3].Predicthions(atvisonAiBase.Images[3], 3, algVar);
+                        AtvisionAiClassList[0].Predictions(atvisonAiBase.Images[0], 0, algVar);
+                        AtvisionAiClassList[1].Predictions(atvisonAiBase.Images[1], 1, algVar);
+                        AtvisionAiClassList[2].Predictions(atvisonAiBase.Images[2], 2, algVar);
+                        AtvisionAiClassList[3].Predictions(atvisonAiBase.Images[3], 3, algVar);
                         stopwatch.Stop();
-                        string text4 = "AI子图_Exec耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+                        string predictTime = "AI子图_Exec耗时:" + stopwatch.ElapsedMilliseconds.ToString();
                         stopwatch.Restart();
                         #region 合并结果，输出小图
-                        List<AtvisionAitype> list = new List<AtvisionAitype>();
-                        list.Add(new AtvisionAitype(DefectType.H11.ToString(), Constants.H11));
-                        list.Add(new AtvisionAitype(DefectType.H7.ToString(), Constants.H7));
-                        list.Add(new AtvisionAitype(DefectType.H9.ToString(), Constants.H9));
-                        list.Add(new AtvisionAitype(DefectType.H13.ToString(), Constants.H13));
+                        List<AtvisionAitype> summaryList = new List<AtvisionAitype>();
+                        summaryList.Add(new AtvisionAitype(DefectType.H11.ToString(), Constants.H11));
+                        summaryList.Add(new AtvisionAitype(DefectType.H7.ToString(), Constants.H7));
+                        summaryList.Add(new AtvisionAitype(DefectType.H9.ToString(), Constants.H9));
+                        summaryList.Add(new AtvisionAitype(DefectType.H13.ToString(), Constants.H13));
 
-                        int num = 0;
-                        string item = "|";
-                        int num2 = 0;
+                        int tileIndex = 0;
+                        string reportedNames = "|";
                         // Tiles 0 and 2 count as even columns and tiles 1 and 3 as odd. MergerImg
                         // gets true only when no enabled defect was reported in any tile.
                         bool evenColumns_captureArea = true;
                         bool oddColumns_captureArea = true;
 
-                        foreach (AtvisionAiClass item2 in AtvisionAiClassList)
+                        foreach (AtvisionAiClass aiClass in AtvisionAiClassList)
                         {
-                            bool flag = true;
-                            int num3 = 0;
-                            foreach (AtvisionAitype item3 in item2.atvisionAitypesList)
+                            foreach (AtvisionAitype aiType in aiClass.atvisionAitypesList)
                             {
-                                if (!item3.Result && item3.LableName == DefectType.H13.ToString())
-                                    if (flag)
-                                    {
-                                        flag = true;
-                                    }
-                                if (!item3.Result)
+                                if (!aiType.Result)
                                 {
-                                    this.AddNgPoint(item3.ngPoints);
-                                    NgRegionInfos.AddRange(item3.NgRegionInfos);
+                                    this.AddNgPoint(aiType.ngPoints);
+                                    NgRegionInfos.AddRange(aiType.NgRegionInfos);
 
                                     // The "|"-delimited string keeps each DetectName to a single
                                     // result entry across all four tiles. The check is a substring
                                     // match on that string.
-                                    if (!item.Contains(item3.DetectName))
+                                    if (!reportedNames.Contains(aiType.DetectName))
                                     {
                                         // Classes switched off in algVars still add NG points and
                                         // regions and mark the summary list below; they only skip
                                         // the result entry and the capture-area flags.
-                                        if (!(item3.LableName == DefectType.H13.ToString() && !algVars.Enable_AISmudgy) &&
-                                            !(item3.LableName == DefectType.H11.ToString() && !algVars.Enable_AISubfissure) &&
-                                            !(item3.LableName == DefectType.H7.ToString() && !algVars.Enable_AiBraek) &&
-                                            !(item3.LableName == DefectType.H9.ToString() && !algVars.Enable_AIFragment)
+                                        if (!(aiType.LableName == DefectType.H13.ToString() && !algVars.Enable_AISmudgy) &&
+                                            !(aiType.LableName == DefectType.H11.ToString() && !algVars.Enable_AISubfissure) &&
+                                            !(aiType.LableName == DefectType.H7.ToString() && !algVars.Enable_AiBraek) &&
+                                            !(aiType.LableName == DefectType.H9.ToString() && !algVars.Enable_AIFragment)
                                             )
-                                        { execResultBoolList.Add(new ExecResultBool(item3.LableName, item3.DetectName, false, num.ToString())); item += item3.DetectName + "|"; flag = false; if (num == 0 || num == 2) { evenColumns_captureArea = false; } else { oddColumns_captureArea = false; } }//检出类别不应该有重复
+                                        { execResultBoolList.Add(new ExecResultBool(aiType.LableName, aiType.DetectName, false, tileIndex.ToString())); reportedNames += aiType.DetectName + "|"; if (tileIndex == 0 || tileIndex == 2) { evenColumns_captureArea = false; } else { oddColumns_captureArea = false; } }//检出类别不应该有重复
                                     }
-                                    AtvisionAitype atvisionAitype = list.Find((AtvisionAitype p) => p.DetectName == item3.DetectName);
+                                    AtvisionAitype atvisionAitype = summaryList.Find((AtvisionAitype p) => p.DetectName == aiType.DetectName);
                                     if (atvisionAitype != null)
                                     {
                                         atvisionAitype.Result = false;
                                     }
                                 }
-                                num3++;
                             }
-                            num++;
-                            // num2 counts tiles that added at least one new, enabled defect entry.
-                            num2 += ((flag) ? 0 : 1);
+                            tileIndex++;
                         }
 
                         #region 无论正常区还是异常区，最后都显示缺陷的小图
@@ -285,26 +271,26 @@ namespace DALBENIA
                         ho_enhanced.Dispose();
                         Bitmap24ToHObject((Bitmap)enhancedImg, out  ho_enhanced);
 
-                        HObject highLighttedimage;
-                        // With no NG regions, a copy is used so that disposing highlightedimage
+                        HObject highlightedImage;
+                        // With no NG regions, a copy is used so that disposing highlightedImage
                         // never disposes segmentedImage itself.
                         if (NgRegionInfos.Count == 0)
                         {
-                            highLighttedimage = segmentedImage.CopyObj(1, -1);
+                            highlightedImage = segmentedImage.CopyObj(1, -1);
                         }
                         else
                         {
-                            EnhanceImage(segmentedImage, NgRegionInfos, out highLighttedimage);
+                            EnhanceImage(segmentedImage, NgRegionInfos, out highlightedImage);
                         }
 
                         // ho_enhanced ends up holding two objects: the merged tile image first,
                         // then the highlighted image.
                         HObject ExpTmpOutVar_0;
-                        HOperatorSet.ConcatObj(ho_enhanced, highLighttedimage, out ExpTmpOutVar_0);
+                        HOperatorSet.ConcatObj(ho_enhanced, highlightedImage, out ExpTmpOutVar_0);
                         ho_enhanced.Dispose();
                         ho_enhanced = ExpTmpOutVar_0;
 
-                        highLighttedimage?.Dispose();
+                        highlightedImage?.Dispose();
                         segmentedImage?.Dispose();
 
 
@@ -321,8 +307,8 @@ namespace DALBENIA
                             image?.Dispose();
                         }
                         stopwatch.Stop();
-                        string text5 = "AI结果处理耗时:" + stopwatch.ElapsedMilliseconds.ToString();
-                        this.TimeAi = text + "   " + text2 + "   " + text3 + "   " + text4 + "   " + text5;
+                        string mergeTime = "AI结果处理耗时:" + stopwatch.ElapsedMilliseconds.ToString();
+                        this.TimeAi = emptyTime + "   " + unregularTime + "   " + segmentTime + "   " + predictTime + "   " + mergeTime;
                         #endregion
                     }
                 }
@@ -377,7 +363,7 @@ namespace DALBENIA
                 HOperatorSet.GenEmptyObj(out unionRect);
                 HOperatorSet.GenEmptyObj(out connectedRegions);
 
-                List<string> list = new List<string>();
+                List<string> defectNames = new List<string>();
 
                 foreach (var item in ngRegionInfos)
                 {
@@ -400,7 +386,7 @@ namespace DALBENIA
                     unionMask = ExpTmpOutVar_1;
                     rect.Dispose();
 
-                    list.Add(item.DefectName);
+                    defectNames.Add(item.DefectName);
                 }
 
                 unionRect.Dispose();
@@ -413,7 +399,7 @@ namespace DALBENIA
                 HTuple numRegions;
                 HOperatorSet.CountObj(connectedRegions, out numRegions);
                 // Connected regions can be fewer than defect entries. The label for region i is
-                // taken by position from list[i-1], the defect name of the i-th entry.
+                // taken by position from defectNames[i-1], the defect name of the i-th entry.
                 for (int i = 1; i <= numRegions; i++)
                 {
                     HObject region = null;
@@ -468,7 +454,7 @@ namespace DALBENIA
                     HOperatorSet.DispObj(transRegion, _halHandle);
                     HTuple region_row1, region_col1, region_row2, region_col2;
                     HOperatorSet.SmallestRectangle1(transRegion, out region_row1, out region_col1, out region_row2, out region_col2);
-                    disp_message(_halHandle, list[i - 1], "image", region_row1, region_col2, "green", "false");
+                    disp_message(_halHandle, defectNames[i - 1], "image", region_row1, region_col2, "green", "false");
                     transRegion.Dispose();
                 }
                 connectedRegions.Dispose();
@@ -483,10 +469,6 @@ namespace DALBENIA
                 {
                     enhancedImg = oriImg;
                 }
-            }
-            catch (Exception)
-            {
-                throw;
             }
             finally
             {

@@ -19,7 +19,7 @@ namespace DALBENIA
         /// the inner check runs and finds no large area.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void DetecUnreggller(HObject ho_Image, out HTuple hv_IsGoon1)
+        public void DetectUnregular(HObject ho_Image, out HTuple hv_IsGoon1)
         {
             HObject ho_Border2432 = null, ho_Border = null, ho_ImageReduced = null;
             HObject ho_RegionDifference = null, ho_Border16 = null, ho_ConnectedRegions2 = null;
@@ -224,7 +224,7 @@ namespace DALBENIA
                 System.Drawing.GraphicsUnit.Pixel))
             using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(Res ? Color.LightGreen : Color.Red))
             {
-                g.DrawString(KX0HrYNeb(11210), font,
+                g.DrawString(Get(11210), font,
                     brush,
                     new System.Drawing.PointF(arrMap[0].Width - 75, arrMap[0].Height - 75));//写出来的字符串的位置
             }

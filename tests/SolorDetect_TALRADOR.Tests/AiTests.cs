@@ -11,7 +11,7 @@ namespace SolorDetect_TALRADOR.Tests
 {
     // The AI job on one 672x672 tile: AtvisionAiClass loads the model file (a tiny ONNX model built by
     // TinyOnnx: a 32 px cell's objectness is its brightness, its label follows its colour) and
-    // Predicthions records what the YOLO scorer finds. AtAiIni stays behind the dongle, so the tests
+    // Predictions records what the YOLO scorer finds. AtAiIni stays behind the dongle, so the tests
     // build the class directly.
     [Collection("EnhanceImage window")]
     public class AiTests
@@ -37,7 +37,7 @@ namespace SolorDetect_TALRADOR.Tests
             var ai = new AtvisionAiClass(1, ModelPath, false);
             var alg = new AlgVar_TALRADOR();
             // A reddish spot filling the cell at column 10, row 3: objectness (255+160+160)/765, LI score 1.
-            ai.Predicthions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
+            ai.Predictions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
             Assert.False(ai.ImgIsok);
             var li = ai.atvisionAitypesList.Single(t => !t.Result);
             Assert.Equal("亚裂", li.DetectName);
@@ -50,27 +50,27 @@ namespace SolorDetect_TALRADOR.Tests
 
             // A plain tile gives nothing; a score below Score_AISubfissure or a class switched off is not recorded
             // and leaves the tile OK.
-            ai.Predicthions(Tile(Color.Black, Rectangle.Empty), 1, alg);
+            ai.Predictions(Tile(Color.Black, Rectangle.Empty), 1, alg);
             Assert.True(ai.ImgIsok);
             alg.Score_AISubfissure = 0.8;
-            ai.Predicthions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
+            ai.Predictions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
             Assert.True(ai.ImgIsok);
             alg.Score_AISubfissure = 0.4;
             alg.Enable_AISubfissure = false;
-            ai.Predicthions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
+            ai.Predictions(Tile(Color.FromArgb(255, 160, 160), new Rectangle(320, 96, 32, 32)), 1, alg);
             Assert.True(ai.ImgIsok);
             Assert.True(ai.atvisionAitypesList.All(t => t.Result && t.NgRegionInfos.Count == 0 && t.ngPoints.Count == 0));
         }
 
-        // The AI pre-check DetecUnreggller flags a wafer whose large piece reaches the 10 px band at the
+        // The AI pre-check DetectUnregular flags a wafer whose large piece reaches the 10 px band at the
         // picture's border (here it runs off the top and bottom); a wafer inside the picture passes.
         [Fact]
         public void UnregularCheckFlagsAWaferRunningOffThePicture()
         {
             var p = new DALBENIA.SolorDetect_TALRADOR();
             p.InitAlgVar(new AlgVar_TALRADOR { Enable_BlackGroud = true });
-            p.DetecUnreggller(RunTests.Wafer(600, 400, 0, 130, new Rectangle(100, 0, 400, 400)), out HTuple offPicture);
-            p.DetecUnreggller(RunTests.Wafer(600, 400, 0, 130, new Rectangle(100, 50, 400, 300)), out HTuple inside);
+            p.DetectUnregular(RunTests.Wafer(600, 400, 0, 130, new Rectangle(100, 0, 400, 400)), out HTuple offPicture);
+            p.DetectUnregular(RunTests.Wafer(600, 400, 0, 130, new Rectangle(100, 50, 400, 300)), out HTuple inside);
             Assert.Equal(new[] { 1, 0 }, new[] { (int)offPicture, (int)inside });
         }
 
@@ -111,7 +111,7 @@ namespace SolorDetect_TALRADOR.Tests
                 g.Clear(Color.FromArgb(20, 20, 20));
                 foreach (var (tile, spot, colour) in new[] { (0, new Rectangle(320, 96, 32, 32), Color.FromArgb(255, 160, 160)), (3, new Rectangle(192, 416, 32, 32), Color.FromArgb(40, 255, 60)) })
                 {
-                    ai.Predicthions(Tile(colour, spot), tile, new AlgVar_TALRADOR());
+                    ai.Predictions(Tile(colour, spot), tile, new AlgVar_TALRADOR());
                     regions.AddRange(ai.atvisionAitypesList.SelectMany(t => t.NgRegionInfos));
                     using (var b = new SolidBrush(colour)) g.FillRectangle(b, spot.X + tile % 2 * 672, spot.Y + tile / 2 * 672, 32, 32);
                 }
