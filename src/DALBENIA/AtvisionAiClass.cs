@@ -61,9 +61,6 @@ namespace DALBENIA
         public AtvisionAitype(string LableName, string DetectName, double setScore)
         {
             _result = true;
-            lableName = "";
-            detectName = "";
-            this.setScore = 0.2;
             ngPoints = new List<NgPoint>();
             resScore = new List<double>();
             this.LableName = LableName;
@@ -74,9 +71,6 @@ namespace DALBENIA
         public AtvisionAitype(string LableName, string DetectName)
         {
             _result = true;
-            lableName = "";
-            detectName = "";
-            this.setScore = 0.2;
             ngPoints = new List<NgPoint>();
             resScore = new List<double>();
             this.LableName = LableName;
@@ -127,7 +121,6 @@ namespace DALBENIA
 
         public NgRegionInfo(string DefectName, double X, double Y, double width, double height, float score)
         {
-            this.defectName = "默认";
             this.defectName = DefectName;
             this.len1 = width;
             this.len2 = height;
@@ -188,25 +181,25 @@ namespace DALBENIA
         }
         public void Predictions(Image mapImage, int index, AlgVar_TALRADOR algVar)
         {
-            int imgXex = 0;
-            int imgYex = 0;
+            int tileOffsetX = 0;
+            int tileOffsetY = 0;
             switch (index)
             {
                 case 0:
-                    imgXex = 0;
-                    imgYex = 0;
+                    tileOffsetX = 0;
+                    tileOffsetY = 0;
                     break;
                 case 1:
-                    imgXex = 672;
-                    imgYex = 0;
+                    tileOffsetX = 672;
+                    tileOffsetY = 0;
                     break;
                 case 2:
-                    imgXex = 0;
-                    imgYex = 672;
+                    tileOffsetX = 0;
+                    tileOffsetY = 672;
                     break;
                 case 3:
-                    imgXex = 672;
-                    imgYex = 672;
+                    tileOffsetX = 672;
+                    tileOffsetY = 672;
                     break;
             }
             iniRes(algVar);
@@ -224,10 +217,10 @@ namespace DALBENIA
                 if (atvisionAitype != null && score >= atvisionAitype.SetScore)
                 {
                     ImgIsok = false;
-                    Rectangle dResetDete = new Rectangle((int)prediction.Rectangle.X - 5 <= 0 ? 0 : (int)prediction.Rectangle.X - 5, (int)prediction.Rectangle.Y - 10, (int)prediction.Rectangle.Width + 20, (int)prediction.Rectangle.Height + 20);
+                    Rectangle markBox = new Rectangle((int)prediction.Rectangle.X - 5 <= 0 ? 0 : (int)prediction.Rectangle.X - 5, (int)prediction.Rectangle.Y - 10, (int)prediction.Rectangle.Width + 20, (int)prediction.Rectangle.Height + 20);
                     using (Pen pen = new Pen(prediction.Label.Color, 2))
                     {
-                        g.DrawRectangles(pen, new[] { dResetDete });
+                        g.DrawRectangles(pen, new[] { markBox });
                     }
                     float showX = prediction.Rectangle.X;
                     float showY = prediction.Rectangle.Y;
@@ -260,8 +253,8 @@ namespace DALBENIA
                         if (atvisionAitypesList[i].LableName == prediction.Label.Name)
                         {
                             atvisionAitypesList[i].Result = false;
-                            double pointX = prediction.Rectangle.X + prediction.Rectangle.Width / 2.0 + imgXex;
-                            double pointY = prediction.Rectangle.Y + prediction.Rectangle.Height / 2.0 + imgYex;
+                            double pointX = prediction.Rectangle.X + prediction.Rectangle.Width / 2.0 + tileOffsetX;
+                            double pointY = prediction.Rectangle.Y + prediction.Rectangle.Height / 2.0 + tileOffsetY;
                             float width = prediction.Rectangle.Width;
                             float height = prediction.Rectangle.Height;
                             atvisionAitypesList[i].NgRegionInfos.Add(new NgRegionInfo(atvisionAitypesList[i].DetectName, pointX, pointY, width, height, prediction.Score));
@@ -274,12 +267,12 @@ namespace DALBENIA
             g.Dispose();
         }
 
-        public AtvisionAiClass(int imageIndex, string modlePath, Boolean isGpu)
+        public AtvisionAiClass(int imageIndex, string modelPath, Boolean isGpu)
         {
             ImgIsok = true;
 
             atvisionAitypesList = new List<AtvisionAitype>();
-            System.IO.FileStream fs = new System.IO.FileStream(modlePath, System.IO.FileMode.Open);
+            System.IO.FileStream fs = new System.IO.FileStream(modelPath, System.IO.FileMode.Open);
 
             try
             {
@@ -300,7 +293,7 @@ namespace DALBENIA
             }
             catch (Exception e)
             {
-                System.Windows.Forms.MessageBox.Show("模型路径错误：" + modlePath.ToString());
+                System.Windows.Forms.MessageBox.Show("模型路径错误：" + modelPath);
                 System.Windows.Forms.MessageBox.Show("报错信息：" + e.ToString());
                 Console.WriteLine(e.Message);
             }
@@ -332,9 +325,9 @@ namespace DALBENIA
             set { _index = value; }
         }
 
-        public void AddData(HTuple hv_name1st, HTuple hv_name2nd, HTuple hv_type1, HTuple hv_row, HTuple hv_clown, HTuple hv_width, HTuple hv_height, HTuple hv_note)
+        public void AddData(HTuple hv_name1st, HTuple hv_name2nd, HTuple hv_type1, HTuple hv_row, HTuple hv_column, HTuple hv_width, HTuple hv_height, HTuple hv_note)
         {
-            DataValueList.Insert(new HTuple(DataValueList.Length), new HTupleVector(new HTuple(hv_name1st.TupleConcat(hv_name2nd).TupleConcat(hv_type1).TupleConcat(hv_row).TupleConcat(hv_clown).TupleConcat(hv_width).TupleConcat(hv_height).TupleConcat(hv_note))));
+            DataValueList.Insert(new HTuple(DataValueList.Length), new HTupleVector(new HTuple(hv_name1st.TupleConcat(hv_name2nd).TupleConcat(hv_type1).TupleConcat(hv_row).TupleConcat(hv_column).TupleConcat(hv_width).TupleConcat(hv_height).TupleConcat(hv_note))));
         }
 
         public void saveData()

@@ -407,8 +407,8 @@ namespace DALBENIA
                     region.Dispose();
                     HOperatorSet.SelectObj(connectedRegions, out region, i);
 
-                    HTuple region_x, region_y, region_phi, region_samallest_width, region_samallest_height;
-                    HOperatorSet.SmallestRectangle2(region, out region_y, out region_x, out region_phi, out region_samallest_width, out region_samallest_height);
+                    HTuple region_x, region_y, region_phi, region_length1, region_length2;
+                    HOperatorSet.SmallestRectangle2(region, out region_y, out region_x, out region_phi, out region_length1, out region_length2);
 
                     imageReduced?.Dispose();
                     HOperatorSet.ReduceDomain(oriImg, region, out imageReduced);
@@ -425,7 +425,7 @@ namespace DALBENIA
                     reduced1?.Dispose();
                     HOperatorSet.ReduceDomain(reducedImage, transRegion, out reduced1);
                     image?.Dispose();
-                    HOperatorSet.Emphasize(reduced1, out image, region_samallest_width, region_samallest_height, 1);
+                    HOperatorSet.Emphasize(reduced1, out image, region_length1, region_length2, 1);
                     // OverpaintGray writes into oriImg in place, so the caller's image is altered,
                     // and later regions are drawn over earlier magnifications.
                     HOperatorSet.OverpaintGray(oriImg, image);

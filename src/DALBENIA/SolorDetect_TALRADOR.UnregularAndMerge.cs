@@ -21,33 +21,33 @@ namespace DALBENIA
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DetectUnregular(HObject ho_Image, out HTuple hv_IsGoon1)
         {
-            HObject ho_Border2432 = null, ho_Border = null, ho_ImageReduced = null;
-            HObject ho_RegionDifference = null, ho_Border16 = null, ho_ConnectedRegions2 = null;
-            HObject ho_SelectedRegions2 = null;
+            HObject ho_Region = null, ho_Border = null, ho_OuterBox = null;
+            HObject ho_RegionDifference = null, ho_ConnectedRegions = null, ho_SelectedRegions = null;
+            HObject ho_RegionIntersection = null;
 
             // Local control variables 
 
             HTuple hv_Row12 = null, hv_Column12 = null;
             HTuple hv_Row22 = null, hv_Column22 = null;
             HTuple hv_CountObj = new HTuple();
-            HOperatorSet.GenEmptyObj(out ho_Border2432);
+            HOperatorSet.GenEmptyObj(out ho_Region);
             HOperatorSet.GenEmptyObj(out ho_Border);
-            HOperatorSet.GenEmptyObj(out ho_ImageReduced);
+            HOperatorSet.GenEmptyObj(out ho_OuterBox);
             HOperatorSet.GenEmptyObj(out ho_RegionDifference);
-            HOperatorSet.GenEmptyObj(out ho_Border16);
-            HOperatorSet.GenEmptyObj(out ho_ConnectedRegions2);
-            HOperatorSet.GenEmptyObj(out ho_SelectedRegions2);
+            HOperatorSet.GenEmptyObj(out ho_ConnectedRegions);
+            HOperatorSet.GenEmptyObj(out ho_SelectedRegions);
+            HOperatorSet.GenEmptyObj(out ho_RegionIntersection);
             try
             {
-                ho_Border2432.Dispose();
+                ho_Region.Dispose();
 
                 // The background polarity picks the threshold band: dark backgrounds take gray
                 // 0..10, bright ones 240..255. The bounding box of that region becomes the outer
                 // edge of the border band.
                 if (algVars.Enable_BlackGroud)
-                 HOperatorSet.Threshold(ho_Image, out ho_Border2432, 0, 10);
+                 HOperatorSet.Threshold(ho_Image, out ho_Region, 0, 10);
                 else
-                    HOperatorSet.Threshold(ho_Image, out ho_Border2432, 240, 255);
+                    HOperatorSet.Threshold(ho_Image, out ho_Region, 240, 255);
 
                 HTuple Area; HTuple Row; HTuple Column;
                 HOperatorSet.AreaCenter(ho_Image, out Area, out Row, out Column);
@@ -56,17 +56,17 @@ namespace DALBENIA
                 if ((int)(new HTuple(Area.TupleGreater(0))) == 0)
                 {
                     hv_IsGoon1 = 1;
-                    ho_Border2432.Dispose();
+                    ho_Region.Dispose();
                     ho_Border.Dispose();
-                    ho_ImageReduced.Dispose();
+                    ho_OuterBox.Dispose();
                     ho_RegionDifference.Dispose();
-                    ho_Border16.Dispose();
-                    ho_ConnectedRegions2.Dispose();
-                    ho_SelectedRegions2.Dispose();
+                    ho_ConnectedRegions.Dispose();
+                    ho_SelectedRegions.Dispose();
+                    ho_RegionIntersection.Dispose();
                     return;
                 }
 
-                HOperatorSet.SmallestRectangle1(ho_Border2432, out hv_Row12, out hv_Column12,
+                HOperatorSet.SmallestRectangle1(ho_Region, out hv_Row12, out hv_Column12,
                     out hv_Row22, out hv_Column22);
                 ho_Border.Dispose();
                 HOperatorSet.GenRectangle1(out ho_Border, hv_Row12, hv_Column12, hv_Row22,
@@ -82,40 +82,40 @@ namespace DALBENIA
                     HOperatorSet.GenRectangle1(out ho_Border, hv_Row12 + 10, hv_Column12 + 10, hv_Row22 - 10,
                         hv_Column22 - 10);
 
-                    ho_ImageReduced.Dispose();
-                    HOperatorSet.GenRectangle1(out ho_ImageReduced, hv_Row12, hv_Column12,
+                    ho_OuterBox.Dispose();
+                    HOperatorSet.GenRectangle1(out ho_OuterBox, hv_Row12, hv_Column12,
       hv_Row22, hv_Column22);
 
                     ho_RegionDifference.Dispose();
                     // The outer box minus the inner box leaves a ring 10 px wide along the border.
                     // Only this ring is tested below.
-                    HOperatorSet.Difference(ho_ImageReduced, ho_Border, out ho_RegionDifference);
+                    HOperatorSet.Difference(ho_OuterBox, ho_Border, out ho_RegionDifference);
 
-                    ho_Border2432.Dispose();
+                    ho_Region.Dispose();
                     // Re-thresholds to the mid-gray band 20..240, the pixels that are neither
                     // background extreme. This replaces the region used for the bounding box,
                     // which is no longer needed.
-                    HOperatorSet.Threshold(ho_Image, out ho_Border2432, 20, 240);
+                    HOperatorSet.Threshold(ho_Image, out ho_Region, 20, 240);
 
-                    ho_Border16.Dispose();
-                    HOperatorSet.Connection(ho_Border2432, out ho_Border16);
-                    ho_ConnectedRegions2.Dispose();
+                    ho_ConnectedRegions.Dispose();
+                    HOperatorSet.Connection(ho_Region, out ho_ConnectedRegions);
+                    ho_SelectedRegions.Dispose();
                     // Keeps the large blobs: area from 100000 to 9999999 pixels and height from
                     // 200 to 10000 rows.
-                    HOperatorSet.SelectShape(ho_Border16, out ho_ConnectedRegions2, new HTuple((new HTuple("area"
+                    HOperatorSet.SelectShape(ho_ConnectedRegions, out ho_SelectedRegions, new HTuple((new HTuple("area"
                          )).TupleConcat(
                         "height")), "and", new HTuple(100000).TupleConcat(
                         200), new HTuple(9999999).TupleConcat(
                         10000));
 
-                    ho_SelectedRegions2.Dispose();
+                    ho_RegionIntersection.Dispose();
                     // Keeps only the parts of the selected mid-gray blobs that fall inside the
                     // border ring.
-                    HOperatorSet.Intersection(ho_ConnectedRegions2, ho_RegionDifference, out ho_SelectedRegions2);
+                    HOperatorSet.Intersection(ho_SelectedRegions, ho_RegionDifference, out ho_RegionIntersection);
 
                     HTuple Area1; HTuple Row1; HTuple Column1;
-                    HOperatorSet.AreaCenter(ho_SelectedRegions2, out Area1, out Row1, out Column1);
-                    HOperatorSet.CountObj(ho_SelectedRegions2, out hv_CountObj);
+                    HOperatorSet.AreaCenter(ho_RegionIntersection, out Area1, out Row1, out Column1);
+                    HOperatorSet.CountObj(ho_RegionIntersection, out hv_CountObj);
 
                     hv_IsGoon1 = 0;
 
@@ -137,25 +137,25 @@ namespace DALBENIA
 
 
 
-                ho_Border2432.Dispose();
+                ho_Region.Dispose();
                 ho_Border.Dispose();
-                ho_ImageReduced.Dispose();
+                ho_OuterBox.Dispose();
                 ho_RegionDifference.Dispose();
-                ho_Border16.Dispose();
-                ho_ConnectedRegions2.Dispose();
-                ho_SelectedRegions2.Dispose();
+                ho_ConnectedRegions.Dispose();
+                ho_SelectedRegions.Dispose();
+                ho_RegionIntersection.Dispose();
 
                 return;
             }
             catch (HalconDotNet.HalconException ex)
             {
-                ho_Border2432.Dispose();
+                ho_Region.Dispose();
                 ho_Border.Dispose();
-                ho_ImageReduced.Dispose();
+                ho_OuterBox.Dispose();
                 ho_RegionDifference.Dispose();
-                ho_Border16.Dispose();
-                ho_ConnectedRegions2.Dispose();
-                ho_SelectedRegions2.Dispose();
+                ho_ConnectedRegions.Dispose();
+                ho_SelectedRegions.Dispose();
+                ho_RegionIntersection.Dispose();
                 throw ex;
             }
         }
