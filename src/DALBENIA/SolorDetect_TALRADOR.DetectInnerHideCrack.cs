@@ -26,7 +26,7 @@ namespace DALBENIA
             //Halcon变量
             HObject ho_ImageMean = null;
             HObject ho_ImageMean1 = null, ho_ImageMean2, ho_ImageSub;
-            HObject ho_BinImg, ho_SolarRegion2;
+            HObject ho_BinImg, ho_DarkRegion;
             HObject ho_ImageMean3, ho_ImageMean4, ho_ImageSub1;
             HObject ho_ImageSub2, ho_BinImg1, ho_InnerCrackRegion;
             HObject ho_InnerCrack;
@@ -40,8 +40,8 @@ namespace DALBENIA
             HTuple hv_Ero = new HTuple(), hv_AppConfg = new HTuple();
             HTuple hv_Length = new HTuple(), hv_Index = new HTuple();
             HTuple hv_Index1 = new HTuple();
-            HTuple hv_ColumnEdges = new HTuple(), hv_RowEdges = new HTuple();
-            HTuple hv_Number = new HTuple();
+            HTuple hv_Min = new HTuple(), hv_Max = new HTuple();
+            HTuple hv_Range = new HTuple();
             HTuple hv_GrayMean = new HTuple(), hv_Deviation = new HTuple();
             HTuple hv_Area = new HTuple(), hv_Row = new HTuple();
             HTuple hv_Column = new HTuple(), hv_Exception = new HTuple();
@@ -53,7 +53,7 @@ namespace DALBENIA
             HOperatorSet.GenEmptyObj(out ho_ImageMean2);
             HOperatorSet.GenEmptyObj(out ho_ImageSub);
             HOperatorSet.GenEmptyObj(out ho_BinImg);
-            HOperatorSet.GenEmptyObj(out ho_SolarRegion2);
+            HOperatorSet.GenEmptyObj(out ho_DarkRegion);
             HOperatorSet.GenEmptyObj(out ho_ImageMean3);
             HOperatorSet.GenEmptyObj(out ho_ImageMean4);
             HOperatorSet.GenEmptyObj(out ho_ImageSub1);
@@ -92,7 +92,7 @@ namespace DALBENIA
                     ho_ImageMean2.Dispose();
                     ho_ImageSub.Dispose();
                     ho_BinImg.Dispose();
-                    ho_SolarRegion2.Dispose();
+                    ho_DarkRegion.Dispose();
                     ho_ImageMean3.Dispose();
                     ho_ImageMean4.Dispose();
                     ho_ImageSub1.Dispose();
@@ -158,13 +158,13 @@ namespace DALBENIA
                 // levels, for example 150 against 126.
                 HOperatorSet.SubImage(ho_ImageMean3, ho_ImageMean4, out ho_ImageSub1,
                     6, 0);
-                ho_SolarRegion2.Dispose();
-                HOperatorSet.Threshold(ho_ImageSub1, out ho_SolarRegion2, 140, 255);
+                ho_DarkRegion.Dispose();
+                HOperatorSet.Threshold(ho_ImageSub1, out ho_DarkRegion, 140, 255);
                 {
                     HObject ExpTmpOutVar_0;
-                    HOperatorSet.DilationCircle(ho_SolarRegion2, out ExpTmpOutVar_0, 15);
-                    ho_SolarRegion2.Dispose();
-                    ho_SolarRegion2 = ExpTmpOutVar_0;
+                    HOperatorSet.DilationCircle(ho_DarkRegion, out ExpTmpOutVar_0, 15);
+                    ho_DarkRegion.Dispose();
+                    ho_DarkRegion = ExpTmpOutVar_0;
                 }
                 // The erosion radius is fixed at 20 and written into the global before it is read
                 // back. Any previously stored InnerHide_Ero value is therefore replaced on every
@@ -188,7 +188,7 @@ namespace DALBENIA
                 // Reducing the domain limits the bottom-hat and opening steps to the eroded wafer
                 // area.
                 HOperatorSet.ReduceDomain(ho_ImageEmphasize, ho_RegionErosion, out ho_ImageReduced);
-                // AppConfg first serves as the structuring-element size (5 x 5). From 221 on it is
+                // AppConfg first serves as the structuring-element size (5 x 5). Further down it is
                 // reused as the threshold offset.
                 hv_AppConfg = 5;
                 ho_SEDiag.Dispose();
@@ -294,10 +294,10 @@ namespace DALBENIA
                 // easier to see than the thin crack itself.
                 HOperatorSet.DilationCircle(ho_BinImg1, out ho_InnerCrackRegion, 10);
 
-                HOperatorSet.MinMaxGray(ho_InnerCrackRegion, ho_ImageMean2, 0, out hv_ColumnEdges,
-                    out hv_RowEdges, out hv_Number);
-                HOperatorSet.MinMaxGray(ho_InnerCrackRegion, ho_ImageMean, 0, out hv_ColumnEdges,
-                    out hv_RowEdges, out hv_Number);
+                HOperatorSet.MinMaxGray(ho_InnerCrackRegion, ho_ImageMean2, 0, out hv_Min,
+                    out hv_Max, out hv_Range);
+                HOperatorSet.MinMaxGray(ho_InnerCrackRegion, ho_ImageMean, 0, out hv_Min,
+                    out hv_Max, out hv_Range);
                 // A found crack records flag 0 and attaches both the exact region and the dilated
                 // region. Otherwise flag 1 is recorded with no regions.
                 if ((int)(new HTuple(hv_Area.TupleGreater(0))) != 0)
@@ -316,7 +316,7 @@ namespace DALBENIA
                 ho_ImageMean2.Dispose();
                 ho_ImageSub.Dispose();
                 ho_BinImg.Dispose();
-                ho_SolarRegion2.Dispose();
+                ho_DarkRegion.Dispose();
                 ho_ImageMean3.Dispose();
                 ho_ImageMean4.Dispose();
                 ho_ImageSub1.Dispose();
@@ -352,7 +352,7 @@ namespace DALBENIA
                 ho_ImageMean2.Dispose();
                 ho_ImageSub.Dispose();
                 ho_BinImg.Dispose();
-                ho_SolarRegion2.Dispose();
+                ho_DarkRegion.Dispose();
                 ho_ImageMean3.Dispose();
                 ho_ImageMean4.Dispose();
                 ho_ImageSub1.Dispose();

@@ -26,8 +26,8 @@ namespace DALBENIA
 
             HTuple hv_MetrologyHandle = new HTuple(), hv_Width = new HTuple();
             HTuple hv_Height1 = new HTuple(), hv_Index = new HTuple();
-            HTuple hv_ROIIdx1 = new HTuple();
-            HTuple hv_Distance = new HTuple(), hv_InstanceRows = new HTuple();
+            HTuple hv_NumPoints = new HTuple();
+            HTuple hv_InlierRatio = new HTuple(), hv_InstanceRows = new HTuple();
             HTuple hv_InstanceCols = new HTuple();
             HTuple hv_index1 = new HTuple(), hv_index2 = new HTuple();
             // Initialize local and output iconic variables 
@@ -50,7 +50,7 @@ namespace DALBENIA
             // Measure_length1, sigma and threshold given here are overwritten by the parameters
             // set below. Measure_length2 stays 3.
             HOperatorSet.AddMetrologyObjectLineMeasure(hv_MetrologyHandle, hv_RowStart,
-                hv_ColStart, hv_RowEnd, hv_ColEnd, new HTuple(3), new HTuple(3), 1, 10, new HTuple(),
+                hv_ColStart, hv_RowEnd, hv_ColEnd, 3, 3, 1, 10, new HTuple(),
                 new HTuple(), out hv_Index);
             HOperatorSet.SetMetrologyObjectParam(hv_MetrologyHandle, "all", "measure_length1",
                 hv_Height);
@@ -96,14 +96,14 @@ namespace DALBENIA
 
             //Results of last operations are searched for false positives
             HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
-                "result_type", "inlier_ratio", out hv_Distance);
+                "result_type", "inlier_ratio", out hv_InlierRatio);
             HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
                 "result_type", "instance_rows", out hv_InstanceRows);
             HOperatorSet.GetMetrologyObjectResult(hv_MetrologyHandle, "all", "all",
                 "result_type", "instance_cols", out hv_InstanceCols);
             // The instances are sorted by inlier ratio in ascending order, so the last sorted
             // index is the instance with the highest ratio.
-            HOperatorSet.TupleSortIndex(hv_Distance, out hv_index1);
+            HOperatorSet.TupleSortIndex(hv_InlierRatio, out hv_index1);
             // With no instances the length is 0 and hv_index2 becomes -1. The check below then
             // keeps the earlier least-squares line.
             hv_index2 = (new HTuple(hv_index1.TupleLength())) - 1;
@@ -124,11 +124,11 @@ namespace DALBENIA
                 HOperatorSet.GetContourXld(ho_Line, out hv_Rows, out hv_Cols);
                 hv_Row1 = hv_Rows.TupleSelect(0);
                 hv_Col1 = hv_Cols.TupleSelect(0);
-                HOperatorSet.TupleLength(hv_Rows, out hv_ROIIdx1);
+                HOperatorSet.TupleLength(hv_Rows, out hv_NumPoints);
                 // The end points are the first and last contour points. For a 200-point contour,
                 // index 0 and index 199 are used.
-                hv_Row2 = hv_Rows.TupleSelect(hv_ROIIdx1 - 1);
-                hv_Col2 = hv_Cols.TupleSelect(hv_ROIIdx1 - 1);
+                hv_Row2 = hv_Rows.TupleSelect(hv_NumPoints - 1);
+                hv_Col2 = hv_Cols.TupleSelect(hv_NumPoints - 1);
             }
             //如果找不到合适的直线，则计算较强的目标点的最小二乘直线。中间的点
             else

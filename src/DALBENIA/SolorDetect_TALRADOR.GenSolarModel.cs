@@ -321,7 +321,7 @@ namespace DALBENIA
                 // The same line outputs are reused by all four corners, so each corner must read
                 // them before the next FindLine call overwrites them.
                 HTuple findLineThreshold;
-                HTuple lineOut1, lineOut2, lineRow1, lineCol1, lineRow2, lineCol2;
+                HTuple lineRows, lineCols, lineRow1, lineCol1, lineRow2, lineCol2;
                 HTuple midRow, midCol;
 
                 // Top left corner.
@@ -354,7 +354,7 @@ namespace DALBENIA
                 // The line found across the chamfer is intersected with the top and left lines.
                 // The two crossings become the chamfer's end points on those sides.
                 FindLine(tlSearchImage, out tlFoundLine, tlLeftRow, tlLeftCol, tlTopRow, tlTopCol, 80, Text(8834), Text(8854), findLineThreshold, 60, Text(8868),
-                    out lineOut1, out lineOut2, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
+                    out lineRows, out lineCols, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
                 HOperatorSet.IntersectionLines(topEndRows.TupleSelect(0), topEndCols.TupleSelect(0), topEndRows.TupleSelect(1), topEndCols.TupleSelect(1),
                     lineRow1, lineCol1, lineRow2, lineCol2, out tlRow, out tlCol, out isOverlapping);
                 MarkCorner(tlRow, tlCol);
@@ -370,7 +370,7 @@ namespace DALBENIA
                 if (Found(tlLeftHitRow))
                 {
                     leftRows[LastIndex(leftRows)] = tlLeftHitRow;
-                    leftCols[LastIndex(leftRows)] = tlLeftHitCol;
+                    leftCols[LastIndex(leftCols)] = tlLeftHitCol;
                 }
                 // The corner contour is the two-point chamfer chord from the top side's first
                 // point to the left side's last point. Its length is the chamfer length compared
@@ -399,7 +399,7 @@ namespace DALBENIA
                 HOperatorSet.ReduceDomain(ExpGetGlobalVar_glo_ImageCorrect(), trSearchBox, out trSearchImage);
                 trFoundLine.Dispose();
                 FindLine(trSearchImage, out trFoundLine, trTopRow, trTopCol, trRightRow, trRightCol, 60, Text(8078), Text(8854), findLineThreshold, 20, Text(8914),
-                    out lineOut1, out lineOut2, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
+                    out lineRows, out lineCols, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
                 HOperatorSet.IntersectionLines(topEndRows.TupleSelect(0), topEndCols.TupleSelect(0), topEndRows.TupleSelect(1), topEndCols.TupleSelect(1),
                     lineRow1, lineCol1, lineRow2, lineCol2, out trRow, out trCol, out isOverlapping);
                 MarkCorner(trRow, trCol);
@@ -441,7 +441,7 @@ namespace DALBENIA
                 HOperatorSet.Convexity(blDarkRegion, out HTuple blConvexity);
                 blFoundLine.Dispose();
                 FindLine(blSearchImage, out blFoundLine, blLeftRow, blLeftCol - 40, blBottomRow + 40, blBottomCol, 80, Text(8078), Text(8854), findLineThreshold, 20, Text(8868),
-                    out lineOut1, out lineOut2, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
+                    out lineRows, out lineCols, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
                 HOperatorSet.IntersectionLines(bottomEndRows.TupleSelect(0), bottomEndCols.TupleSelect(0), bottomEndRows.TupleSelect(1), bottomEndCols.TupleSelect(1),
                     lineRow1, lineCol1, lineRow2, lineCol2, out blRow, out blCol, out isOverlapping);
                 MarkCorner(blRow, blCol);
@@ -478,7 +478,7 @@ namespace DALBENIA
                 HOperatorSet.Threshold(brSearchImage, out brDarkRegion, 0, 150);
                 brFoundLine.Dispose();
                 FindLine(brSearchImage, out brFoundLine, brRightRow, brRightCol, brBottomRow, brBottomCol, 60, Text(8078), Text(8854), findLineThreshold, 20, Text(8914),
-                    out lineOut1, out lineOut2, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
+                    out lineRows, out lineCols, out lineRow1, out lineCol1, out lineRow2, out lineCol2);
                 HOperatorSet.IntersectionLines(rightEndRows.TupleSelect(0), rightEndCols.TupleSelect(0), rightEndRows.TupleSelect(1), rightEndCols.TupleSelect(1),
                     lineRow1, lineCol1, lineRow2, lineCol2, out HTuple brRightHitRow, out HTuple brRightHitCol, out isOverlapping);
                 MarkCorner(brRightHitRow, brRightHitCol);

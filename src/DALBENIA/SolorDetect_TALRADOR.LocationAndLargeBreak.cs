@@ -61,10 +61,10 @@ namespace DALBENIA
                     // The first opening is 1 wide and 20 high, and the second is 20 wide and 1
                     // high. Together they remove parts thinner than 20 pixels in either direction,
                     // cutting thin links between the wafer and touching background blobs.
-                    HOperatorSet.OpeningRectangle1(ho_SelectedRegions, out ho_RegionOpening, 1, new HTuple(20));
+                    HOperatorSet.OpeningRectangle1(ho_SelectedRegions, out ho_RegionOpening, 1, 20);
                     ho_RegionOpening2.Dispose();
                     HOperatorSet.OpeningRectangle1(ho_RegionOpening, out ho_RegionOpening2,
-                        new HTuple(20), 1);
+                        20, 1);
                     ho_ConnectedRegions1.Dispose();
                     HOperatorSet.Connection(ho_RegionOpening2, out ho_ConnectedRegions1);
 
@@ -76,12 +76,12 @@ namespace DALBENIA
                     // Closing with a 1x25 rectangle bridges vertical gaps of up to 25 pixels. The
                     // opening that follows then removes anything less than 50 pixels tall.
                     HOperatorSet.ClosingRectangle1(ho_SelectedRegions1, out ho_RegionClosing, 1,
-                        new HTuple(25));
+                        25);
                     ho_RegionOpening.Dispose();
                     // The output reuses ho_RegionOpening, which is disposed first so its earlier
                     // region is released.
                     HOperatorSet.OpeningRectangle1(ho_RegionClosing, out ho_RegionOpening, 1,
-                        new HTuple(50));
+                        50);
                     ho_ConnectedRegions1.Dispose();
                     HOperatorSet.Connection(ho_RegionOpening, out ho_ConnectedRegions1);
 
@@ -170,7 +170,7 @@ namespace DALBENIA
         {
             #region 大破片检测
 
-            HObject ho_Image = null, ho_RegionThr = null;
+            HObject ho_WaferRegion = null, ho_RegionThr = null;
             HObject ho_ConnectedRegions = null, ho_Rectangle = null;
             HObject ho_ErosionCircle = null, ho_RegionDifference = null, ho_ConnectedRegions1 = null;
             HObject ho_SelectedRegions1 = null, ho_RegionDilation = null;
@@ -184,7 +184,7 @@ namespace DALBENIA
             HTuple hv_Area1 = new HTuple(), hv_Row1 = new HTuple();
             HTuple hv_Column1 = new HTuple(), hv_UsedTime = null;
             HTuple hv_Exception = null;
-            HOperatorSet.GenEmptyObj(out ho_Image);
+            HOperatorSet.GenEmptyObj(out ho_WaferRegion);
             HOperatorSet.GenEmptyObj(out ho_RegionThr);
             HOperatorSet.GenEmptyObj(out ho_ConnectedRegions);
             HOperatorSet.GenEmptyObj(out ho_Rectangle);
@@ -205,27 +205,27 @@ namespace DALBENIA
 
                 try
                 {
-                    ho_Image.Dispose();
+                    ho_WaferRegion.Dispose();
                     // Large-break detection thresholds the uncorrected image with a fixed range of
                     // 5 to 200. It does not use the location threshold.
-                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_Image(), out ho_Image, 5, 200);
+                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_Image(), out ho_WaferRegion, 5, 200);
                     ho_RegionThr.Dispose();
-                    HOperatorSet.FillUp(ho_Image, out ho_RegionThr);
+                    HOperatorSet.FillUp(ho_WaferRegion, out ho_RegionThr);
 
                     ho_ConnectedRegions.Dispose();
                     HOperatorSet.Connection(ho_RegionThr, out ho_ConnectedRegions);
-                    // ho_Image is reused to hold the selected region and must be disposed before
+                    // ho_WaferRegion is reused to hold the selected region and must be disposed before
                     // it is reassigned.
-                    ho_Image.Dispose();
-                    HOperatorSet.SelectShapeStd(ho_ConnectedRegions, out ho_Image, StringTable.StringTable.Get(8002), 70);
-                    HOperatorSet.AreaCenter(ho_Image, out hv_Area, out hv_Row, out hv_Column);
+                    ho_WaferRegion.Dispose();
+                    HOperatorSet.SelectShapeStd(ho_ConnectedRegions, out ho_WaferRegion, StringTable.StringTable.Get(8002), 70);
+                    HOperatorSet.AreaCenter(ho_WaferRegion, out hv_Area, out hv_Row, out hv_Column);
 
                     // The wafer counts as intact by default. If no wafer region is found, or no
                     // gap is found, the result stays 1.
                     hv_isDetectOK = 1;
                     if ((int)(new HTuple(hv_Area.TupleGreater(0))) != 0)
                     {
-                        HOperatorSet.SmallestRectangle2(ho_Image, out hv_RectangleRow,
+                        HOperatorSet.SmallestRectangle2(ho_WaferRegion, out hv_RectangleRow,
                             out hv_RectangleColumn, out hv_Length1, out hv_Length2, out hv_Phi);
                         ho_Rectangle.Dispose();
                         HOperatorSet.GenRectangle2(out ho_Rectangle, hv_RectangleRow, hv_RectangleColumn,
@@ -240,7 +240,7 @@ namespace DALBENIA
                         // Rectangle minus wafer leaves the places inside the shrunken outline
                         // where no wafer pixels are. A complete wafer gives an empty difference
                         // here.
-                        HOperatorSet.Difference(ho_ErosionCircle, ho_Image, out ho_RegionDifference
+                        HOperatorSet.Difference(ho_ErosionCircle, ho_WaferRegion, out ho_RegionDifference
                             );
                         ho_ConnectedRegions1.Dispose();
                         HOperatorSet.Connection(ho_RegionDifference, out ho_ConnectedRegions1);
@@ -296,7 +296,7 @@ namespace DALBENIA
 
                 //添加日志
                 AT_AddTestInfo(StringTable.StringTable.Get(6406), hv_UsedTime);
-                ho_Image.Dispose();
+                ho_WaferRegion.Dispose();
                 ho_RegionThr.Dispose();
                 ho_ConnectedRegions.Dispose();
                 ho_Rectangle.Dispose();
@@ -312,7 +312,7 @@ namespace DALBENIA
             }
             catch (HalconException HDevExpDefaultException)
             {
-                ho_Image.Dispose();
+                ho_WaferRegion.Dispose();
                 ho_RegionThr.Dispose();
                 ho_ConnectedRegions.Dispose();
                 ho_Rectangle.Dispose();

@@ -11,8 +11,6 @@ using ClassBase;
 using ATAiData;
 #endregion
 
-using DALBENIA;
-
 namespace DALBENIA
 {
     /// <summary>
@@ -98,11 +96,9 @@ namespace DALBENIA
                     // The out parameter receives the number of such pieces, not a yes/no flag, so
                     // the caller gets 0 when nothing lies in the band.
                     HOperatorSet.CountObj(hv_SelectedRegions, out hv_IsErrors);
-                    HTuple hv_Index = 0;
                     // Any such piece is a defect and fails the wafer (verdict 0).
                     if (new HTuple(hv_IsErrors.TupleGreater(0)) != 0)
                     {
-                        hv_Index = 1;
                         AT_AddExecRegion(hv_SelectedRegions, "DetectPostion", "err-dust", "red", "fill", 1, "defect");
                         AT_AddExecResultBool("DetectPostion", "err-dust", 0, "defect");
                     }
