@@ -19,7 +19,7 @@ namespace DALBENIA
         /// </summary>
         public void DetectBrokenBig(out HTuple hv_isGoon)
         {
-            HObject ho_Imagaaaa = default(HObject);
+            HObject ho_RegionThreshold = default(HObject);
 
             HObject ho_OpeningOri = default(HObject);
             HObject ho_ImageFillUp = default(HObject);
@@ -37,7 +37,7 @@ namespace DALBENIA
             HTuple hv_Area = new HTuple(), hv_Row = new HTuple();
             HTuple hv_Column = new HTuple(), hv_err = null;
             // Initialize local and output iconic variables 
-            HOperatorSet.GenEmptyObj(out ho_Imagaaaa);
+            HOperatorSet.GenEmptyObj(out ho_RegionThreshold);
 
             HOperatorSet.GenEmptyObj(out ho_OpeningOri);
             HOperatorSet.GenEmptyObj(out ho_ImageFillUp);
@@ -62,7 +62,7 @@ namespace DALBENIA
                     if ((int)(new HTuple(ExpGetGlobalVar_alg_EnableBrokenNewBig().TupleLessEqual(0))) != 0)
                     {
 
-                        ho_Imagaaaa.Dispose();
+                        ho_RegionThreshold.Dispose();
 
                         ho_OpeningOri.Dispose();
                         ho_ImageFillUp.Dispose();
@@ -80,17 +80,17 @@ namespace DALBENIA
                         return;
                     }
 
-                    ho_Imagaaaa.Dispose();
+                    ho_RegionThreshold.Dispose();
                     // Pixels between 0 and Location_Thr form the wafer candidate region on the
                     // dark image.
-                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_Image(), out ho_Imagaaaa, 0, ExpGetGlobalVar_alg_Location_Thr());
+                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_Image(), out ho_RegionThreshold, 0, ExpGetGlobalVar_alg_Location_Thr());
 
 
                     ho_OpeningOri.Dispose();
                     // The vertical opening (1 wide, 20 high) removes thin horizontal fragments
                     // before holes are filled. The later 20x1 opening then removes thin vertical
                     // ones.
-                    HOperatorSet.OpeningRectangle1(ho_Imagaaaa, out ho_OpeningOri, 1, 20);
+                    HOperatorSet.OpeningRectangle1(ho_RegionThreshold, out ho_OpeningOri, 1, 20);
 
                     ho_ImageFillUp.Dispose();
                     HOperatorSet.FillUp(ho_OpeningOri, out ho_ImageFillUp);
@@ -185,7 +185,7 @@ namespace DALBENIA
                     // throws, the outer catch disposes all objects and rethrows.
                     AT_ThrowHalconException((new HTuple("幅条")), hv_err);
                 }
-                ho_Imagaaaa.Dispose();
+                ho_RegionThreshold.Dispose();
 
                 ho_OpeningOri.Dispose();
                 ho_ImageFillUp.Dispose();
@@ -201,7 +201,7 @@ namespace DALBENIA
             }
             catch (HalconException HDevExpDefaultException)
             {
-                ho_Imagaaaa.Dispose();
+                ho_RegionThreshold.Dispose();
 
                 ho_OpeningOri.Dispose();
                 ho_ImageFillUp.Dispose();
@@ -257,9 +257,7 @@ namespace DALBENIA
                 {
                     HTuple isOK0 = 1;
                     HTuple isOKDoubleColor = 1;
-                    {
-                        BlackGenSeachRoi();
-                    }
+                    BlackGenSeachRoi();
                     watch.Stop();
                     t1 = watch.ElapsedMilliseconds.ToString();
 
@@ -357,7 +355,7 @@ namespace DALBENIA
             {
                 // The exception is only logged and appended to testError. It is not rethrown, so
                 // the finally block still builds the timing text and picks the output image.
-                testError += $"自定义流程错误:" + ex.Message + ";";
+                testError += "自定义流程错误:" + ex.Message + ";";
                 LogUtil.LogError($"算法流程：{testError}");
 
 
@@ -462,8 +460,8 @@ namespace DALBENIA
             HTuple hv_Row = new HTuple(), hv_Column = new HTuple();
             HTuple hv_Row1 = new HTuple(), hv_Column1 = new HTuple();
             HTuple hv_Phi = new HTuple(), hv_Length1 = new HTuple();
-            HTuple hv_Length2 = new HTuple(), hv_XXX = new HTuple();
-            HTuple hv_YYY = new HTuple(), hv_AK = new HTuple();
+            HTuple hv_Length2 = new HTuple(), hv_BreakArea = new HTuple();
+            HTuple hv_BreakRow = new HTuple(), hv_BreakColumn = new HTuple();
 
             HTuple hv_Exception = null;
             // Initialize local and output iconic variables 
@@ -521,10 +519,10 @@ namespace DALBENIA
                         ho_ProcessRegions.Dispose();
                         HOperatorSet.DilationCircle(ho_ProcessRegionsesEco1, out ho_ProcessRegions,
                             80);
-                        HOperatorSet.AreaCenter(ho_ProcessRegions, out hv_XXX, out hv_YYY, out hv_AK);
+                        HOperatorSet.AreaCenter(ho_ProcessRegions, out hv_BreakArea, out hv_BreakRow, out hv_BreakColumn);
                         // The number of returned areas equals the number of selected regions, so
                         // any surviving region fails the wafer.
-                        if ((int)(new HTuple((new HTuple(hv_XXX.TupleLength())).TupleGreater(
+                        if ((int)(new HTuple((new HTuple(hv_BreakArea.TupleLength())).TupleGreater(
                             0))) != 0)
                         {
                             hv_isDetectOK = 0;

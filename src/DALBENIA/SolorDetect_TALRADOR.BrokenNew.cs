@@ -54,7 +54,7 @@ namespace DALBENIA
             HOperatorSet.GenEmptyObj(out HObject ho_RegionDifference3);
             HOperatorSet.GenEmptyObj(out HObject ho_ErosionRegion3);
             HOperatorSet.GenEmptyObj(out HObject ho_RegionIntersection6);
-            HTuple hv_EmptyObject = new HTuple();
+            HTuple hv_Number = new HTuple();
             HTuple hv_I = new HTuple();
             HTuple hv_Row1 = new HTuple();
             HTuple hv_Column1 = new HTuple();
@@ -63,7 +63,7 @@ namespace DALBENIA
             HTuple hv_Length2 = new HTuple();
             HTuple hv_AreaCC = new HTuple();
             HTuple hv_RowCC = new HTuple();
-            HTuple hv_RecrangleCC = new HTuple(), exception = null;
+            HTuple hv_ColumnCC = new HTuple(), exception = null;
             try
             {
                 try
@@ -185,10 +185,10 @@ namespace DALBENIA
 
                     // HALCON object indices start at 1. With no pieces the loop does not run and
                     // the corner result stays empty.
-                    HOperatorSet.CountObj(ho_OpeningRectangle2, out hv_EmptyObject);
+                    HOperatorSet.CountObj(ho_OpeningRectangle2, out hv_Number);
                     ho_CCDRegion.Dispose();
                     HOperatorSet.GenEmptyObj(out ho_CCDRegion);
-                    HTuple end_val75 = hv_EmptyObject;
+                    HTuple end_val75 = hv_Number;
                     HTuple step_val75 = 1;
                     for (hv_I = 1; hv_I.Continue(end_val75, step_val75); hv_I = hv_I.TupleAdd(step_val75))
                     {
@@ -338,7 +338,7 @@ namespace DALBENIA
                     if (HDevWindowStack.IsOpen()) HOperatorSet.DispObj(ho_RegionIntersection3, HDevWindowStack.GetActive());
 
                     // The area is zero only when none of the three checks found anything.
-                    HOperatorSet.AreaCenter(ho_RegionIntersection3, out hv_AreaCC, out hv_RowCC, out hv_RecrangleCC);
+                    HOperatorSet.AreaCenter(ho_RegionIntersection3, out hv_AreaCC, out hv_RowCC, out hv_ColumnCC);
 
 
                     // A finding is reported as a false result, together with the grown region.

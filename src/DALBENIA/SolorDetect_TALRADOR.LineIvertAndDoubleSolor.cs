@@ -26,15 +26,15 @@ namespace DALBENIA
         public void DetectLineIvert()
         {
             HObject ho_Rectangle1 = null, ho_Rectangle2 = null;
-            HObject ho_ImageSurfInspectionDepth = null, ho_ImageObjectCentered = null;
-            HObject ho_ImageEmphasize = null, ho_OriginImage = null;
+            HObject ho_ImageReduced = null, ho_ImageSobelAmp = null;
+            HObject ho_ImageEmphasize = null, ho_SelectedRegions = null;
             HObject ho_ImgConvert = null, ho_ImgScale = null, ho_ImageMean = null;
             HObject ho_RegionHot = null, ho_ConnectedRegions = null, ho_PlaneRegion = null;
 
             // Local control variables 
             HTuple hv_Direction = new HTuple(), hv_Row_1 = new HTuple();
             HTuple hv_Column_1 = new HTuple(), hv_Area_1 = new HTuple();
-            HTuple hv_Number = new HTuple(), hv_DataCodeStringEx = new HTuple();
+            HTuple hv_Number = new HTuple(), hv_Exception = new HTuple();
 
 
 
@@ -43,10 +43,10 @@ namespace DALBENIA
             // is valid even when a failure happens before that variable is assigned.
             HOperatorSet.GenEmptyObj(out ho_Rectangle1);
             HOperatorSet.GenEmptyObj(out ho_Rectangle2);
-            HOperatorSet.GenEmptyObj(out ho_ImageSurfInspectionDepth);
-            HOperatorSet.GenEmptyObj(out ho_ImageObjectCentered);
+            HOperatorSet.GenEmptyObj(out ho_ImageReduced);
+            HOperatorSet.GenEmptyObj(out ho_ImageSobelAmp);
             HOperatorSet.GenEmptyObj(out ho_ImageEmphasize);
-            HOperatorSet.GenEmptyObj(out ho_OriginImage);
+            HOperatorSet.GenEmptyObj(out ho_SelectedRegions);
             HOperatorSet.GenEmptyObj(out ho_ImgConvert);
             HOperatorSet.GenEmptyObj(out ho_ImgScale);
             HOperatorSet.GenEmptyObj(out ho_ImageMean);
@@ -73,15 +73,15 @@ namespace DALBENIA
                     // reduced domain.
                     HOperatorSet.ErosionCircle(ho_Rectangle1, out ho_Rectangle2, 5);
                     #region 设相机曝光时间，分辨率后，检测缺陷
-                    ho_ImageSurfInspectionDepth.Dispose();
+                    ho_ImageReduced.Dispose();
                     HOperatorSet.ReduceDomain(ExpGetGlobalVar_glo_ImageCorrect(), ho_Rectangle1,
-                        out ho_ImageSurfInspectionDepth);
+                        out ho_ImageReduced);
                     ho_ImageEmphasize.Dispose();
                     // Emphasize with a 5x5 mask and factor 2 boosts fine detail before the edge
                     // filter.
-                    HOperatorSet.Emphasize(ho_ImageSurfInspectionDepth, out ho_ImageEmphasize, 5, 5, 2);//高通处理（低通处理的倒数）
-                    ho_ImageObjectCentered.Dispose();
-                    HOperatorSet.SobelAmp(ho_ImageEmphasize, out ho_ImageObjectCentered,
+                    HOperatorSet.Emphasize(ho_ImageReduced, out ho_ImageEmphasize, 5, 5, 2);//高通处理（低通处理的倒数）
+                    ho_ImageSobelAmp.Dispose();
+                    HOperatorSet.SobelAmp(ho_ImageEmphasize, out ho_ImageSobelAmp,
                                 GlobalVar.T("c29iZWw="), 3);
 
                     #endregion
@@ -89,7 +89,7 @@ namespace DALBENIA
                     ho_ImgConvert.Dispose();
                     // The image is converted to real before scaling. Otherwise the factor of 10
                     // would saturate at the byte limit: any amplitude above 25 would clip to 255.
-                    HOperatorSet.ConvertImageType(ho_ImageObjectCentered, out ho_ImgConvert,
+                    HOperatorSet.ConvertImageType(ho_ImageSobelAmp, out ho_ImgConvert,
                         GlobalVar.T("cmVhbA=="));
                     ho_ImgScale.Dispose();
                     // Factor 10 with offset 0 stretches weak edge amplitudes. For example, an
@@ -112,11 +112,11 @@ namespace DALBENIA
                     HOperatorSet.Intersection(ho_RegionHot, ho_Rectangle2, out ho_PlaneRegion);
                     ho_ConnectedRegions.Dispose();
                     HOperatorSet.Connection(ho_PlaneRegion, out ho_ConnectedRegions);
-                    ho_OriginImage.Dispose();
+                    ho_SelectedRegions.Dispose();
                     // Only connected pieces whose selected feature lies between 20 and 99999 are
                     // kept. Their count decides the direction and the verdict.
-                    HOperatorSet.SelectShape(ho_ConnectedRegions, out ho_OriginImage, GlobalVar.T("Y29sdW1u"), GlobalVar.T("YW5k"), 20, 99999);
-                    HOperatorSet.CountObj(ho_OriginImage, out hv_Number);
+                    HOperatorSet.SelectShape(ho_ConnectedRegions, out ho_SelectedRegions, GlobalVar.T("Y29sdW1u"), GlobalVar.T("YW5k"), 20, 99999);
+                    HOperatorSet.CountObj(ho_SelectedRegions, out hv_Number);
 
                     // More than three pieces records direction 1. Three or fewer records direction
                     // 0. This value is written to the global variable and to the exec data
@@ -150,14 +150,14 @@ namespace DALBENIA
                             // Both the raw hot region and the selected pieces are reported, so the
                             // display shows what was thresholded as well as what was counted.
                             this.AT_AddExecRegion(ho_RegionHot, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjI5MThfNTI0MTgz"));
-                            this.AT_AddExecRegion(ho_OriginImage, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
+                            this.AT_AddExecRegion(ho_SelectedRegions, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
                         }
                         else if ((int)(new HTuple(hv_Number.TupleLessEqual(3))) != 0)
                         {
                             this.AT_AddExecResultBool(new HTuple("film"), GlobalVar.glo_T("R2VuZXJhbA=="), 1, GlobalVar.glo_T("TkctMTUzMTg2MjQ0NTk3NTI2OA=="));
 
                             this.AT_AddExecRegion(ho_RegionHot, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjI5MThfNTI0MTgz"));
-                            this.AT_AddExecRegion(ho_OriginImage, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
+                            this.AT_AddExecRegion(ho_SelectedRegions, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
                         }
                     }
                     else
@@ -167,14 +167,14 @@ namespace DALBENIA
                             this.AT_AddExecResultBool(new HTuple("film"), GlobalVar.glo_T("R2VuZXJhbA=="), 0, GlobalVar.glo_T("TkctMTUzMTg2MjQ0NTk3NTI2OA=="));
 
                             this.AT_AddExecRegion(ho_RegionHot, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjI5MThfNTI0MTgz"));
-                            this.AT_AddExecRegion(ho_OriginImage, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
+                            this.AT_AddExecRegion(ho_SelectedRegions, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
                         }
                         else if ((int)(new HTuple(hv_Number.TupleGreater(3))) != 0)
                         {
                             this.AT_AddExecResultBool(new HTuple("film"), GlobalVar.glo_T("R2VuZXJhbA=="), 1, GlobalVar.glo_T("TkctMTUzMTg2MjQ0NTk3NTI2OA=="));
 
                             this.AT_AddExecRegion(ho_RegionHot, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjI5MThfNTI0MTgz"));
-                            this.AT_AddExecRegion(ho_OriginImage, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
+                            this.AT_AddExecRegion(ho_SelectedRegions, new HTuple("film"), GlobalVar.glo_T("ZmlsbA=="), GlobalVar.glo_T("RGV0ZWN0ZWRSZWdpb24="), GlobalVar.glo_T("ZGRvZ1NvZnRGaWx0ZXIxLnBhcmEuY29sb3I="), 0, GlobalVar.glo_T("T2JqLjE4OF8xMjU1MTUxNTI="));
                         }
                     }
                     #endregion
@@ -186,19 +186,19 @@ namespace DALBENIA
                     // The Halcon error is turned into a tuple so it can be logged, attached to a
                     // failing General result, and passed on to the framework's own exception
                     // handling.
-                    HDevExpDefaultException1.ToHTuple(out hv_DataCodeStringEx);
-                    this.AT_AddErrorInfor(new HTuple("film"), hv_DataCodeStringEx);
-                    this.AT_AddExecResultBool(GlobalVar.glo_T("R2VuZXJhbA=="), new HTuple("film"), 0, hv_DataCodeStringEx);
-                    this.AT_ThrowHalconException(new HTuple("film"), hv_DataCodeStringEx);
+                    HDevExpDefaultException1.ToHTuple(out hv_Exception);
+                    this.AT_AddErrorInfor(new HTuple("film"), hv_Exception);
+                    this.AT_AddExecResultBool(GlobalVar.glo_T("R2VuZXJhbA=="), new HTuple("film"), 0, hv_Exception);
+                    this.AT_ThrowHalconException(new HTuple("film"), hv_Exception);
                 }
                 // These disposals free the Halcon objects on the normal path. If the error
                 // handling above throws, the outer catch frees them instead and rethrows.
                 ho_Rectangle1.Dispose();
                 ho_Rectangle2.Dispose();
-                ho_ImageSurfInspectionDepth.Dispose();
-                ho_ImageObjectCentered.Dispose();
+                ho_ImageReduced.Dispose();
+                ho_ImageSobelAmp.Dispose();
                 ho_ImageEmphasize.Dispose();
-                ho_OriginImage.Dispose();
+                ho_SelectedRegions.Dispose();
                 ho_ImgConvert.Dispose();
                 ho_ImgScale.Dispose();
                 ho_ImageMean.Dispose();
@@ -212,10 +212,10 @@ namespace DALBENIA
             {
                 ho_Rectangle1.Dispose();
                 ho_Rectangle2.Dispose();
-                ho_ImageSurfInspectionDepth.Dispose();
-                ho_ImageObjectCentered.Dispose();
+                ho_ImageReduced.Dispose();
+                ho_ImageSobelAmp.Dispose();
                 ho_ImageEmphasize.Dispose();
-                ho_OriginImage.Dispose();
+                ho_SelectedRegions.Dispose();
                 ho_ImgConvert.Dispose();
                 ho_ImgScale.Dispose();
                 ho_ImageMean.Dispose();
@@ -244,8 +244,8 @@ namespace DALBENIA
             HTuple hv_Row1 = new HTuple(), hv_Column1 = new HTuple();
             HTuple hv_Phi = new HTuple(), hv_Length1 = new HTuple();
             HTuple hv_Length2 = new HTuple(), hv_Grayval = new HTuple();
-            HTuple hv_DataCodeStringEx = new HTuple();
-            HTuple hv_Useless = new HTuple();
+            HTuple hv_Exception = new HTuple();
+            HTuple hv_UsedTime = new HTuple();
 
 
             HOperatorSet.GenEmptyObj(out ho_Rectangle1);
@@ -258,7 +258,7 @@ namespace DALBENIA
                 // The timer is stopped only on the path that reaches the end of the outer try. If
                 // an exception escapes, no timing is recorded.
                 this.AT_CountSecondsStart(new HTuple("rectangle"));
-                #region C# 改写 算法主体内容
+                #region 算法主体内容
                 try
                 {
                     //算法主体 初始化
@@ -296,17 +296,17 @@ namespace DALBENIA
 
                 catch (HalconException HDevExpDefaultException1)
                 {
-                    HDevExpDefaultException1.ToHTuple(out hv_DataCodeStringEx);
-                    this.AT_AddErrorInfor(new HTuple("rectangle"), hv_DataCodeStringEx);
-                    this.AT_AddExecResultBool(new HTuple("rectangle"), GlobalVar.glo_T("R2VuZXJhbA=="), 0, hv_DataCodeStringEx);
-                    this.AT_ThrowHalconException(new HTuple("rectangle"), hv_DataCodeStringEx);
+                    HDevExpDefaultException1.ToHTuple(out hv_Exception);
+                    this.AT_AddErrorInfor(new HTuple("rectangle"), hv_Exception);
+                    this.AT_AddExecResultBool(new HTuple("rectangle"), GlobalVar.glo_T("R2VuZXJhbA=="), 0, hv_Exception);
+                    this.AT_ThrowHalconException(new HTuple("rectangle"), hv_Exception);
                 }
                 #endregion
 
                 // The elapsed time is read into a tuple and then logged as test info for this
                 // check.
-                this.AT_CountSecondsStop(new HTuple("rectangle"), ref hv_Useless);
-                this.AT_AddTestInfo(GlobalVar.glo_T("ZGVmZWN0MlRpbWU="), hv_Useless);
+                this.AT_CountSecondsStop(new HTuple("rectangle"), ref hv_UsedTime);
+                this.AT_AddTestInfo(GlobalVar.glo_T("ZGVmZWN0MlRpbWU="), hv_UsedTime);
                 ho_Rectangle1.Dispose();
                 ho_Rectangle2.Dispose();
 
