@@ -18,21 +18,21 @@ namespace DALBENIA
             HObject ho_glo_ImageCorrect = null, ho_ImageReduced;
             HObject ho_RegionFillUp, ho_RegionIntersection, ho_RegionFilled, ho_RegionClosing;
             HObject ho_ConnectedRegions, ho_SelectedRegions, ho_RegionBorder;
-            HObject ho_Rectangle, ho_RectangleErosion, ho_RectangleTop;
+            HObject ho_LineLeft, ho_LineRight, ho_RectangleTop;
             HObject ho_RectangleBottom, ho_IntersectionTop, ho_IntersectionBottom;
-            HObject ho_imgHomMat2D;
-            HObject ho_ImageMirror, ho_Regions1, ho_RegionFillUp1;
+            HObject ho_ImageRotate;
+            HObject ho_RegionRotated, ho_Regions1, ho_RegionFillUp1;
             HObject ho_RegionOpening1, ho_ConnectedRegions3, ho_SelectedRegions2;
             HObject ho_RegionClosing2, ho_RegionOpening2;
             HObject ho_ConnectedRegions4, ho_SelectedRegions3, ho_RegionClosing3;
-            HObject ho_ImageZoom, ho_MptiRegion, ho_CalibROI;
+            HObject ho_ImageZoom, ho_ZoomedROI, ho_CalibROI;
             HTuple hv_D1 = new HTuple(), hv_L1 = new HTuple();
-            HTuple hv_LPhi1 = new HTuple(), hv_Row1_Mirror = new HTuple();
-            HTuple hv_Column1_Mirror = new HTuple(), hv_Row2_Mirror = new HTuple();
-            HTuple hv_Column2_Mirror = new HTuple(), hv_D2 = new HTuple();
+            HTuple hv_BorderCol = new HTuple(), hv_Area1 = new HTuple();
+            HTuple hv_Row1 = new HTuple(), hv_Area2 = new HTuple();
+            HTuple hv_Row2 = new HTuple(), hv_D2 = new HTuple();
             HTuple hv_L2 = new HTuple(), hv_Phi2 = new HTuple();
             HTuple hv_Phi = new HTuple(), hv_Width = new HTuple();
-            HTuple hv_Height = new HTuple(), hv_PhiAbs = new HTuple();
+            HTuple hv_Height = new HTuple(), hv_ZoomFactor = new HTuple();
             HTuple hv_TempRow = new HTuple(), hv_TempCol = new HTuple();
             HTuple ExpTmpLocalVar_ErrorTemp = null;
 
@@ -44,14 +44,14 @@ namespace DALBENIA
             HOperatorSet.GenEmptyObj(out ho_ConnectedRegions);
             HOperatorSet.GenEmptyObj(out ho_SelectedRegions);
             HOperatorSet.GenEmptyObj(out ho_RegionBorder);
-            HOperatorSet.GenEmptyObj(out ho_Rectangle);
-            HOperatorSet.GenEmptyObj(out ho_RectangleErosion);
+            HOperatorSet.GenEmptyObj(out ho_LineLeft);
+            HOperatorSet.GenEmptyObj(out ho_LineRight);
             HOperatorSet.GenEmptyObj(out ho_RectangleTop);
             HOperatorSet.GenEmptyObj(out ho_RectangleBottom);
             HOperatorSet.GenEmptyObj(out ho_IntersectionTop);
             HOperatorSet.GenEmptyObj(out ho_IntersectionBottom);
-            HOperatorSet.GenEmptyObj(out ho_imgHomMat2D);
-            HOperatorSet.GenEmptyObj(out ho_ImageMirror);
+            HOperatorSet.GenEmptyObj(out ho_ImageRotate);
+            HOperatorSet.GenEmptyObj(out ho_RegionRotated);
             HOperatorSet.GenEmptyObj(out ho_Regions1);
             HOperatorSet.GenEmptyObj(out ho_RegionFillUp1);
             HOperatorSet.GenEmptyObj(out ho_RegionOpening1);
@@ -63,7 +63,7 @@ namespace DALBENIA
             HOperatorSet.GenEmptyObj(out ho_SelectedRegions3);
             HOperatorSet.GenEmptyObj(out ho_RegionClosing3);
             HOperatorSet.GenEmptyObj(out ho_ImageZoom);
-            HOperatorSet.GenEmptyObj(out ho_MptiRegion);
+            HOperatorSet.GenEmptyObj(out ho_ZoomedROI);
             HOperatorSet.GenEmptyObj(out ho_CalibROI);
             try
             {
@@ -97,53 +97,50 @@ namespace DALBENIA
                     // The outer boundary is used so the vertical lines meet thin edge curves
                     // rather than a filled area.
                     HOperatorSet.Boundary(ho_SelectedRegions, out ho_RegionBorder, "outer");
-                    HOperatorSet.AreaCenter(ho_RegionBorder, out hv_D1, out hv_L1, out hv_LPhi1);
-                    ho_Rectangle.Dispose();
-                    // AreaCenter returns area, row and column in that order, so hv_LPhi1 holds the
-                    // border's centre column. These two vertical lines run over rows 0 to 1500,
-                    // 200 columns to the left and right of that centre.
-                    HOperatorSet.GenRegionLine(out ho_Rectangle, 0, hv_LPhi1 - 200, 1500, hv_LPhi1 - 200);
+                    HOperatorSet.AreaCenter(ho_RegionBorder, out hv_D1, out hv_L1, out hv_BorderCol);
+                    ho_LineLeft.Dispose();
+                    // These two vertical lines run over rows 0 to 1500, 200 columns to the left and
+                    // right of the border's centre column.
+                    HOperatorSet.GenRegionLine(out ho_LineLeft, 0, hv_BorderCol - 200, 1500, hv_BorderCol - 200);
                     //上边直线
-                    ho_RectangleErosion.Dispose();
-                    HOperatorSet.GenRegionLine(out ho_RectangleErosion, 0, hv_LPhi1 + 200, 1500, hv_LPhi1 + 200);
+                    ho_LineRight.Dispose();
+                    HOperatorSet.GenRegionLine(out ho_LineRight, 0, hv_BorderCol + 200, 1500, hv_BorderCol + 200);
                     //下边直线
                     ho_RectangleTop.Dispose();
-                    HOperatorSet.Intersection(ho_Rectangle, ho_RegionBorder, out ho_RectangleTop);
+                    HOperatorSet.Intersection(ho_LineLeft, ho_RegionBorder, out ho_RectangleTop);
                     ho_RectangleBottom.Dispose();
-                    HOperatorSet.Intersection(ho_RectangleErosion, ho_RegionBorder, out ho_RectangleBottom);
+                    HOperatorSet.Intersection(ho_LineRight, ho_RegionBorder, out ho_RectangleBottom);
                     ho_IntersectionTop.Dispose();
                     // Each line usually crosses the border twice, and Connection splits those
                     // crossings into separate pieces.
                     HOperatorSet.Connection(ho_RectangleTop, out ho_IntersectionTop);
                     ho_IntersectionBottom.Dispose();
                     HOperatorSet.Connection(ho_RectangleBottom, out ho_IntersectionBottom);
-                    HOperatorSet.AreaCenter(ho_IntersectionTop, out hv_Row1_Mirror, out hv_Column1_Mirror,
+                    HOperatorSet.AreaCenter(ho_IntersectionTop, out hv_Area1, out hv_Row1,
                         out hv_D1);
-                    HOperatorSet.AreaCenter(ho_IntersectionBottom, out hv_Row2_Mirror, out hv_Column2_Mirror,
+                    HOperatorSet.AreaCenter(ho_IntersectionBottom, out hv_Area2, out hv_Row2,
                         out hv_D2);
-                    // The outputs were again taken as area, row and column, so Column1_Mirror and
-                    // D1 hold the row and column of the first crossing piece. The angle is
-                    // measured between the first piece on the left line and the first piece on the
-                    // right line. TupleSelect(0) raises a HalconException if a line never meets
-                    // the border, and that exception reaches the logging catch below.
-                    HOperatorSet.LineOrientation(hv_Column1_Mirror.TupleSelect(0), hv_D1.TupleSelect(
-                        0), hv_Column2_Mirror.TupleSelect(0), hv_D2.TupleSelect(0), out hv_Phi2);
+                    // hv_Row1 and hv_D1 hold the row and column of the first crossing piece. The
+                    // angle is measured between the first piece on the left line and the first
+                    // piece on the right line. TupleSelect(0) raises a HalconException if a line
+                    // never meets the border, and that exception reaches the logging catch below.
+                    HOperatorSet.LineOrientation(hv_Row1.TupleSelect(0), hv_D1.TupleSelect(
+                        0), hv_Row2.TupleSelect(0), hv_D2.TupleSelect(0), out hv_Phi2);
                     // The image is rotated by the negated angle, converted to degrees, so the
                     // measured edge ends up level.
                     hv_Phi = 0 - hv_Phi2;
-                    ho_imgHomMat2D.Dispose();
-                    HOperatorSet.RotateImage(ExpGetGlobalVar_glo_Image(), out ho_imgHomMat2D, hv_Phi.TupleDeg()
+                    ho_ImageRotate.Dispose();
+                    HOperatorSet.RotateImage(ExpGetGlobalVar_glo_Image(), out ho_ImageRotate, hv_Phi.TupleDeg()
                     , "constant");
-                    hv_Phi.TupleDeg();
-                    ho_ImageMirror.Dispose();
+                    ho_RegionRotated.Dispose();
                     // The thresholding is repeated on the rotated image because the first region
                     // was found before rotation.
-                    HOperatorSet.Threshold(ho_imgHomMat2D, out ho_ImageMirror,
+                    HOperatorSet.Threshold(ho_ImageRotate, out ho_RegionRotated,
                         ExpGetGlobalVar_alg_Correct_Thr(), ExpGetGlobalVar_alg_Location_Thr());
                     ho_Regions1.Dispose();
                     // The 1 x 20 opening drops parts shorter than 20 rows. The 20 x 1 opening
                     // after the fill-up drops parts narrower than 20 columns.
-                    HOperatorSet.OpeningRectangle1(ho_ImageMirror, out ho_Regions1, 1, 20);
+                    HOperatorSet.OpeningRectangle1(ho_RegionRotated, out ho_Regions1, 1, 20);
                     ho_RegionFillUp1.Dispose();
                     HOperatorSet.FillUp(ho_Regions1, out ho_RegionFillUp1);
                     ho_RegionOpening1.Dispose();
@@ -168,7 +165,7 @@ namespace DALBENIA
                     // The final 50 x 50 closing smooths the outline so the fitted rectangle
                     // follows the whole wafer.
                     HOperatorSet.ClosingRectangle1(ho_SelectedRegions3, out ho_RegionClosing3, 50, 50);
-                    HOperatorSet.GetImageSize(ho_imgHomMat2D, out hv_Width, out hv_Height);
+                    HOperatorSet.GetImageSize(ho_ImageRotate, out hv_Width, out hv_Height);
                     HOperatorSet.SmallestRectangle2(ho_RegionClosing3, out hv_TempRow, out hv_TempCol,
                         out hv_Phi, out hv_L1, out hv_D1);
                     // SmallestRectangle2 returns Length1 ≥ Length2, so the ratio is chosen by
@@ -178,24 +175,24 @@ namespace DALBENIA
                     // and 300 give 2.0 at phi 2° and 0.5 at phi 89°.
                     if ((int)(new HTuple(((hv_Phi.TupleAbs()).TupleDeg()).TupleLess(85))) != 0)
                     {
-                        hv_PhiAbs = hv_L1 / hv_D1;
+                        hv_ZoomFactor = hv_L1 / hv_D1;
                     }
                     else
                     {
-                        hv_PhiAbs = hv_D1 / hv_L1;
+                        hv_ZoomFactor = hv_D1 / hv_L1;
                     }
                     ho_ImageZoom.Dispose();
                     // Only the height is scaled (width factor 1), which brings the wafer's side
                     // ratio to the rectangle's Length1/Length2.
-                    HOperatorSet.ZoomImageFactor(ho_imgHomMat2D, out ho_ImageZoom, 1, hv_PhiAbs,
+                    HOperatorSet.ZoomImageFactor(ho_ImageRotate, out ho_ImageZoom, 1, hv_ZoomFactor,
                         "constant");
-                    ho_MptiRegion.Dispose();
+                    ho_ZoomedROI.Dispose();
                     // The calibration ROI gets the same vertical factor so it stays over the same
                     // content in the zoomed image.
-                    HOperatorSet.ZoomRegion(ho_CalibROI, out ho_MptiRegion, 1, hv_PhiAbs);
+                    HOperatorSet.ZoomRegion(ho_CalibROI, out ho_ZoomedROI, 1, hv_ZoomFactor);
 
                     ho_ImageReduced.Dispose();
-                    HOperatorSet.ReduceDomain(ho_ImageZoom, ho_MptiRegion, out ho_ImageReduced);
+                    HOperatorSet.ReduceDomain(ho_ImageZoom, ho_ZoomedROI, out ho_ImageReduced);
                     // GetImageSize gives the full image size, not the reduced domain. The crop
                     // therefore keeps the whole zoomed frame, and only the domain restricts later
                     // steps.
@@ -223,14 +220,14 @@ namespace DALBENIA
                 ho_ConnectedRegions.Dispose();
                 ho_SelectedRegions.Dispose();
                 ho_RegionBorder.Dispose();
-                ho_Rectangle.Dispose();
-                ho_RectangleErosion.Dispose();
+                ho_LineLeft.Dispose();
+                ho_LineRight.Dispose();
                 ho_RectangleTop.Dispose();
                 ho_RectangleBottom.Dispose();
                 ho_IntersectionTop.Dispose();
                 ho_IntersectionBottom.Dispose();
-                ho_imgHomMat2D.Dispose();
-                ho_ImageMirror.Dispose();
+                ho_ImageRotate.Dispose();
+                ho_RegionRotated.Dispose();
                 ho_Regions1.Dispose();
                 ho_RegionFillUp1.Dispose();
                 ho_RegionOpening1.Dispose();
@@ -242,7 +239,7 @@ namespace DALBENIA
                 ho_SelectedRegions3.Dispose();
                 ho_RegionClosing3.Dispose();
                 ho_ImageZoom.Dispose();
-                ho_MptiRegion.Dispose();
+                ho_ZoomedROI.Dispose();
                 ho_CalibROI.Dispose();
             }
             catch (HalconException HDevExpDefaultException)
@@ -255,14 +252,14 @@ namespace DALBENIA
                 ho_ConnectedRegions.Dispose();
                 ho_SelectedRegions.Dispose();
                 ho_RegionBorder.Dispose();
-                ho_Rectangle.Dispose();
-                ho_RectangleErosion.Dispose();
+                ho_LineLeft.Dispose();
+                ho_LineRight.Dispose();
                 ho_RectangleTop.Dispose();
                 ho_RectangleBottom.Dispose();
                 ho_IntersectionTop.Dispose();
                 ho_IntersectionBottom.Dispose();
-                ho_imgHomMat2D.Dispose();
-                ho_ImageMirror.Dispose();
+                ho_ImageRotate.Dispose();
+                ho_RegionRotated.Dispose();
                 ho_Regions1.Dispose();
                 ho_RegionFillUp1.Dispose();
                 ho_RegionOpening1.Dispose();
@@ -274,7 +271,7 @@ namespace DALBENIA
                 ho_SelectedRegions3.Dispose();
                 ho_RegionClosing3.Dispose();
                 ho_ImageZoom.Dispose();
-                ho_MptiRegion.Dispose();
+                ho_ZoomedROI.Dispose();
                 ho_CalibROI.Dispose();
                 throw HDevExpDefaultException;
             }

@@ -29,11 +29,11 @@ namespace DALBENIA
 
             // Local control variables 
 
-            HTuple hv_x11;
-            HTuple hv_row11;
-            HTuple hv_column12;
-            HTuple hv_column21;
-            HTuple hv_phi;
+            HTuple hv_Row;
+            HTuple hv_Column;
+            HTuple hv_Phi;
+            HTuple hv_Length1;
+            HTuple hv_Length2;
             HTuple hv_feats;
 
             // Empty objects are created so that the Dispose calls in both exit paths are valid
@@ -55,12 +55,12 @@ namespace DALBENIA
 
                 // A rotated rectangle is fitted to the wafer region, so the measurement follows
                 // the wafer's tilt rather than an axis-aligned box.
-                HOperatorSet.SmallestRectangle2(ExpGetGlobalVar_glo_SolarRegion(), out hv_x11, out hv_row11,
-                    out hv_column12, out hv_column21, out hv_phi);
+                HOperatorSet.SmallestRectangle2(ExpGetGlobalVar_glo_SolarRegion(), out hv_Row, out hv_Column,
+                    out hv_Phi, out hv_Length1, out hv_Length2);
                 // Each HObject is disposed before its out parameter is reassigned, so that the
                 // previous HALCON object is released rather than leaked.
                 ho_blackArea.Dispose();
-                HOperatorSet.GenRectangle2(out ho_blackArea, hv_x11, hv_row11, hv_column12, hv_column21, hv_phi);
+                HOperatorSet.GenRectangle2(out ho_blackArea, hv_Row, hv_Column, hv_Phi, hv_Length1, hv_Length2);
 
                 ho_blackArea_erosion.Dispose();
                 // The 200-pixel circular erosion pulls the measurement well inside the fitted
@@ -72,7 +72,7 @@ namespace DALBENIA
                 // A wafer is flagged as double only when a threshold is configured (nonzero) and
                 // the mean gray level is below it. A threshold of 0 switches the check off, so the
                 // result stays 1.
-                if ((int)((new HTuple(ExpGetGlobalVar_alg_DoubleSolor_GrayMean().TupleNotEqual(new HTuple(0)))).TupleAnd(new HTuple(hv_feats.TupleLess(
+                if ((int)((new HTuple(ExpGetGlobalVar_alg_DoubleSolor_GrayMean().TupleNotEqual(0))).TupleAnd(new HTuple(hv_feats.TupleLess(
                     ExpGetGlobalVar_alg_DoubleSolor_GrayMean())))) != 0)
                 {
                     // The failing region and its per-check flags are published only on failure. On
@@ -121,14 +121,14 @@ namespace DALBENIA
             HObject ho_blackArea1;
             HObject ho_blackArea1_erosion;
             HObject ho_blackArea1_RI;
-            HObject ho_BlackUnion, ho_ImageEmphasize, ho_ImageSobelAmp;
-            HObject ho_AmpImageQuan, ho_ImageScaled, ho_ImageMeanAmpImage;
+            HObject ho_ImageEmphasize, ho_ImageSobelAmp, ho_ImageByte;
+            HObject ho_ImageScaled, ho_ImageMean, ho_RegionDark;
             HObject ho_blackAreaLinvert, ho_blackAreaLinvert_Connect;
             HObject ho_SelectedRegions2;
 
             // Local control variables 
 
-            HTuple hv_isWarnOK = new HTuple();
+            HTuple hv_Direction = new HTuple();
             HTuple hv_area1_r;
             HTuple hv_area1_c;
             HTuple hv_area1;
@@ -139,12 +139,12 @@ namespace DALBENIA
             HOperatorSet.GenEmptyObj(out ho_blackArea1);
             HOperatorSet.GenEmptyObj(out ho_blackArea1_erosion);
             HOperatorSet.GenEmptyObj(out ho_blackArea1_RI);
-            HOperatorSet.GenEmptyObj(out ho_BlackUnion);
             HOperatorSet.GenEmptyObj(out ho_ImageEmphasize);
             HOperatorSet.GenEmptyObj(out ho_ImageSobelAmp);
-            HOperatorSet.GenEmptyObj(out ho_AmpImageQuan);
+            HOperatorSet.GenEmptyObj(out ho_ImageByte);
             HOperatorSet.GenEmptyObj(out ho_ImageScaled);
-            HOperatorSet.GenEmptyObj(out ho_ImageMeanAmpImage);
+            HOperatorSet.GenEmptyObj(out ho_ImageMean);
+            HOperatorSet.GenEmptyObj(out ho_RegionDark);
             HOperatorSet.GenEmptyObj(out ho_blackAreaLinvert);
             HOperatorSet.GenEmptyObj(out ho_blackAreaLinvert_Connect);
             HOperatorSet.GenEmptyObj(out ho_SelectedRegions2);
@@ -173,32 +173,32 @@ namespace DALBENIA
                     HOperatorSet.ClearWindow(HDevWindowStack.GetActive());
                 if (HDevWindowStack.IsOpen())
                     HOperatorSet.DispObj(ho_blackArea1_RI, HDevWindowStack.GetActive());
-                ho_BlackUnion.Dispose();
-                // Emphasize strengthens line marks, but the source comment notes it also picks up
-                // interference from the reference. The 5x5 mask and factor 2 set how strong that
-                // effect is.
-                HOperatorSet.Emphasize(ho_blackArea1_RI, out ho_BlackUnion, 5, 5, 2);//线痕优化,增强检测线痕易受基准影响产生干扰
                 ho_ImageEmphasize.Dispose();
-                HOperatorSet.SobelAmp(ho_BlackUnion, out ho_ImageEmphasize, "sum_sqrt", 3);
+                // Emphasize strengthens line marks, but the comment on the call notes it also picks
+                // up interference from the reference. The 5x5 mask and factor 2 set how strong that
+                // effect is.
+                HOperatorSet.Emphasize(ho_blackArea1_RI, out ho_ImageEmphasize, 5, 5, 2);//线痕优化,增强检测线痕易受基准影响产生干扰
                 ho_ImageSobelAmp.Dispose();
-                HOperatorSet.ConvertImageType(ho_ImageEmphasize, out ho_ImageSobelAmp, "byte");
-                ho_AmpImageQuan.Dispose();
+                HOperatorSet.SobelAmp(ho_ImageEmphasize, out ho_ImageSobelAmp, "sum_sqrt", 3);
+                ho_ImageByte.Dispose();
+                HOperatorSet.ConvertImageType(ho_ImageSobelAmp, out ho_ImageByte, "byte");
+                ho_ImageScaled.Dispose();
                 // Sobel amplitudes are clipped to byte range and then multiplied by 10, so the
                 // result saturates at 255. For example, an amplitude of 30 becomes 255, while an
                 // amplitude of 12 becomes 120.
-                HOperatorSet.ScaleImage(ho_ImageSobelAmp, out ho_AmpImageQuan, 10, 0);
-                ho_ImageScaled.Dispose();
-                HOperatorSet.MeanImage(ho_AmpImageQuan, out ho_ImageScaled, 3, 3);
-                ho_ImageMeanAmpImage.Dispose();
+                HOperatorSet.ScaleImage(ho_ImageByte, out ho_ImageScaled, 10, 0);
+                ho_ImageMean.Dispose();
+                HOperatorSet.MeanImage(ho_ImageScaled, out ho_ImageMean, 3, 3);
+                ho_RegionDark.Dispose();
                 // The dark threshold with a 5x1 window takes pixels that fall below the local mean
                 // by the larger of 10 gray levels or 0.2 times the local deviation. The tall,
                 // narrow window follows one image axis.
-                HOperatorSet.VarThreshold(ho_ImageScaled, out ho_ImageMeanAmpImage, 5, 1, 0.2, 10, "dark");
+                HOperatorSet.VarThreshold(ho_ImageMean, out ho_RegionDark, 5, 1, 0.2, 10, "dark");
                 //*交集计算
                 ho_blackAreaLinvert.Dispose();
                 // Only the dark responses inside the eroded rectangle are counted. The thresholded
                 // image itself spans the whole unreduced rectangle.
-                HOperatorSet.Intersection(ho_ImageMeanAmpImage, ho_blackArea1_erosion, out ho_blackAreaLinvert);
+                HOperatorSet.Intersection(ho_RegionDark, ho_blackArea1_erosion, out ho_blackAreaLinvert);
                 ho_blackAreaLinvert_Connect.Dispose();
                 HOperatorSet.Connection(ho_blackAreaLinvert, out ho_blackAreaLinvert_Connect);
                 ho_SelectedRegions2.Dispose();
@@ -211,14 +211,14 @@ namespace DALBENIA
                 // check, so it is still written when line-mark checking is turned off.
                 if ((int)(new HTuple(hv_Number.TupleGreater(3))) != 0)
                 {
-                    hv_isWarnOK = 1;
-                    ExpSetGlobalVar_alg_LineIvert_Direction(hv_isWarnOK);
+                    hv_Direction = 1;
+                    ExpSetGlobalVar_alg_LineIvert_Direction(hv_Direction);
                     AT_AddExecDataValue("p_blackArea_linvert", "线痕长度", "LineLength", "水平", "方向");
                 }
                 else
                 {
-                    hv_isWarnOK = 0;
-                    ExpSetGlobalVar_alg_LineIvert_Direction(hv_isWarnOK);
+                    hv_Direction = 0;
+                    ExpSetGlobalVar_alg_LineIvert_Direction(hv_Direction);
                     AT_AddExecDataValue("p_blackArea_linvert", "线痕长度", "LineLength", "竖直", "方向");
                 }
                 // When the enable value is zero or negative, the check is reported as passed. The
@@ -230,12 +230,12 @@ namespace DALBENIA
                     ho_blackArea1.Dispose();
                     ho_blackArea1_erosion.Dispose();
                     ho_blackArea1_RI.Dispose();
-                    ho_BlackUnion.Dispose();
                     ho_ImageEmphasize.Dispose();
                     ho_ImageSobelAmp.Dispose();
-                    ho_AmpImageQuan.Dispose();
+                    ho_ImageByte.Dispose();
                     ho_ImageScaled.Dispose();
-                    ho_ImageMeanAmpImage.Dispose();
+                    ho_ImageMean.Dispose();
+                    ho_RegionDark.Dispose();
                     ho_blackAreaLinvert.Dispose();
                     ho_blackAreaLinvert_Connect.Dispose();
                     ho_SelectedRegions2.Dispose();
@@ -250,7 +250,7 @@ namespace DALBENIA
                     if ((int)(new HTuple(hv_Number.TupleGreater(3))) != 0)
                     {
                         AT_AddExecResultBool("p_blackArea_linvert", "结果是否满足BOOL", 0, "线痕检测");
-                        AT_AddExecRegion(ho_ImageMeanAmpImage, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
+                        AT_AddExecRegion(ho_RegionDark, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
                             "倾斜型个数", 0, "Region1");
                         AT_AddExecRegion(ho_SelectedRegions2, "p_blackArea_linvert", "Channel_1", "灰度均值检测区域",
                             "倾斜型", 0, "Region1");
@@ -258,7 +258,7 @@ namespace DALBENIA
                     else if ((int)(new HTuple(hv_Number.TupleLessEqual(3))) != 0)
                     {
                         AT_AddExecResultBool("p_blackArea_linvert", "结果是否满足BOOL", 1, "线痕检测");
-                        AT_AddExecRegion(ho_ImageMeanAmpImage, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
+                        AT_AddExecRegion(ho_RegionDark, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
                             "倾斜型个数", 0, "Region1");
                         AT_AddExecRegion(ho_SelectedRegions2, "p_blackArea_linvert", "Channel_1", "灰度均值检测区域",
                             "倾斜型", 0, "Region1");
@@ -267,7 +267,7 @@ namespace DALBENIA
                 else if ((int)(new HTuple(hv_Number.TupleLessEqual(3))) != 0)
                 {
                     AT_AddExecResultBool("p_blackArea_linvert", "结果是否满足BOOL", 0, "线痕检测");
-                    AT_AddExecRegion(ho_ImageMeanAmpImage, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
+                    AT_AddExecRegion(ho_RegionDark, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
                         "倾斜型个数", 0, "Region1");
                     AT_AddExecRegion(ho_SelectedRegions2, "p_blackArea_linvert", "Channel_1", "灰度均值检测区域",
                         "倾斜型", 0, "Region1");
@@ -275,7 +275,7 @@ namespace DALBENIA
                 else if ((int)(new HTuple(hv_Number.TupleGreater(3))) != 0)
                 {
                     AT_AddExecResultBool("p_blackArea_linvert", "结果是否满足BOOL", 1, "线痕检测");
-                    AT_AddExecRegion(ho_ImageMeanAmpImage, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
+                    AT_AddExecRegion(ho_RegionDark, "p_blackArea_linvert", "Channel_2", "线痕检测区域",
                         "倾斜型个数", 0, "Region1");
                     AT_AddExecRegion(ho_SelectedRegions2, "p_blackArea_linvert", "Channel_1", "灰度均值检测区域",
                         "倾斜型", 0, "Region1");
@@ -284,12 +284,12 @@ namespace DALBENIA
                 ho_blackArea1.Dispose();
                 ho_blackArea1_erosion.Dispose();
                 ho_blackArea1_RI.Dispose();
-                ho_BlackUnion.Dispose();
                 ho_ImageEmphasize.Dispose();
                 ho_ImageSobelAmp.Dispose();
-                ho_AmpImageQuan.Dispose();
+                ho_ImageByte.Dispose();
                 ho_ImageScaled.Dispose();
-                ho_ImageMeanAmpImage.Dispose();
+                ho_ImageMean.Dispose();
+                ho_RegionDark.Dispose();
                 ho_blackAreaLinvert.Dispose();
                 ho_blackAreaLinvert_Connect.Dispose();
                 ho_SelectedRegions2.Dispose();
@@ -301,12 +301,12 @@ namespace DALBENIA
                 ho_blackArea1.Dispose();
                 ho_blackArea1_erosion.Dispose();
                 ho_blackArea1_RI.Dispose();
-                ho_BlackUnion.Dispose();
                 ho_ImageEmphasize.Dispose();
                 ho_ImageSobelAmp.Dispose();
-                ho_AmpImageQuan.Dispose();
+                ho_ImageByte.Dispose();
                 ho_ImageScaled.Dispose();
-                ho_ImageMeanAmpImage.Dispose();
+                ho_ImageMean.Dispose();
+                ho_RegionDark.Dispose();
                 ho_blackAreaLinvert.Dispose();
                 ho_blackAreaLinvert_Connect.Dispose();
                 ho_SelectedRegions2.Dispose();

@@ -482,7 +482,7 @@ namespace DALBENIA
                     HOperatorSet.IntersectionLines(hv_BottomRows.TupleSelect(0) - hv_RadiusCorrect, hv_BottomCols.TupleSelect(0), hv_Intersection3Row, hv_Intersection3Col, hv_LeftRows.TupleSelect(hv_LeftRows.TupleLength() - 1), hv_LeftCols.TupleSelect(hv_LeftCols.TupleLength() - 1) + hv_RadiusCorrect, hv_Cross2Row, hv_Cross2Col, out hv_IntersectionRow2, out hv_IntersectionCol2, out hv_IsOverlapping);
                     ho_CrossCornerBL.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_CrossCornerBL, hv_IntersectionRow2, hv_IntersectionCol2, 36, 0.785398);
-                    HOperatorSet.IntersectionLines(hv_BottomRows.TupleSelect(hv_BottomRows.TupleLength() - 1) - hv_RadiusCorrect, hv_BottomCols.TupleSelect(hv_BottomCols.TupleLength() - 1), hv_Intersection4Row, hv_Intersection4Col, hv_RightRows.TupleSelect(hv_RightRows.TupleLength() - 1), hv_RightCols.TupleSelect(hv_RightCols.TupleLength() - 1) - 0.5, hv_Cross4Row, hv_Cross4Col, out hv_IntersectionRow3, out hv_IntersectionCol3, out hv_IsOverlapping);
+                    HOperatorSet.IntersectionLines(hv_BottomRows.TupleSelect(hv_BottomRows.TupleLength() - 1) - hv_RadiusCorrect, hv_BottomCols.TupleSelect(hv_BottomCols.TupleLength() - 1), hv_Intersection4Row, hv_Intersection4Col, hv_RightRows.TupleSelect(hv_RightRows.TupleLength() - 1), hv_RightCols.TupleSelect(hv_RightCols.TupleLength() - 1) - hv_RadiusCorrect, hv_Cross4Row, hv_Cross4Col, out hv_IntersectionRow3, out hv_IntersectionCol3, out hv_IsOverlapping);
                     ho_CrossCornerBR.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_CrossCornerBR, hv_IntersectionRow3, hv_IntersectionCol3, 36, 0.785398);
                     ho_CrossBottom.Dispose();

@@ -20,9 +20,9 @@ namespace DALBENIA
         {
 
             // Local iconic variables 
-            HObject ho_SmallMin = null, ho_Threshold = null, ho_FillUp = null;
-            HObject ho_ObjectClosing = null, ho_RegionOpening = null;
-            HObject ho_ConnectedRegions = null, ho_SelectedRegions = null;
+            HObject ho_Region = null, ho_RegionFillUp = null, ho_RegionOpening = null;
+            HObject ho_RegionOpening2 = null, ho_ConnectedRegions = null;
+            HObject ho_SelectedRegions = null, ho_RegionClosing1 = null;
             HObject ho_RegionClosing = null;
             HObject ho_RegionClosingX = null;
             HObject ho_RegionErosion = null, ho_RegionDifference = null;
@@ -30,17 +30,17 @@ namespace DALBENIA
             HObject ho_RegionDilation = null;
 
             // Local control variables 
-            HTuple hv_Number = new HTuple(), hv_Column = new HTuple();
-            HTuple hv_Diameter = new HTuple(), hv_Exception = null;
+            HTuple hv_Area = new HTuple(), hv_Row = new HTuple();
+            HTuple hv_Column = new HTuple(), hv_Exception = null;
 
             //** halcon变量初始化
-            HOperatorSet.GenEmptyObj(out ho_SmallMin);
-            HOperatorSet.GenEmptyObj(out ho_Threshold);
-            HOperatorSet.GenEmptyObj(out ho_FillUp);
-            HOperatorSet.GenEmptyObj(out ho_ObjectClosing);
+            HOperatorSet.GenEmptyObj(out ho_Region);
+            HOperatorSet.GenEmptyObj(out ho_RegionFillUp);
             HOperatorSet.GenEmptyObj(out ho_RegionOpening);
+            HOperatorSet.GenEmptyObj(out ho_RegionOpening2);
             HOperatorSet.GenEmptyObj(out ho_ConnectedRegions);
             HOperatorSet.GenEmptyObj(out ho_SelectedRegions);
+            HOperatorSet.GenEmptyObj(out ho_RegionClosing1);
             HOperatorSet.GenEmptyObj(out ho_RegionClosing);
             HOperatorSet.GenEmptyObj(out ho_RegionClosingX);
             HOperatorSet.GenEmptyObj(out ho_RegionErosion);
@@ -60,13 +60,13 @@ namespace DALBENIA
                     if ((int)(new HTuple(ExpGetGlobalVar_alg_EnableBrokenNewBig().TupleLessEqual(0))) != 0)
                     {
 
-                        ho_SmallMin.Dispose();
-                        ho_Threshold.Dispose();
-                        ho_FillUp.Dispose();
-                        ho_ObjectClosing.Dispose();
+                        ho_Region.Dispose();
+                        ho_RegionFillUp.Dispose();
                         ho_RegionOpening.Dispose();
+                        ho_RegionOpening2.Dispose();
                         ho_ConnectedRegions.Dispose();
                         ho_SelectedRegions.Dispose();
+                        ho_RegionClosing1.Dispose();
                         ho_RegionClosing.Dispose();
                         ho_RegionClosingX.Dispose();
                         ho_RegionErosion.Dispose();
@@ -77,47 +77,47 @@ namespace DALBENIA
 
                         return;
                     }
-                    ho_SmallMin.Dispose();
+                    ho_Region.Dispose();
                     // Gray values from 15 up to the location threshold mark the wafer. Each later
                     // step disposes its output object before reuse, because HALCON objects hold
                     // native memory.
-                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_Image(), out ho_SmallMin, 15, ExpGetGlobalVar_alg_Location_Thr());
+                    HOperatorSet.Threshold(ExpGetGlobalVar_glo_Image(), out ho_Region, 15, ExpGetGlobalVar_alg_Location_Thr());
 
-                    ho_Threshold.Dispose();
-                    HOperatorSet.FillUp(ho_SmallMin, out ho_Threshold);
-
-                    ho_FillUp.Dispose();
-                    // A 1x20 opening followed by a 20x1 opening removes thin spurs narrower than
-                    // 20 pixels in either direction before the largest part is picked.
-                    HOperatorSet.OpeningRectangle1(ho_Threshold, out ho_FillUp, 1, 20);
-                    ho_ObjectClosing.Dispose();
-                    HOperatorSet.OpeningRectangle1(ho_FillUp, out ho_ObjectClosing, 20, 1);
+                    ho_RegionFillUp.Dispose();
+                    HOperatorSet.FillUp(ho_Region, out ho_RegionFillUp);
 
                     ho_RegionOpening.Dispose();
-                    HOperatorSet.Connection(ho_ObjectClosing, out ho_RegionOpening);
+                    // A 1x20 opening followed by a 20x1 opening removes thin spurs narrower than
+                    // 20 pixels in either direction before the largest part is picked.
+                    HOperatorSet.OpeningRectangle1(ho_RegionFillUp, out ho_RegionOpening, 1, 20);
+                    ho_RegionOpening2.Dispose();
+                    HOperatorSet.OpeningRectangle1(ho_RegionOpening, out ho_RegionOpening2, 20, 1);
 
                     ho_ConnectedRegions.Dispose();
+                    HOperatorSet.Connection(ho_RegionOpening2, out ho_ConnectedRegions);
+
+                    ho_SelectedRegions.Dispose();
                     // Keeps only the largest connected piece, which is taken to be the wafer body.
                     // With no foreground there is nothing to keep, so the empty result passes
                     // through to the end.
-                    HOperatorSet.SelectShapeStd(ho_RegionOpening, out ho_ConnectedRegions, "max_area", 70);
+                    HOperatorSet.SelectShapeStd(ho_ConnectedRegions, out ho_SelectedRegions, "max_area", 70);
 
-                    ho_SelectedRegions.Dispose();
+                    ho_RegionClosing1.Dispose();
                     // The close and then open with a vertical 1x20 element smooth the chosen
                     // outline, which can split it again. The largest piece is therefore selected a
                     // second time.
-                    HOperatorSet.ClosingRectangle1(ho_ConnectedRegions, out ho_SelectedRegions, 1, 20);
-                    ho_FillUp.Dispose();
-                    HOperatorSet.OpeningRectangle1(ho_SelectedRegions, out ho_FillUp, 1, 20);
+                    HOperatorSet.ClosingRectangle1(ho_SelectedRegions, out ho_RegionClosing1, 1, 20);
                     ho_RegionOpening.Dispose();
-                    HOperatorSet.Connection(ho_FillUp, out ho_RegionOpening);
+                    HOperatorSet.OpeningRectangle1(ho_RegionClosing1, out ho_RegionOpening, 1, 20);
                     ho_ConnectedRegions.Dispose();
-                    HOperatorSet.SelectShapeStd(ho_RegionOpening, out ho_ConnectedRegions, "max_area", 70);
+                    HOperatorSet.Connection(ho_RegionOpening, out ho_ConnectedRegions);
+                    ho_SelectedRegions.Dispose();
+                    HOperatorSet.SelectShapeStd(ho_ConnectedRegions, out ho_SelectedRegions, "max_area", 70);
 
                     ho_RegionClosing.Dispose();
                     // Closing with 240x1 and then 1x240 bridges gaps up to 240 pixels along each
                     // axis. This builds a filled hull that covers breaks and holes in the wafer.
-                    HOperatorSet.ClosingRectangle1(ho_ConnectedRegions, out ho_RegionClosing, 240,
+                    HOperatorSet.ClosingRectangle1(ho_SelectedRegions, out ho_RegionClosing, 240,
                         1);
 
                     ho_RegionClosingX.Dispose();
@@ -130,7 +130,7 @@ namespace DALBENIA
                     ho_RegionDifference.Dispose();
                     // Subtracting the wafer from its hull leaves only the areas the closings
                     // filled in, which are the candidate missing pieces.
-                    HOperatorSet.Difference(ho_RegionErosion, ho_ConnectedRegions, out ho_RegionDifference
+                    HOperatorSet.Difference(ho_RegionErosion, ho_SelectedRegions, out ho_RegionDifference
                         );
 
                     ho_ConnectedRegions1.Dispose();
@@ -142,11 +142,10 @@ namespace DALBENIA
                     HOperatorSet.SelectShape(ho_ConnectedRegions1, out ho_SelectedRegions1, ((new HTuple("max_area")).TupleConcat(
                         "max_length1")), "and", ((new HTuple(5)).TupleConcat(5)), ((new HTuple(999999)).TupleConcat(
                         999999)));
-                    // Only the count of regions returned in hv_Number is used here; the center
-                    // outputs are ignored.
-                    HOperatorSet.AreaCenter(ho_SelectedRegions1, out hv_Number, out hv_Column, out hv_Diameter);
+                    // Only the area is used here; the centre outputs are ignored.
+                    HOperatorSet.AreaCenter(ho_SelectedRegions1, out hv_Area, out hv_Row, out hv_Column);
 
-                    if ((int)(new HTuple(hv_Number.TupleGreater(0))) != 0)
+                    if ((int)(new HTuple(hv_Area.TupleGreater(0))) != 0)
                     {
                         ho_RegionDilation.Dispose();
                         // The regions are grown by a 15-pixel radius so the red marking sits
@@ -163,15 +162,6 @@ namespace DALBENIA
                     // fragments were found.
                     AT_AddExecRegion(ho_RegionErosion, "HTW_DiaoPian", "", "输出区域", "青色", 0, "Rect1");
 
-                    if (HDevWindowStack.IsOpen())
-                    {
-
-                    }
-                    if (HDevWindowStack.IsOpen())
-                    {
-
-                    }
-
                 }
                 catch (HalconException HDevExpDefaultException)
                 {
@@ -183,13 +173,13 @@ namespace DALBENIA
                     AT_ThrowHalconException("HTW_DiaoPian", hv_Exception);
 
                 }
-                ho_SmallMin.Dispose();
-                ho_Threshold.Dispose();
-                ho_FillUp.Dispose();
-                ho_ObjectClosing.Dispose();
+                ho_Region.Dispose();
+                ho_RegionFillUp.Dispose();
                 ho_RegionOpening.Dispose();
+                ho_RegionOpening2.Dispose();
                 ho_ConnectedRegions.Dispose();
                 ho_SelectedRegions.Dispose();
+                ho_RegionClosing1.Dispose();
                 ho_RegionClosing.Dispose();
                 ho_RegionClosingX.Dispose();
                 ho_RegionErosion.Dispose();
@@ -204,13 +194,13 @@ namespace DALBENIA
             {
                 // The outer handler releases every HALCON object before rethrowing, so no native
                 // memory leaks when the inner handler throws.
-                ho_SmallMin.Dispose();
-                ho_Threshold.Dispose();
-                ho_FillUp.Dispose();
-                ho_ObjectClosing.Dispose();
+                ho_Region.Dispose();
+                ho_RegionFillUp.Dispose();
                 ho_RegionOpening.Dispose();
+                ho_RegionOpening2.Dispose();
                 ho_ConnectedRegions.Dispose();
                 ho_SelectedRegions.Dispose();
+                ho_RegionClosing1.Dispose();
                 ho_RegionClosing.Dispose();
                 ho_RegionClosingX.Dispose();
                 ho_RegionErosion.Dispose();
