@@ -183,30 +183,28 @@ namespace DALBENIA
                     HOperatorSet.FitLineContourXld(ho_Line4, "tukey", -1, 0, 5, 2, out hv_RowBegin4, out hv_ColBegin4, out hv_RowEnd4, out hv_ColEnd4, out _, out _, out _);
 
                     //线段交点
-                    HOperatorSet.IntersectionLines(hv_RowBegin1, hv_ColBegin1, hv_RowEnd1, hv_ColEnd1, hv_RowBegin3, hv_ColBegin3, hv_RowEnd3, hv_ColEnd3, out HTuple xb1, out HTuple yb1, out _);
+                    HOperatorSet.IntersectionLines(hv_RowBegin1, hv_ColBegin1, hv_RowEnd1, hv_ColEnd1, hv_RowBegin3, hv_ColBegin3, hv_RowEnd3, hv_ColEnd3, out HTuple hv_Nr1, out HTuple hv_Nc1, out _);
                     ho_Cross.Dispose();
                     // The cross contours are only drawn and then replaced; they do not affect the
                     // result.
-                    HOperatorSet.GenCrossContourXld(out ho_Cross, xb1, yb1, 500, 0);
-                    HOperatorSet.IntersectionLines(hv_RowBegin1, hv_ColBegin1, hv_RowEnd1, hv_ColEnd1, hv_RowBegin4, hv_ColBegin4, hv_RowEnd4, hv_ColEnd4, out HTuple xb2, out HTuple yb2, out _);
+                    HOperatorSet.GenCrossContourXld(out ho_Cross, hv_Nr1, hv_Nc1, 500, 0);
+                    HOperatorSet.IntersectionLines(hv_RowBegin1, hv_ColBegin1, hv_RowEnd1, hv_ColEnd1, hv_RowBegin4, hv_ColBegin4, hv_RowEnd4, hv_ColEnd4, out HTuple hv_Nr2, out HTuple hv_Nc2, out _);
                     ho_Cross.Dispose();
-                    HOperatorSet.GenCrossContourXld(out ho_Cross, xb2, yb2, 500, 0);
-                    HOperatorSet.IntersectionLines(hv_RowBegin2, hv_ColBegin2, hv_RowEnd2, hv_ColEnd2, hv_RowBegin3, hv_ColBegin3, hv_RowEnd3, hv_ColEnd3, out HTuple xb3, out HTuple yb3, out _);
+                    HOperatorSet.GenCrossContourXld(out ho_Cross, hv_Nr2, hv_Nc2, 500, 0);
+                    HOperatorSet.IntersectionLines(hv_RowBegin2, hv_ColBegin2, hv_RowEnd2, hv_ColEnd2, hv_RowBegin3, hv_ColBegin3, hv_RowEnd3, hv_ColEnd3, out HTuple hv_Nr3, out HTuple hv_Nc3, out _);
                     ho_Cross.Dispose();
-                    HOperatorSet.GenCrossContourXld(out ho_Cross, xb3, yb3, 500, 0);
-                    HOperatorSet.IntersectionLines(hv_RowBegin2, hv_ColBegin2, hv_RowEnd2, hv_ColEnd2, hv_RowBegin4, hv_ColBegin4, hv_RowEnd4, hv_ColEnd4, out HTuple xb4, out HTuple yb4, out _);
+                    HOperatorSet.GenCrossContourXld(out ho_Cross, hv_Nr3, hv_Nc3, 500, 0);
+                    HOperatorSet.IntersectionLines(hv_RowBegin2, hv_ColBegin2, hv_RowEnd2, hv_ColEnd2, hv_RowBegin4, hv_ColBegin4, hv_RowEnd4, hv_ColEnd4, out HTuple hv_Nr4, out HTuple hv_Nc4, out _);
                     ho_Cross.Dispose();
-                    HOperatorSet.GenCrossContourXld(out ho_Cross, xb4, yb4, 500, 0);
+                    HOperatorSet.GenCrossContourXld(out ho_Cross, hv_Nr4, hv_Nc4, 500, 0);
 
-                    HTuple rows_Trans = new HTuple();
-                    // The IntersectionLines outputs are rows and columns despite the x/y names, so
-                    // rows_Rec holds rows and cols_Trans holds columns.
-                    HTuple rows_Rec = rows_Trans.TupleConcat(xb1).TupleConcat(xb2).TupleConcat(xb3).TupleConcat(xb4);
-                    HTuple cols_Trans = new HTuple();
-                    cols_Trans = cols_Trans.TupleConcat(yb1);
-                    cols_Trans = cols_Trans.TupleConcat(yb2);
-                    cols_Trans = cols_Trans.TupleConcat(yb3);
-                    cols_Trans = cols_Trans.TupleConcat(yb4);
+                    HTuple rows_Rec = new HTuple();
+                    rows_Rec = rows_Rec.TupleConcat(hv_Nr1).TupleConcat(hv_Nr2).TupleConcat(hv_Nr3).TupleConcat(hv_Nr4);
+                    HTuple cols_Rec = new HTuple();
+                    cols_Rec = cols_Rec.TupleConcat(hv_Nc1);
+                    cols_Rec = cols_Rec.TupleConcat(hv_Nc2);
+                    cols_Rec = cols_Rec.TupleConcat(hv_Nc3);
+                    cols_Rec = cols_Rec.TupleConcat(hv_Nc4);
                     HTuple rows_Rec_Crop = new HTuple();
                     // The target corners sit 2 px inside the square: rows 2,2,n-3,n-3 and columns
                     // 2,n-2,2,n-2. Example: newimgSize 223 gives rows 2,2,220,220 and columns
@@ -226,7 +224,7 @@ namespace DALBENIA
                     HOperatorSet.GenRectangle1(out ho_Rectangle2, 0, 0, hv_newimgSize, hv_newimgSize);
 
                     //变换矩阵
-                    HOperatorSet.HomVectorToProjHomMat2d(rows_Rec, cols_Trans, new HTuple(1).TupleConcat(1).TupleConcat(1).TupleConcat(1),
+                    HOperatorSet.HomVectorToProjHomMat2d(rows_Rec, cols_Rec, new HTuple(1).TupleConcat(1).TupleConcat(1).TupleConcat(1),
                         rows_Rec_Crop, cols_Rec_Crop, new HTuple(1).TupleConcat(1).TupleConcat(1).TupleConcat(1), -5822, out hv_HomMat2D4);
 
                     ho_ImageTrans.Dispose();
@@ -283,7 +281,7 @@ namespace DALBENIA
                 {
                     // HALCON errors are passed on to the caller, which records them; the objects
                     // are freed in finally.
-                    HDevExpDefaultException.ToHTuple(out HTuple hexModRes);
+                    HDevExpDefaultException.ToHTuple(out HTuple hv_Exception);
                     throw HDevExpDefaultException;
                 }
             }
@@ -350,7 +348,7 @@ namespace DALBENIA
 
             HTuple hv_Width, hv_Height, hv_MinTupleList, hv_Area, hv_Row, hv_Column;
             HTuple hv_Number, hv_index, hv_B, hv_C, hv_HomMat2D;
-            HTuple hv_x, hv_Lengthx, hv_Area1, hv_Index;
+            HTuple hv_x, hv_Area1, hv_Index;
             HTuple hv_RowBegin4x, hv_ColBegin4x, hv_RowEnd4x, hv_ColEnd4x;
             HTuple hv_RowBegin5x, hv_ColBegin5x, hv_RowEnd5x, hv_ColEnd5x;
             HTuple hv_RowBegin6x, hv_ColBegin6x, hv_RowEnd6x, hv_ColEnd6x;
@@ -606,7 +604,6 @@ namespace DALBENIA
                         {
                             ho_HalfRegion.Dispose();
                             HOperatorSet.SelectObj(ho_Halves, out ho_HalfRegion, hv_x);
-                            HOperatorSet.CountObj(ho_Halves, out hv_Lengthx);
                             ho_HalfReduced.Dispose();
                             HOperatorSet.ReduceDomain(ho_ImageFInal, ho_HalfRegion, out ho_HalfReduced);
                             ho_HalfImage.Dispose();
@@ -654,7 +651,7 @@ namespace DALBENIA
                 }
                 catch (HalconException HDevExpDefaultException)
                 {
-                    HDevExpDefaultException.ToHTuple(out HTuple hexModRes);
+                    HDevExpDefaultException.ToHTuple(out HTuple hv_Exception);
                     hv_IsOk = 0;
                 }
             }

@@ -20,7 +20,7 @@ namespace DALBENIA
 		#region 代码体
 		{
 			// Local iconic variables 
-			HObject ho_ZeroRegion, ho_ZP_EroRegion, ho_RegionDilation4_16;
+			HObject ho_ZeroImage, ho_ZP_EroRegion, ho_RegionErosion10;
 			HObject ho_RegionErosion30, ho_RegionDifference, ho_FirstRegionDifference;
 			HObject ho_ImageReduced5, ho_ImageScaled, ho_ImagePaint;
 			HObject ho_ContLineTopDilation, ho_ContLineBottomDilation;
@@ -59,9 +59,9 @@ namespace DALBENIA
 			HTuple hv_Height11 = new HTuple();
 			HTuple hv_Exception = null;
 			// Initialize local and output iconic variables 
-			HOperatorSet.GenEmptyObj(out ho_ZeroRegion);
+			HOperatorSet.GenEmptyObj(out ho_ZeroImage);
 			HOperatorSet.GenEmptyObj(out ho_ZP_EroRegion);
-			HOperatorSet.GenEmptyObj(out ho_RegionDilation4_16);
+			HOperatorSet.GenEmptyObj(out ho_RegionErosion10);
 			HOperatorSet.GenEmptyObj(out ho_RegionErosion30);
 			HOperatorSet.GenEmptyObj(out ho_RegionDifference);
 			HOperatorSet.GenEmptyObj(out ho_FirstRegionDifference);
@@ -136,9 +136,9 @@ namespace DALBENIA
 					{
 						AT_AddExecResultBool(m_ObjectGroup, "是否存在边缺", 1, "");
 
-						ho_ZeroRegion.Dispose();
+						ho_ZeroImage.Dispose();
 						ho_ZP_EroRegion.Dispose();
-						ho_RegionDilation4_16.Dispose();
+						ho_RegionErosion10.Dispose();
 						ho_RegionErosion30.Dispose();
 						ho_RegionDifference.Dispose();
 						ho_FirstRegionDifference.Dispose();
@@ -202,11 +202,11 @@ namespace DALBENIA
 					}
 
 					HOperatorSet.GetImageSize(ExpGetGlobalVar_glo_ImageCorrect(), out hv_Width, out hv_Height);
-					ho_ZeroRegion.Dispose();
+					ho_ZeroImage.Dispose();
 					// A blank canvas the size of the corrected image. The edge band is painted
 					// onto it, so pixels outside the band stay at the canvas value and never count
 					// as band content.
-					HOperatorSet.GenImageConst(out ho_ZeroRegion, "byte", hv_Width, hv_Height);
+					HOperatorSet.GenImageConst(out ho_ZeroImage, "byte", hv_Width, hv_Height);
 
 					//构建电池片1像素小的region
 					ho_ZP_EroRegion.Dispose();
@@ -216,10 +216,10 @@ namespace DALBENIA
 						1);
 
 					//算边缩小的亚硫面
-					ho_RegionDilation4_16.Dispose();
+					ho_RegionErosion10.Dispose();
 					// This and the next erosion set the inner limits of two bands measured from
 					// the 1 px eroded edge.
-					HOperatorSet.ErosionCircle(ExpGetGlobalVar_glo_SolarRegion(), out ho_RegionDilation4_16, 
+					HOperatorSet.ErosionCircle(ExpGetGlobalVar_glo_SolarRegion(), out ho_RegionErosion10, 
 						10);
 					ho_RegionErosion30.Dispose();
 					HOperatorSet.ErosionCircle(ExpGetGlobalVar_glo_SolarRegion(), out ho_RegionErosion30, 
@@ -228,7 +228,7 @@ namespace DALBENIA
 					ho_RegionDifference.Dispose();
 					// Band from 1 px to 10 px inside the cell outline, about 9 px wide. Every
 					// final chip candidate is clipped to this band.
-					HOperatorSet.Difference(ho_ZP_EroRegion, ho_RegionDilation4_16, out ho_RegionDifference);
+					HOperatorSet.Difference(ho_ZP_EroRegion, ho_RegionErosion10, out ho_RegionDifference);
 
 					ho_FirstRegionDifference.Dispose();
 					// Wider band, 1 px to 30 px in.
@@ -250,7 +250,7 @@ namespace DALBENIA
 					ho_ImagePaint.Dispose();
 					// Only the 1 to 10 px band carries image grey values. Everything else keeps
 					// the canvas value.
-					HOperatorSet.PaintGray(ho_ImageScaled, ho_ZeroRegion, out ho_ImagePaint);
+					HOperatorSet.PaintGray(ho_ImageScaled, ho_ZeroImage, out ho_ImagePaint);
 
 					//边检测
 					ho_ContLineTopDilation.Dispose();
@@ -283,7 +283,7 @@ namespace DALBENIA
 						out ho_ImageReduced6);
 
 					ho_ImageMean.Dispose();
-					// A 1 x 5 grey dilation gives each pixel the maximum over 5 rows. In the light
+					// A 1-row by 5-column grey dilation gives the maximum over 5 columns. In the light
 					// test that follows, a pixel passes only when its value is at least that
 					// maximum plus the threshold. The window includes the pixel itself, so a
 					// threshold above 0 selects nothing, and a negative one keeps pixels within
@@ -335,7 +335,7 @@ namespace DALBENIA
 
 					ho_ExceptRegionsLeftAndRight.Dispose();
 					HOperatorSet.GenEmptyObj(out ho_ExceptRegionsLeftAndRight);
-					for (hv_Index15 = 1; (int)hv_Index15 <= (int)(new HTuple(2)); hv_Index15 = (int)hv_Index15 + 1)
+					for (hv_Index15 = 1; (int)hv_Index15 <= 2; hv_Index15 = (int)hv_Index15 + 1)
 					{
 						ho_ObjectSelected20.Dispose();
 						HOperatorSet.SelectObj(ho_SortedRegions4, out ho_ObjectSelected20, hv_Index15);
@@ -446,7 +446,7 @@ namespace DALBENIA
 						5, 1);
 
 					ho_DynThreshold12.Dispose();
-					// The same light test as the top and bottom edges, over 5 columns, with its
+					// The same light test as the top and bottom edges, over 5 rows, with its
 					// own threshold.
 					HOperatorSet.DynThreshold(ho_ImageReduced10, ho_ImageMean5, out ho_DynThreshold12, 
 						ExpGetGlobalVar_alg_EdgeChiprRightLeft_Thr(), "light");
@@ -478,7 +478,7 @@ namespace DALBENIA
 
 					ho_ExceptRegionsLeftAndRight1.Dispose();
 					HOperatorSet.GenEmptyObj(out ho_ExceptRegionsLeftAndRight1);
-					for (hv_Index15 = 1; (int)hv_Index15 <= (int)(new HTuple(2)); hv_Index15 = (int)hv_Index15 + 1)
+					for (hv_Index15 = 1; (int)hv_Index15 <= 2; hv_Index15 = (int)hv_Index15 + 1)
 					{
 						ho_ObjectSelected23.Dispose();
 						HOperatorSet.SelectObj(ho_SortedRegions7, out ho_ObjectSelected23, hv_Index15);
@@ -564,9 +564,6 @@ namespace DALBENIA
 						ho_Union2_8.Dispose();
 						HOperatorSet.Union2(ho_ExceptRegionsLeftAndRight, ho_ExceptRegionsLeftAndRight1, out ho_Union2_8
 							);
-						ho_Union2_8.Dispose();
-						HOperatorSet.Union2(ho_ExceptRegionsLeftAndRight, ho_ExceptRegionsLeftAndRight1, out ho_Union2_8
-							);
 						ho_RegionDilation4_18.Dispose();
 						// A 15 px dilation of all side detections, reported only as a separate
 						// display region.
@@ -599,9 +596,9 @@ namespace DALBENIA
 					AT_AddExecResultBool("算法异常", m_ObjectGroup, 0, "边缺检测异常");
 					AT_ThrowHalconException(m_ObjectGroup, "边缺检测异常");
 				}
-				ho_ZeroRegion.Dispose();
+				ho_ZeroImage.Dispose();
 				ho_ZP_EroRegion.Dispose();
-				ho_RegionDilation4_16.Dispose();
+				ho_RegionErosion10.Dispose();
 				ho_RegionErosion30.Dispose();
 				ho_RegionDifference.Dispose();
 				ho_FirstRegionDifference.Dispose();
@@ -664,9 +661,9 @@ namespace DALBENIA
 			}
 			catch (HalconException HDevExpDefaultException)
 			{
-				ho_ZeroRegion.Dispose();
+				ho_ZeroImage.Dispose();
 				ho_ZP_EroRegion.Dispose();
-				ho_RegionDilation4_16.Dispose();
+				ho_RegionErosion10.Dispose();
 				ho_RegionErosion30.Dispose();
 				ho_RegionDifference.Dispose();
 				ho_FirstRegionDifference.Dispose();
@@ -730,6 +727,6 @@ namespace DALBENIA
 				throw HDevExpDefaultException;
 			}
 		}
-		#endregion;
+		#endregion
 	}
 }
