@@ -198,8 +198,7 @@ namespace DALBENIA
                     ho_Cross.Dispose();
                     HOperatorSet.GenCrossContourXld(out ho_Cross, hv_Nr4, hv_Nc4, 500, 0);
 
-                    HTuple rows_Rec = new HTuple();
-                    rows_Rec = rows_Rec.TupleConcat(hv_Nr1).TupleConcat(hv_Nr2).TupleConcat(hv_Nr3).TupleConcat(hv_Nr4);
+                    HTuple rows_Rec = hv_Nr1.TupleConcat(hv_Nr2).TupleConcat(hv_Nr3).TupleConcat(hv_Nr4);
                     HTuple cols_Rec = new HTuple();
                     cols_Rec = cols_Rec.TupleConcat(hv_Nc1);
                     cols_Rec = cols_Rec.TupleConcat(hv_Nc2);
